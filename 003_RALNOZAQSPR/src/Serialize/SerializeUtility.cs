@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace RALNOZA.QSPR.Serialize
+{
+    /// <summary>
+    /// Empty type with no members, kept in the Serialize namespace.
+    /// </summary>
+    class SerializeUtility
+    {
+    }
+}
