@@ -106,7 +106,7 @@ namespace HIVECOMKERNELLib
     [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
     [ComSourceInterfaces("HIVECOMKERNELLib._IHKernelEvents\0\0")]
     [ComImport]
-    public class HKernelClass : IHKernel, HKernel, _IHKernelEvents_Event
+    public partial class HKernelClass : IHKernel, HKernel, _IHKernelEvents_Event
     {
         #region Public methods
 

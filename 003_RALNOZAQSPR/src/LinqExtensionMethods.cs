@@ -10,10 +10,10 @@ namespace RALNOZA.QSPR
     /// shorter sequences, and an empty input recurses without end. Three items give 3! = 6
     /// orderings.
     /// </summary>
-    public class Permutation
+    public static class Permutation
     {
         public static IEnumerable<IEnumerable<T>>
-            Permute<T>(IEnumerable<T> list) {
+            Permute<T>(this IEnumerable<T> list) {
                 // Count() and Where enumerate the source again at each level, so the input should
                 // be a re-readable collection.
                 if(list.Count()==1) 

@@ -111,7 +111,7 @@ namespace RALNOZA.QsprTestObjects
             this.Env = new RALNOZA.QTMDotNetKernelInterface.Environment.QSPREnvironment(this.SchedulerID.ToString());
             // Reruns reset the root that is current when the rerun starts, so the runtime state of
             // the previous pass does not carry over.
-            RerunStarted = () => { this.ResetRuntimeStates(this.RootFolder); } ;
+            RerunStarted = () => { Scheduler.ResetRuntimeStates(this.RootFolder); } ;
         }
 
         public string LinkedLoopName

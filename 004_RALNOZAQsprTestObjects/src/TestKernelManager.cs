@@ -108,6 +108,53 @@ namespace RALNOZA.QsprTestObjects
             labVIEWKernel.OnVIDone += new RALNOZA.QTMLabViewKernel.VIDoneEventHandler(msgBroadCaster.OnTestDone);
         }
 
+        /// <summary>
+        /// Creates the Hive COM kernel and subscribes its events to this manager's handlers. It is
+        /// called on first Hive use, so a tree without Hive tests never touches COM. A kernel that
+        /// cannot be created (no COM server, or no COM at all as under Mono) is reported to the host
+        /// and false is returned.
+        /// </summary>
+        public bool InitializeHiveKernel()
+        {
+            try
+            {
+                CreateHiveKernel();
+                RALNOZA.QsprShared.GlobalData.QTMData.Kernels.HiveKernel = true;
+                return true;
+            }
+            catch (System.Exception ex)
+            {
+                HiveKernel = null;
+                RALNOZA.QsprShared.Trace.TraceMessage.Write("RALNOZA.QTMApplication.HiveTest", "InitializeHiveKernel " + ex.Message, RALNOZA.QsprShared.Trace.TraceMessageType.Error);
+                scheduler.SetDebugMessage("The Hive kernel could not be created: " + ex.Message, Scheduler.SoundLevel.None);
+                return false;
+            }
+        }
+
+        // Kept apart from InitializeHiveKernel, so a COM type that cannot even be loaded fails
+        // inside its try.
+        private void CreateHiveKernel()
+        {
+            HIVECOMKERNELLib.HKernelClass kernel = new HIVECOMKERNELLib.HKernelClass();
+            eTestDoneHandler = new HIVECOMKERNELLib._IHKernelEvents_TestDoneEventHandler(this.OnTestDone);
+            eTextOutHandler = new HIVECOMKERNELLib._IHKernelEvents_OnTextOutEventHandler(this.OnTextOut);
+            ePrintMsgHandler = new HIVECOMKERNELLib._IHKernelEvents_OnPrintMsgEventHandler(this.OnPrintMsg);
+            eTPLWindowMsgHandler = new HIVECOMKERNELLib._IHKernelEvents_OnTPLWindowMsgEventHandler(this.OnTPL2WindowMsg);
+            eHTMLWindowMsgHandler = new HIVECOMKERNELLib._IHKernelEvents_OnHTMLWindowMsgEventHandler(this.OnHTMLWindowMsg);
+            eSUITETestParamDetailsHandler = new HIVECOMKERNELLib._IHKernelEvents_SetSUITETestParamDetailsEventHandler(this.OnSUITETestParamDetailsMsg);
+            eSetGlobalVarHandler = new HIVECOMKERNELLib._IHKernelEvents_OnSetGlobalVariableEventHandler(this.OnSetGlobalVariable);
+            kernel.TestDone += eTestDoneHandler;
+            kernel.OnTextOut += eTextOutHandler;
+            kernel.OnPrintMsg += ePrintMsgHandler;
+            kernel.OnTPLWindowMsg += eTPLWindowMsgHandler;
+            kernel.OnHTMLWindowMsg += eHTMLWindowMsgHandler;
+            kernel.SetSUITETestParamDetails += eSUITETestParamDetailsHandler;
+            kernel.OnSetGlobalVariable += eSetGlobalVarHandler;
+            HiveKernel = kernel;
+            StartNewSUITETest();
+            UpdateSUITELoopConditions();
+        }
+
         public bool LoadScriptTest(string testDLL, ref string listOfTests)
         {
             scriptKernel.LoadTestDLL(testDLL, ref listOfTests);
@@ -119,6 +166,8 @@ namespace RALNOZA.QsprTestObjects
             HideTests = false;
             try
             {
+                if (HiveKernel == null && !InitializeHiveKernel())
+                    return false;
                 string tests = "";
                 // An empty third list means Hive gave no separate test list, so the tests are
                 // hidden and ListOfTests keeps what the kernel wrote into it.
@@ -218,7 +267,7 @@ namespace RALNOZA.QsprTestObjects
             {
                 // The kernel returns "kept$documented"; ss[1] throws when there is no '$', and the
                 // empty catch then leaves listOfTests as the part before '$' or unchanged.
-                string[] ss = listOfTests.Split('$');
+                string[] ss = listOfTests.Split('§');
                 listOfTests = ss[0];
                 string docTests = ss[1];
                 Hashtable htET = new Hashtable();

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Runtime.Remoting;
 using RALNOZA.QTMInterface;
 using RALNOZA.QTMDotNetKernel.Registry;
-using RALNOZA.QTMDotNetKernel.Configuration;
 using RALNOZA.QTMDotNetKernelInterface;
 using RALNOZA.QTMDotNetKernelInterface.Evaluation;
 using Microsoft.Win32;

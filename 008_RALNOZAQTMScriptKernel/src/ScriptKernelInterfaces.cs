@@ -25,7 +25,7 @@ namespace RALNOZA.QTMScriptKernel
 	public struct ScriptData
 	{
 		public string ScriptFullName;
-		public RALNOZA.QsprMiscShared.Properties ScriptProperties;
+		public Properties ScriptProperties;
 	}
 	#endregion
 }

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Collections.Generic;
-using RALNOZA.QsprMiscShared;
 
 namespace RALNOZA.QTMScriptKernel
 {

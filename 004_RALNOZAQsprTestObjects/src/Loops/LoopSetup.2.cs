@@ -39,13 +39,13 @@ namespace RALNOZA.QsprTestObjects.Loops
 				{
 					// Only the first existing condition is inspected. A count or time loop must
 					// then be the sole condition in the scenario.
-					if (loopScenario.Count>0 && loopScenario.LoopConditions[0].LoopType==LoopTypes.BYCOUNT)
+					if (loopScenario.Count>0 && ((LoopCondition)loopScenario.LoopConditions[0]).LoopType==LoopTypes.BYCOUNT)
 					{
 						AppMessageDialog.Show("Loop BYCOUNT exists, delete this Loop to add other loop conditions.", "QSPR - Loop Setup", 
 							MessageBoxButtons.OK , MessageBoxIcon.Error,DialogResult.OK ,MessageDialogType.Critical );
 						return false;
 					}
-					else if (loopScenario.Count>0 && loopScenario.LoopConditions[0].LoopType==LoopTypes.BYTIME)
+					else if (loopScenario.Count>0 && ((LoopCondition)loopScenario.LoopConditions[0]).LoopType==LoopTypes.BYTIME)
 					{
 						AppMessageDialog.Show("Loop BYTIME exists, delete this Loop to add other loop conditions.", "QSPR - Loop Setup", 
 							MessageBoxButtons.OK , MessageBoxIcon.Error,DialogResult.OK ,MessageDialogType.Critical );
@@ -468,7 +468,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 			}
 			catch(Exception exp)
 			{
-				Trace.TraceMessage.Write(this.ToString(),"ValidateConditions " + exp.Message, TraceMessageType.Exception);
+				TraceMessage.Write(this.ToString(),"ValidateConditions " + exp.Message, TraceMessageType.Exception);
 			}
 			// Any exception thrown above is only traced, not shown, and execution still reaches
 			// this return, so the caller receives true.
@@ -492,7 +492,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                     {
                         // Value counts are summed across conditions, not multiplied. For example,
                         // two conditions with 150 and 100 values give 250.
-                        scenarioCount += loopValues.LoopConditions[i].LoopValues.Count;
+                        scenarioCount += ((LoopCondition)loopValues.LoopConditions[i]).LoopValues.Count;
                     }
 
                     // The limit is strictly greater than 20000, so exactly 20000 still passes.
@@ -505,7 +505,7 @@ namespace RALNOZA.QsprTestObjects.Loops
             }
             catch (Exception exp)
             {
-                Trace.TraceMessage.Write("LoopSetup", "IsExceedMaxLoopCount " + exp.Message, TraceMessageType.Exception);
+                TraceMessage.Write("LoopSetup", "IsExceedMaxLoopCount " + exp.Message, TraceMessageType.Exception);
                 // On any error the limit is reported as not exceeded.
                 return false;
             }

@@ -501,7 +501,7 @@ namespace RALNOZA.QsprTestObjects.Loops
             }
             catch (Exception p_ex)
             {
-                QsprTestObjects.Loops.LoopFolder.Root.Scheduler.SetDebugMessage(p_ex.Message, Scheduler.SoundLevel.INFO);
+                LoopFolder.Root.Scheduler.SetDebugMessage(p_ex.Message, Scheduler.SoundLevel.INFO);
                 e.Cancel = true;
             }
         }

@@ -79,6 +79,10 @@ namespace RALNOZA.QsprTestObjects.Loops
 		public const string DONT_RUN_CONDITIONS		= "<=,=<,>=,=<,!=,=,<,>";
         public const string LOOP_FOREVER            = "Loop Forever";
         public const string ALL_TESTS               = "ALLTests";
+        // Default choices of the boolean display hints, in constraint form (0 first, then 1).
+        private const string FALSE_TRUE             = "False;True";
+        private const string NO_YES                 = "No;Yes";
+        private const string OFF_ON                 = "Off;On";
 		#endregion Column Retrieval Constants
 		#region MainForm Controls
 		private System.Windows.Forms.TextBox txtColumnName;

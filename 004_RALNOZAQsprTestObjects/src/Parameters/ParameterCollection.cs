@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using RALNOZA.QsprShared.Trace;
 using System.Windows.Forms;
 using RALNOZA.QTMInterface;
-using RALNOZA.QTMInterface.Business_Objects;
 using RALNOZA.GlobalVariableManager;
 
 namespace RALNOZA.QsprTestObjects.Parameters
@@ -31,6 +30,13 @@ namespace RALNOZA.QsprTestObjects.Parameters
         /// arrays are joined with ARRAY_SEPARATOR instead.
         /// </summary>
         public const char ARRAY_SEPARATOR_FOR_STRING = '^';
+        /// <summary>
+        /// Element index meanings of a condition on an array parameter: none chosen, any element,
+        /// all elements (the values of BaseCondition.NO/ANY/ALL_PARAM_INDEX).
+        /// </summary>
+        public const int PARAMETER_MEANING_NONE = TestConditions.BaseCondition.NO_PARAM_INDEX;
+        public const int PARAMETER_MEANING_ANY = TestConditions.BaseCondition.ANY_PARAM_INDEX;
+        public const int PARAMETER_MEANING_ALL = TestConditions.BaseCondition.ALL_PARAM_INDEX;
         /// <summary>
         /// When set, the next Add empties the list before adding, then resets the flag. Copy sets
         /// it, so the first Add after a Copy replaces the whole list.

@@ -7,7 +7,6 @@ using System.Linq;
 using RALNOZA.QsprTestObjects.Parameters;
 using RALNOZA.QsprTestObjects.Tests.Base;
 using RALNOZA.QTMInterface;
-using RALNOZA.QsprTestObjects.DataExchange;
 
 namespace RALNOZA.QsprTestObjects.TestConditions
 {

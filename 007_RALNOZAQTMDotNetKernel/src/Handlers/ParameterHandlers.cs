@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using RALNOZA.QTMDotNetKernel.Registry;
-using QTMInterface;
 using System.Data;
 using System.Globalization;
 
@@ -1034,8 +1033,7 @@ namespace RALNOZA.QTMDotNetKernel.Handlers
 		}
 		
 		/// <summary>
-		/// The return value goes to the first parameter that is not an argument. Enumeration order
-		/// in a Hashtable is not defined, so there must be only one such parameter.
+		/// The return value goes to the parameter marked as the return value.
 		/// </summary>
 		public static bool SetReturnValue(Hashtable parameters, object objReturnValue)
 		{
@@ -1043,7 +1041,7 @@ namespace RALNOZA.QTMDotNetKernel.Handlers
 			{
 				foreach(TestParameter param in parameters.Values)
 				{				
-					if (param.Argument == false)
+					if (param.ReturnValue == true)
 					{
 						param.Value = objReturnValue.ToString();
 						return true;

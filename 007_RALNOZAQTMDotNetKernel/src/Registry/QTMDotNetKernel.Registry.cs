@@ -1256,6 +1256,25 @@ namespace RALNOZA.QTMDotNetKernel.Registry
             return false;
         }
 
+        /// <summary>Reads the QTMParameter attribute of the property. A property that carries
+        /// one becomes a test parameter, and the attribute gives its default value, limits and
+        /// descriptive fields, the same way as for a method argument. Only the first attribute
+        /// is read.
+        /// </summary>
+        public void ApplyAttributes()
+        {
+            object[] attributes = pInfo.GetCustomAttributes(
+                typeof(RALNOZA.QTMDotNetKernelInterface.QTMParameter), true);
+            if (attributes.Length > 0)
+            {
+                RALNOZA.QTMDotNetKernelInterface.QTMParameter parameterAttribute =
+                    (RALNOZA.QTMDotNetKernelInterface.QTMParameter)attributes[0];
+                isTestParameter = true;
+                parameter.NumberOfElements = parameter.IsArray ? parameterAttribute.NumberOfElements : 1;
+                TestMethod.SetParamAttributes(parameterAttribute, parameter);
+            }
+        }
+
         /// <summary>Gets or sets the TestProperty PropertyInfo.
         /// </summary>
         /// <returns> Nothing. </returns>

@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using System.Reflection;
-using QTMInterface;
-using RALNOZA.QTMDotNetKernel.ControlClasses;
 using RALNOZA.QTMDotNetKernel.Handlers;
 using System.Runtime.Remoting;
-using RALNOZA.QTMDotNetKernelInterface.Service;
 
 
 namespace RALNOZA.QTMDotNetKernel.Registry

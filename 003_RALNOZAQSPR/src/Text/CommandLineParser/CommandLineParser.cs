@@ -97,7 +97,7 @@ namespace RALNOZA.QSPR.Text.CommandLineParser
 
                 // Joins the arguments with spaces, so an argument that itself contains " -" is
                 // split into separate switches.
-                String argCommand = StringUtils.ConvertTostring(command);
+                String argCommand = StringUtils.ConvertTostring(command).TrimEnd();
                 Dictionary<string, object> commandMap = new Dictionary<string, object>();
                 commandMap = ParseCommandLineArgument(argCommand);
                 return commandMap;

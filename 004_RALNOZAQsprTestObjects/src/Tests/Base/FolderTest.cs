@@ -2453,7 +2453,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
 						structLoopValues scenarioInfo = new structLoopValues();
 						scenarioInfo.sLoopName = item.Name;
 						scenarioInfo.isInputParameter=true;
-						if (item.Type == MetadataItem.MetadataType.Parameter)
+						if (item.Type == MetadataItem.MetadataType.TestParameter)
 						{
 							// Metadata values are sent as scenario info and removed after the run.
 							// Any error while reading them skips the rest silently.

@@ -205,5 +205,47 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             // A root can always run; the attribute is not checked.
             return true;
         }
+
+        /// <summary>
+        /// Test case ID of the test case a test belongs to, -1 when it is in none.
+        /// </summary>
+        public long GetTestCaseRefID(BaseTest test)
+        {
+            Tests.TestCase.TestCaseTest testCase = test.TestCase;
+            if (testCase == null)
+                return -1;
+            return testCase.TestCaseProperties.TestCaseID;
+        }
+
+        /// <summary>
+        /// Refreshes the limits of a test's output parameters from the global variables they are
+        /// linked to (GV for LL / UL), so limits a test set while it ran are the ones checked.
+        /// </summary>
+        public void UpdateDynamicLimits(BaseTest test)
+        {
+            foreach (Parameters.ParameterCls param in test.Properties.Parameters)
+            {
+                try
+                {
+                    if (param.IsInput)
+                        continue;
+                    string limit;
+                    if ((param.GlobalVariableForLL.Trim().Length != 0) && Scheduler.Env.GlobalVariable.GetGlobalVariable(param.GlobalVariableForLL.Trim(), out limit)
+                        && (param.IsValueValid(limit) || limit == string.Empty))
+                    {
+                        param.LowerLimit = limit;
+                    }
+                    if ((param.GlobalVariableForUL.Trim().Length != 0) && Scheduler.Env.GlobalVariable.GetGlobalVariable(param.GlobalVariableForUL.Trim(), out limit)
+                        && (param.IsValueValid(limit) || limit == string.Empty))
+                    {
+                        param.UpperLimit = limit;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    TraceMessage.Write(this.ToString(), "UpdateDynamicLimits " + test.Properties.TestName + " " + ex.Message, TraceMessageType.Error);
+                }
+            }
+        }
     }
 }

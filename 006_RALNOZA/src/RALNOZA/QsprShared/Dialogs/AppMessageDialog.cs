@@ -174,6 +174,126 @@ namespace RALNOZA.QsprShared.Dialogs
                 icon, defaultButton,
                 msgOptions, defaultResult, msgdialogType);
         }
+
+        /// <summary>
+        /// Show method with the text only: an OK box without caption. A suppressed message
+        /// returns OK.
+        /// </summary>
+        /// <param name="text">Message Box Text</param>
+        /// <returns>Dialog Result - User's Response</returns>
+        public static DialogResult Show(string text)
+        {
+            return AppMessageDialog.ShowCore(null, text, string.Empty, MessageBoxButtons.OK,
+                MessageBoxIcon.None, MessageBoxDefaultButton.Button1,
+                (MessageBoxOptions)0, DialogResult.OK, MessageDialogType.None);
+        }
+
+        /// <summary>
+        /// Show method without a default result or message type: a suppressed message returns
+        /// what the first (default) button gives, and is logged by the kind its icon shows.
+        /// </summary>
+        /// <param name="text">Message Box Text</param>
+        /// <param name="caption">Message Box Caption</param>
+        /// <param name="buttons">Message Box Buttons</param>
+        /// <param name="icon">Message Box Icon</param>
+        /// <returns>Dialog Result - User's Response</returns>
+        public static DialogResult Show(string text, string caption,
+                                        MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return AppMessageDialog.ShowCore(null, text, caption, buttons,
+                icon, MessageBoxDefaultButton.Button1,
+                (MessageBoxOptions)0, DefaultButtonResult(buttons), DialogTypeOfIcon(icon));
+        }
+
+        /// <summary>
+        /// As Show(text, caption, buttons, icon), with a parent window for the box.
+        /// </summary>
+        /// <param name="owner">Parent Window</param>
+        /// <param name="text">Message Box Text</param>
+        /// <param name="caption">Message Box Caption</param>
+        /// <param name="buttons">Message Box Buttons</param>
+        /// <param name="icon">Message Box Icon</param>
+        /// <returns>Dialog Result - User's Response</returns>
+        public static DialogResult Show(IWin32Window owner, string text, string caption,
+                                        MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return AppMessageDialog.ShowCore(owner, text, caption, buttons,
+                icon, MessageBoxDefaultButton.Button1,
+                (MessageBoxOptions)0, DefaultButtonResult(buttons), DialogTypeOfIcon(icon));
+        }
+
+        /// <summary>
+        /// Show method with a default result but no message type: the box has no icon and is
+        /// handled as a None message.
+        /// </summary>
+        /// <param name="text">Message Box Text</param>
+        /// <param name="caption">Message Box Caption</param>
+        /// <param name="buttons">Message Box Buttons</param>
+        /// <param name="defaultResult">Dialog Result - Default</param>
+        /// <returns>Dialog Result - User's Response</returns>
+        public static DialogResult Show(string text, string caption,
+                                        MessageBoxButtons buttons, DialogResult defaultResult)
+        {
+            return AppMessageDialog.ShowCore(null, text, caption, buttons,
+                MessageBoxIcon.None, MessageBoxDefaultButton.Button1,
+                (MessageBoxOptions)0, defaultResult, MessageDialogType.None);
+        }
+
+        /// <summary>
+        /// Show method with a default result but no message type: a suppressed message is logged
+        /// by the kind its icon shows.
+        /// </summary>
+        /// <param name="text">Message Box Text</param>
+        /// <param name="caption">Message Box Caption</param>
+        /// <param name="buttons">Message Box Buttons</param>
+        /// <param name="icon">Message Box Icon</param>
+        /// <param name="defaultResult">Dialog Result - Default</param>
+        /// <returns>Dialog Result - User's Response</returns>
+        public static DialogResult Show(string text, string caption,
+                                        MessageBoxButtons buttons, MessageBoxIcon icon,
+                                        DialogResult defaultResult)
+        {
+            return AppMessageDialog.ShowCore(null, text, caption, buttons,
+                icon, MessageBoxDefaultButton.Button1,
+                (MessageBoxOptions)0, defaultResult, DialogTypeOfIcon(icon));
+        }
+        #endregion
+
+        #region Defaults for the overloads without them
+        // The result of the first button, which is the box's default button.
+        private static DialogResult DefaultButtonResult(MessageBoxButtons buttons)
+        {
+            switch (buttons)
+            {
+                case MessageBoxButtons.AbortRetryIgnore:
+                    return DialogResult.Abort;
+                case MessageBoxButtons.YesNo:
+                case MessageBoxButtons.YesNoCancel:
+                    return DialogResult.Yes;
+                case MessageBoxButtons.RetryCancel:
+                    return DialogResult.Retry;
+                default:
+                    return DialogResult.OK;
+            }
+        }
+
+        // The message kind the icon stands for.
+        private static MessageDialogType DialogTypeOfIcon(MessageBoxIcon icon)
+        {
+            switch (icon)
+            {
+                case MessageBoxIcon.Error:
+                    return MessageDialogType.Error;
+                case MessageBoxIcon.Warning:
+                    return MessageDialogType.Warning;
+                case MessageBoxIcon.Information:
+                    return MessageDialogType.Information;
+                case MessageBoxIcon.Question:
+                    return MessageDialogType.Question;
+                default:
+                    return MessageDialogType.None;
+            }
+        }
         #endregion
 
         #region Main Operations

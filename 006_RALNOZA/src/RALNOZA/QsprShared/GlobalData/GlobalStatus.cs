@@ -1209,6 +1209,10 @@ namespace RALNOZA.QsprShared.GlobalData
             Failed = 2,
             Executing = 4,
             AwaitingFeedback = 5,
+            // Names the test objects use for the same states.
+            Pass = Passed,
+            Fail = Failed,
+            Waiting = AwaitingFeedback,
         }
 
         /// <summary>
@@ -1233,6 +1237,11 @@ namespace RALNOZA.QsprShared.GlobalData
             Passed = 1,
             Failed = 2,
             Exception = 3,
+            // Names the test objects use for the same states.
+            NOT_RUN = NotSet,
+            PASS = Passed,
+            FAIL = Failed,
+            ERROR = Exception,
         }
         #endregion
     }

@@ -1,0 +1,7 @@
+namespace RALNOZA.QsprTestObjects
+{
+    /// <summary>
+    /// Host delegate: Clears every debug window.
+    /// </summary>
+    public delegate void ClearAllDebugMsgDelegate();
+}

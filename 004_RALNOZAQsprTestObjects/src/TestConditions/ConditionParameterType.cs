@@ -1,0 +1,14 @@
+using System;
+
+namespace RALNOZA.QsprTestObjects.TestConditions
+{
+    /// <summary>
+    /// Which parameters CreateConditionUC lists in its parameter tree.
+    /// </summary>
+    public enum ConditionParameterType
+    {
+        Input,
+        Output,
+        Both
+    }
+}

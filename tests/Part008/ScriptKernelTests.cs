@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using RALNOZA.QTMScriptKernel;
+using Xunit;
+
+namespace Tests.Part008
+{
+    public class ScriptKernelTests
+    {
+        static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "part008_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // Rows as the host sends them: name, value, min, max, elements, IO type, unit, description, data type.
+        static object[,] Params()
+        {
+            return new object[,] {
+                { "A", "3", "", "", "1", "Input", "", "", "int" },
+                { "B", "4", "", "", "1", "Input", "", "", "int" },
+                { "Sum", "", "0", "100", "1", "Output", "", "", "int" },
+                { "Prod", "", "0", "100", "1", "Output", "", "", "int" } };
+        }
+
+        [Fact]
+        public void LoadTestDLL_ListsTheScriptAsOneTest()
+        {
+            string list = "";
+            Assert.True(new ScriptKernel().LoadTestDLL(Path.Combine(NewDir(), "t1.sh"), ref list));
+            Assert.Equal("t1.sh,", list);
+        }
+
+        [Fact]
+        public void RunTest_RunsScriptThroughNamedProgram_AndReportsOutputs()
+        {
+            string dir = NewDir();
+            string script = Path.Combine(dir, "calc.sh");
+            File.WriteAllText(script, "echo \"hello $1 $2\"\necho \".SUM.$(($1+$2))\"\necho \".prod.$(($1*$2))\"\nexit 0\n");
+            // The verb names the program (".EXE"); the script path becomes its first argument.
+            string shell = Path.Combine(dir, "sh.exe");
+            File.Copy("/bin/sh", shell);
+
+            var kernel = new ScriptKernel();
+            var texts = new List<string>();
+            string doneName = null; int doneResult = -100; object doneParams = null;
+            var done = new ManualResetEvent(false);
+            kernel.OnScriptTextOut += (w, t) => { lock (texts) texts.Add(w + ":" + t); };
+            kernel.OnScriptDone += (n, r, p) => { doneName = n; doneResult = r; doneParams = p; done.Set(); };
+
+            object parameters = Params();
+            object properties = new object[] { "Calc", "", "true", "true", "false", shell, dir, "Script Log", "false" };
+            Assert.True(kernel.RunTest(script, ref parameters, ref properties));
+            Assert.True(done.WaitOne(20000));
+
+            Assert.Equal("Calc", doneName);
+            Assert.Equal(ScriptKernel.iPassed, doneResult);
+            var outParams = (object[,])doneParams;
+            Assert.Equal(12, outParams.GetLength(0));
+            Assert.Equal(4, outParams.GetLength(1));
+            Assert.Equal("Sum", outParams[0, 2]);
+            Assert.Equal("7", outParams[3, 2]);
+            Assert.Equal("12", outParams[3, 3]);
+            Assert.Contains(texts, t => t.StartsWith("Script Log:hello 3 4\r\n"));
+            Assert.DoesNotContain(texts, t => t.Contains(".SUM."));
+        }
+
+        [Fact]
+        public void RunTest_MissingScript_CannotStart()
+        {
+            object parameters = Params();
+            object properties = new object[] { "Calc", "", "true", "true", "false", "", "", "Script Log", "false" };
+            var ex = Assert.Throws<Exception>(() =>
+                new ScriptKernel().RunTest(Path.Combine(NewDir(), "none.sh"), ref parameters, ref properties));
+            Assert.Equal("Test couldn't be started", ex.Message);
+        }
+
+        [Fact]
+        public void ScriptOptionsDialog_ReturnsEditedParametersOnOk()
+        {
+            var dialog = new ScriptOptionsDialog(Params());
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var grid = (DataGridView)typeof(ScriptOptionsDialog).GetField("paramGrid", flags).GetValue(dialog);
+            var ok = (Button)typeof(ScriptOptionsDialog).GetField("btnOk", flags).GetValue(dialog);
+            dialog.Shown += (s, e) => { grid.Rows[1].Cells["Value"].Value = "9"; ok.PerformClick(); };
+
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            var result = (object[,])dialog.Parameters;
+            Assert.Equal(4, result.GetLength(1));
+            Assert.Equal("B", result[0, 1]);
+            Assert.Equal("9", result[3, 1]);
+            Assert.Equal("Output", result[4, 3]);
+        }
+    }
+}
