@@ -489,10 +489,10 @@ namespace RALNOZA.QTMDotNetKernel
         {
             TestAssembly testAssembly;
 	
-	        // The default AppDomain has Id 1. Only from there is a separate domain found or
-	        // created; when this code already runs inside a child domain, the assembly is loaded
-	        // in place and registered directly.
-	        if( AppDomain.CurrentDomain.Id == 1 ) 
+	        // Only from the default AppDomain (Id 1 on .NET, 0 under Mono) is a separate domain
+	        // found or created; when this code already runs inside a child domain, the assembly is
+	        // loaded in place and registered directly.
+	        if( AppDomain.CurrentDomain.IsDefaultAppDomain() ) 
             {      
 		        AppDomain myDomain = getDomainChange(assemblyName);
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Threading;
 using RALNOZA.QsprShared.Trace;
+using RALNOZA.QTMInterface;
 using RALNOZA.QTMScriptKernel;
 
 namespace RALNOZA.QTMLabViewKernel
@@ -14,9 +15,10 @@ namespace RALNOZA.QTMLabViewKernel
 	/// </summary>
 	public class LabViewKernel
 	{
-		public const int iException = -1;
-		public const int iFailed = 0;
-		public const int iPassed = 1;
+		// The result codes that TestMessageBroadCaster.OnTestDone compares with.
+		public const int iException = (int)TestResult.Abort;
+		public const int iFailed = (int)TestResult.Fail;
+		public const int iPassed = (int)TestResult.Pass;
 
 		public const string RESULT_INDICATOR = "Result";
 

@@ -266,17 +266,17 @@ namespace RALNOZA.QsprTestObjects.Loops
                             //find the result of the test. 
                             //its not stored anywhere, so find out 
                             //based on exception and failures.                            
-                            TestResult testResult = (TestResult)RALNOZA.QsprShared.TestResult.Pass;
+                            TestResult testResult = TestResult.Pass;
                             // The dependent test counts as failed if it threw, failed, or never
                             // ran. Otherwise it is treated as passed.
                             if (depTest.RuntimeAttributes.Exception || depTest.RuntimeAttributes.Failed || !depTest.RuntimeAttributes.TestRan)
-                                testResult = (TestResult)RALNOZA.QsprShared.TestResult.Fail;
+                                testResult = TestResult.Fail;
                             retValue = base.IsConditionMet(depTest.Properties.Parameters, testResult);
                             break;
                         case ConditionType.GlobalVariables:
                             // Global variables are checked with no parameters and a Pass result,
                             // so only the global-variable part of the base check can decide.
-                            retValue = base.IsConditionMet(new ParameterCollection(), (TestResult)RALNOZA.QsprShared.TestResult.Pass);
+                            retValue = base.IsConditionMet(new ParameterCollection(), TestResult.Pass);
                             break;
                     }
                 }

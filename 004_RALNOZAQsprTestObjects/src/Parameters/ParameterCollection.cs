@@ -1336,7 +1336,7 @@ namespace RALNOZA.QsprTestObjects.Parameters
         /// if data logging or charting is fully or partly checked. Inputs are dropped when
         /// outputOnly is set. Returns null on error.
         /// </summary>
-        public object GetParameterExportList(bool onlyLoggedParameters, bool outputOnly, bool ignoreEmptyStringValues)
+        public object GetParameterExportList(bool onlyLoggedParameters = false, bool outputOnly = false, bool ignoreEmptyStringValues = false)
         {
             try
             {

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 
 namespace RALNOZA.QTMInterface
 {
@@ -53,11 +52,11 @@ namespace RALNOZA.QTMInterface
     }
 
     /// <summary>
-    /// Payload of a generic message a test sends to the result plugins, by name.
+    /// Payload of a generic message a test sends to the result plugins: a test derives its own
+    /// data class from this one, and the plugins named in the message know that class.
     /// </summary>
     [Serializable]
     public class GenericTestData
     {
-        public Hashtable Data = new Hashtable();
     }
 }

@@ -49,13 +49,13 @@ namespace RALNOZA.QTMDotNetKernelInterface.Environment
 
         public bool Contains(string name)
         {
-            return GVariables.Contains(name);
+            return QTMGlobalVariable.Contains(name, schedulerID);
         }
 
         /// <summary>
-        /// This scheduler's table of global variables, keyed by name.
+        /// A copy of the global variables this scheduler sees, keyed by name.
         /// </summary>
-        public IDictionary GVariables
+        public Hashtable GVariables
         {
             get { return QTMGlobalVariable.GetGVariablesById(schedulerID); }
         }

@@ -4,16 +4,20 @@ namespace RALNOZA.QTMDotNetKernelInterface.Environment
 {
     /// <summary>
     /// Base of a test class that needs the environment: the kernel builds it with the
-    /// scheduler's environment. A test object may be reached from another domain, so it is
-    /// passed by reference.
+    /// scheduler's environment. Serializable, so that a serializable test class can be handed
+    /// to the domain of an exclusively loaded assembly (the environment goes by reference).
     /// </summary>
-    public class QSPRTest : MarshalByRefObject
+    [Serializable]
+    public class QSPRTest
     {
         public QSPRTest(QSPREnvironment env)
         {
             Env = env;
         }
 
-        public QSPREnvironment Env { get; private set; }
+        /// <summary>
+        /// Protected, so that it is not offered as a test parameter.
+        /// </summary>
+        protected QSPREnvironment Env { get; }
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Security.Permissions;
 using System.Threading;
 using System.Windows.Forms;
+using RALNOZA.QsprShared.GlobalData;
+using RALNOZA.QsprShared.Trace;
 
 namespace RALNOZA.QsprShared.Dialogs
 {
@@ -27,6 +29,14 @@ namespace RALNOZA.QsprShared.Dialogs
         /// </summary>
         public void Show()
         {
+            // In global quiet mode (unattended runs) no box is shown: the exception is logged with
+            // the suppressed messages, as AppMessageDialog does, instead of waiting for a user.
+            if (GlobalStatus.SuppressAllMessagesMode)
+            {
+                TraceMessage.WriteSuppressedMsg("Suppressed Exception Messages.", qException.ToString(),
+                    TraceMessageType.Exception);
+                return;
+            }
             // The box is shown on a new thread of its own, so it works even when the caller is not
             // an STA UI thread, for example a worker thread.
             Thread th=new System.Threading.Thread(new System.Threading.ThreadStart(ShowDialog));

@@ -86,7 +86,10 @@ namespace RALNOZA.QsprShared.Trace
                 {
                     if (traceWriter == null)
                     {
-                        traceWriter = StartLog("QSPRTrace", "TraceLog", out traceLogFile);
+                        // Reading the folder can load the feature config, which may itself trace.
+                        string dir = TraceDirectory;
+                        if (traceWriter == null)
+                            traceWriter = StartLog(dir, "QSPRTrace", "TraceLog", out traceLogFile);
                     }
                     traceWriter.WriteStartElement("Trace");
                     traceWriter.WriteAttributeString("Time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
@@ -115,7 +118,10 @@ namespace RALNOZA.QsprShared.Trace
                 {
                     if (suppressedWriter == null)
                     {
-                        suppressedWriter = StartLog("SuppressedMessages", "SuppressedMessages", out suppressedMsgLogFile);
+                        // Reading the folder can load the feature config, which may itself trace.
+                        string dir = TraceDirectory;
+                        if (suppressedWriter == null)
+                            suppressedWriter = StartLog(dir, "SuppressedMessages", "SuppressedMessages", out suppressedMsgLogFile);
                     }
                     suppressedWriter.WriteStartElement("Message");
                     suppressedWriter.WriteAttributeString("Time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
@@ -169,9 +175,8 @@ namespace RALNOZA.QsprShared.Trace
             }
         }
 
-        private static XmlWriter StartLog(string filePrefix, string rootName, out string fileName)
+        private static XmlWriter StartLog(string dir, string filePrefix, string rootName, out string fileName)
         {
-            string dir = TraceDirectory;
             Directory.CreateDirectory(dir);
             fileName = Path.Combine(dir, filePrefix + "_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".xml");
             XmlWriterSettings settings = new XmlWriterSettings();

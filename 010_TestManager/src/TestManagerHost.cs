@@ -1,0 +1,111 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
+using RALNOZA.QTMInterface;
+using RALNOZA.QsprTestObjects;
+using RALNOZA.QsprTestObjects.Registry;
+using RALNOZA.QsprTestObjects.Tests.Base;
+
+namespace RALNOZA.QTMApplication
+{
+    /// <summary>
+    /// The test manager's engine: one Scheduler with its registry and kernels, the host delegates
+    /// of the scheduler, the message broadcaster and the tree, and the open test tree (.xtt).
+    /// </summary>
+    public class TestManagerHost
+    {
+        public readonly Scheduler Scheduler = new Scheduler();
+        private readonly MessageDelegate onMessage;
+        private RootTest root;
+
+        /// <summary>
+        /// Creates the scheduler's registry, sets the host delegates and starts the kernels. The
+        /// Hive kernel needs its COM server; when it cannot be created, the scheduler reports it
+        /// through onMessage and the other kernels work on.
+        /// </summary>
+        public TestManagerHost(MessageDelegate onMessage, TextOutDelegate onTextOut)
+        {
+            this.onMessage = onMessage;
+            Scheduler.Registry = new QTMRegistry(Scheduler);
+            Scheduler.QTMData.messageQueue = new ArrayList();
+            Scheduler.SetMessageDelegate(onMessage);
+            Scheduler.TestMsgBroadCaster.SetMessageDelegate(onMessage);
+            Scheduler.TestMsgBroadCaster.SetTextOutDelegate(onTextOut);
+            Scheduler.KernelMgr.InitializeScriptKernel(Scheduler.TestMsgBroadCaster);
+            Scheduler.KernelMgr.InitializeDotNetKernel(Scheduler.TestMsgBroadCaster);
+            Scheduler.KernelMgr.InitializeLabVIEWKernel(Scheduler.TestMsgBroadCaster);
+            Scheduler.KernelMgr.InitializeHiveKernel();
+            SetRoot(new RootTest("Test Tree"));
+        }
+
+        public RootTest Root
+        {
+            get { return root; }
+        }
+
+        /// <summary>
+        /// Path of the open tree file; empty for a new tree.
+        /// </summary>
+        public string TreeFileName
+        {
+            get { return Scheduler.GlobalStatus.TreeName ?? ""; }
+        }
+
+        /// <summary>
+        /// Opens a tree file and loads the container of each test into its kernel. The tree's
+        /// folder becomes the working directory, so the relative container paths in the tree are
+        /// taken from there. Returns false when a container could not be loaded (the target has
+        /// reported it).
+        /// </summary>
+        public bool Open(string fileName)
+        {
+            fileName = Path.GetFullPath(fileName);
+            using (StreamReader reader = new StreamReader(fileName))
+                SetRoot((RootTest)new XmlSerializer(typeof(RootTest)).Deserialize(reader));
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(fileName));
+            Scheduler.GlobalStatus.TreeName = fileName;
+            return Scheduler.Registry.LoadContainers(root);
+        }
+
+        public void Save(string fileName)
+        {
+            using (StreamWriter writer = new StreamWriter(fileName))
+                new XmlSerializer(typeof(RootTest)).Serialize(writer, root);
+            Scheduler.GlobalStatus.TreeName = Path.GetFullPath(fileName);
+        }
+
+        private void SetRoot(RootTest tree)
+        {
+            root = tree;
+            root.Scheduler = Scheduler;
+            root.SetMessageDelegate(onMessage);
+            root.CreateParent(null);
+            Scheduler.RootFolder = root;
+            root.GetSetNumberOfTests();
+        }
+
+        /// <summary>
+        /// One line for a message of the engine: its type, the test, and for a finished test or
+        /// unit the result and the output parameters.
+        /// </summary>
+        public static string Describe(TestMsgType msgType, TestMessage message)
+        {
+            StringBuilder line = new StringBuilder(msgType.ToString());
+            line.Append(' ').Append(string.IsNullOrEmpty(message.TestPathInTree) ? message.Message : message.TestPathInTree);
+            if (msgType == TestMsgType.TestDone || msgType == TestMsgType.TestIgnored || msgType == TestMsgType.TestEnd || msgType == TestMsgType.TST_End)
+                line.Append(": ").Append(message.Result);
+            if (msgType == TestMsgType.TestDone && message.Object is ArrayList)
+            {
+                foreach (object item in (ArrayList)message.Object)
+                {
+                    ParamValue output = item as ParamValue;
+                    if (output != null)
+                        line.Append(' ').Append(output.ParamName).Append('=').Append(output.Value == null ? "" : string.Join(",", output.Value.ToArray()));
+                }
+            }
+            return line.ToString();
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using RALNOZA.QTMDotNetKernelInterface;
+using RALNOZA.QTMDotNetKernelInterface.Environment;
+
+[assembly: QTMAssembly(HideTests = true)]
+
+namespace SampleTests
+{
+    /// <summary>
+    /// Every public method is a test, except Setup. Result: the return value's text, failed when it
+    /// reads "False".
+    /// </summary>
+    [QTMTestClass]
+    [Serializable]
+    public class SampleTest : QSPRTest
+    {
+        public SampleTest(QSPREnvironment env) : base(env)
+        {
+        }
+
+        [QTMParameter(Description = "Gain applied by Measure", DefaultValue = "1")]
+        public int Gain { get; set; } = 1;
+
+        /// <summary>doubled = 2 * voltage; returns Gain * voltage; writes "Measure VOLTAGE" to window "Sample".</summary>
+        [QTMTest(Description = "Measures a voltage", ErrorCode = "E100", CanAddToTestPlan = true)]
+        [QTMParameter(ArgumentName = "voltage", DefaultValue = "5", LowerLimit = "0", UpperLimit = "10", UnitOfMeasure = "V")]
+        [QTMParameter(ArgumentName = "ReturnValue", LowerLimit = "0", UpperLimit = "20", UnitOfMeasure = "V")]
+        public double Measure(double voltage, out double doubled)
+        {
+            Env.DebugMessage.Write("Sample", "Measure " + voltage);
+            doubled = 2 * voltage;
+            return Gain * voltage;
+        }
+
+        /// <summary>Passes for a positive value, fails otherwise.</summary>
+        public bool Check(int value)
+        {
+            return value > 0;
+        }
+
+        /// <summary>Always throws InvalidOperationException("Sample failure").</summary>
+        public void Throw()
+        {
+            throw new InvalidOperationException("Sample failure");
+        }
+
+        /// <summary>Not a test.</summary>
+        [QTMTest(IsQTMTest = false)]
+        public void Setup()
+        {
+        }
+    }
+}
