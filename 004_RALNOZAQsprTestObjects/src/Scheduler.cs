@@ -1,9 +1,7 @@
 namespace RALNOZA.QsprTestObjects
 {
-    using RALNOZA.CTDS.DM.Interfaces;
     using RALNOZA.QsprShared.Dialogs;
     using RALNOZA.QsprShared.GlobalData;
-    using RALNOZA.QsprShared.Settings;
     using RALNOZA.QsprShared.Trace;
     using RALNOZA.QsprShared.Utilities;
     using RALNOZA.QsprTestObjects;
@@ -13,10 +11,6 @@ namespace RALNOZA.QsprTestObjects
     using RALNOZA.QsprTestObjects.Tests.Base;
     using RALNOZA.QsprTestObjects.Tests.TestCase;
     using RALNOZA.QTMInterface;
-    using RALNOZA.QTMInterface.Business_Objects;
-    using RALNOZA.QTMInterface.FrameWork;
-    using RALNOZA.QTMInterface.GlobalVariableManager;
-    using RALNOZA.QTMInterface.Security;
     using RALNOZA.QTMScriptKernel;
     using System;
     using System.Collections;

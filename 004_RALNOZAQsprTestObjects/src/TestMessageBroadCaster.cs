@@ -10,7 +10,6 @@ namespace RALNOZA.QsprTestObjects {
     using RALNOZA.QsprShared.Config;
     using RALNOZA.QsprShared.Utilities;
     using RALNOZA.QsprShared.Dialogs;
-    using RALNOZA.QsprTestObjects.ExportImport;
     using RALNOZA.QsprTestObjects.Registry;
     using RALNOZA.QsprTestObjects.Tests.Base;
     using RALNOZA.QsprTestObjects.Tests.DotNet;

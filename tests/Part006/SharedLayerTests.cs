@@ -21,7 +21,14 @@ using Xunit;
 
 namespace Tests.Part006
 {
-    // One class: these jobs share process-wide switches (suppression, trace files).
+    // These jobs share process-wide switches (message suppression, trace files), so they run
+    // one after another and apart from the other parts' tests.
+    [CollectionDefinition("Part006 shared layer", DisableParallelization = true)]
+    public class SharedLayerCollection
+    {
+    }
+
+    [Collection("Part006 shared layer")]
     public class SharedLayerTests
     {
         private static string TempDir(string name)
@@ -193,20 +200,24 @@ namespace Tests.Part006
         [Fact]
         public void WorkspaceConfigSettingsSurviveSavingAsTheRunReadsThem()
         {
-            WorkspaceConfig config = new WorkspaceConfig();
-            config.LastUsedSerialNumber = "SN9";
-            config.EnableSound = false;
-            config.EnableSuiteGV = true;
-            config.SuiteParamGVs.Add(new SuiteParamGV { Type = SuiteValueType.Output, TestName = "Suite1", ParameterName = "Gain", GlobalVariableName = "GAIN_GV" });
-            config.SuppressWarnings = true;
-
-            XmlSerializer serializer = new XmlSerializer(typeof(WorkspaceConfig));
-            StringWriter saved = new StringWriter();
-            serializer.Serialize(saved, config);
-            AppMessageDialog.SuppressWarnings = false;
-
+            // The constructor creates the log and config folders beside the program (the test
+            // host here), so they are pointed at a temporary folder for this test.
+            FeatureConfig features = QTMData.FeatureConfigInfo;
+            string logDirectory = features.LogDirectory, configDirectory = features.ConfigDirectory;
+            features.LogDirectory = features.ConfigDirectory = TempDir("workspace");
             try
             {
+                WorkspaceConfig config = new WorkspaceConfig();
+                config.LastUsedSerialNumber = "SN9";
+                config.EnableSound = false;
+                config.EnableSuiteGV = true;
+                config.SuiteParamGVs.Add(new SuiteParamGV { Type = SuiteValueType.Output, TestName = "Suite1", ParameterName = "Gain", GlobalVariableName = "GAIN_GV" });
+                config.SuppressWarnings = true;
+
+                XmlSerializer serializer = new XmlSerializer(typeof(WorkspaceConfig));
+                StringWriter saved = new StringWriter();
+                serializer.Serialize(saved, config);
+                AppMessageDialog.SuppressWarnings = false;
                 WorkspaceConfig loaded = (WorkspaceConfig)serializer.Deserialize(new StringReader(saved.ToString()));
 
                 Assert.Equal("SN9", loaded.LastUsedSerialNumber);
@@ -221,6 +232,8 @@ namespace Tests.Part006
             finally
             {
                 AppMessageDialog.SuppressWarnings = false;
+                features.LogDirectory = logDirectory;
+                features.ConfigDirectory = configDirectory;
             }
         }
     }

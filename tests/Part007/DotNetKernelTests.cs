@@ -48,9 +48,10 @@ namespace Tests.Part007
         {
             var done = new ManualResetEvent(false);
             Tuple<int, object> result = null;
+            string doneName = null;
             kernel.OnTestDone += (name, iResult, parameters) =>
             {
-                Assert.Equal("my test", name);
+                doneName = name;
                 result = Tuple.Create(iResult, parameters);
                 done.Set();
             };
@@ -58,6 +59,7 @@ namespace Tests.Part007
             object props = new object[] { "my test", "This PC", "False", false };
             kernel.RunTest(SampleDll, test, ref p, ref props);
             Assert.True(done.WaitOne(20000));
+            Assert.Equal("my test", doneName);
             return result;
         }
 
@@ -166,32 +168,46 @@ namespace Tests.Part007
         {
             var kernel = new DotNetKernel(new QSPREnvironment("s2"));
             var chosen = new Hashtable();
+            Exception failure = null;
             var timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
                 var form = Application.OpenForms.OfType<DotNetTestSelectionUI>().FirstOrDefault();
                 if (form == null) return;
                 timer.Stop();
-                var classes = (TreeView)form.Controls.Find("treeClasses", true)[0];
-                var tests = (TreeView)form.Controls.Find("treeTests", true)[0];
-                // Double-click on the non-test method Setup adds it to the tests.
-                var setup = classes.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "SampleTests.SampleTest").Nodes["SampleTests.SampleTest.Setup"];
-                classes.SelectedNode = setup;
-                form.GetType().GetMethod("AddNewTest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(form, new object[] { setup });
-                // Checking the property Gain of Measure.
-                tests.SelectedNode = tests.Nodes["SampleTests.SampleTest.Measure"];
-                var inputs = (TreeView)form.Controls.Find("treeInputProperties", true)[0];
-                inputs.Nodes.Cast<TreeNode>().Single(n => n.Text == "Gain").Checked = true;
-                ((Button)form.Controls.Find("btnOk", true)[0]).PerformClick();
+                try
+                {
+                    var classes = (TreeView)form.Controls.Find("treeClasses", true)[0];
+                    var tests = (TreeView)form.Controls.Find("treeTests", true)[0];
+                    // Adding the non-test method Setup to the tests, as a double-click, a drop or "Add Method" does.
+                    var setup = classes.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "SampleTests.SampleTest")
+                        .Nodes["SampleTests.SampleTest.Setup"];
+                    typeof(DotNetTestSelectionUI).GetMethod("AddNewTest", System.Reflection.BindingFlags.NonPublic |
+                        System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { setup });
+                    // Unchecking the property Gain (checked by its attribute) of Measure.
+                    tests.SelectedNode = tests.Nodes[Measure];
+                    var inputs = (TreeView)form.Controls.Find("treeInputProperties", true)[0];
+                    inputs.Nodes.Cast<TreeNode>().Single(n => n.Text == "Gain").Checked = false;
+                    ((Button)form.Controls.Find("btnOk", true)[0]).PerformClick();
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                finally
+                {
+                    form.Close();
+                }
             };
             timer.Start();
 
-            Assert.True(kernel.Options(SampleDll, ref chosen, false));
+            bool ok = kernel.Options(SampleDll, ref chosen, false);
 
+            Assert.Null(failure);
+            Assert.True(ok);
             Assert.Equal(new[] { "Check", "Measure", "Setup", "Throw" }.Select(m => "SampleTests.SampleTest." + m),
                 chosen.Keys.Cast<string>().OrderBy(k => k));
-            Assert.Equal(true, Columns(chosen[Measure])["Gain"][12]);
+            Assert.Equal(false, Columns(chosen[Measure])["Gain"][12]);
         }
 
         [Fact]

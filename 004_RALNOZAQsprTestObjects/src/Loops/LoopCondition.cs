@@ -16,8 +16,6 @@ using RALNOZA.QsprShared.Dialogs;
 using RALNOZA.QsprTestObjects.Tests.Base;
 using RALNOZA.QsprTestObjects.Parameters;
 using RALNOZA.QSPR;
-using RALNOZA.QsprTestObjects.DataAbstractions;
-using RALNOZA.QsprTestObjects.Constants;
 
 namespace RALNOZA.QsprTestObjects.Loops
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Windows.Forms;
 using RALNOZA.QsprTestObjects.Tests;
 using RALNOZA.QsprTestObjects.TestConditions;
-using RALNOZA.QSPR.Utils;
 using RALNOZA.QsprShared.Dialogs;
 using RALNOZA.QsprShared.Trace;
 using RALNOZA.QTMInterface;

@@ -6,20 +6,15 @@ using System.Collections.Generic;
 
 using RALNOZA.QTMInterface;
 using RALNOZA.QSPR;
-using RALNOZA.QSPR.Utils;
 using RALNOZA.QsprShared.Dialogs;
 using RALNOZA.QsprShared.Trace;
-using RALNOZA.QsprShared.Kernel;
 using RALNOZA.QsprTestObjects;
 using RALNOZA.QsprTestObjects.Tests;
 using RALNOZA.QsprTestObjects.Tests.Base;
 using RALNOZA.QsprTestObjects.Parameters;
-using RALNOZA.QsprTestObjects.Schedules;
 
 using RALNOZA.GlobalVariableManager;
 
-using RALNOZA.DataStructures.List;
-using RALNOZA.DataStructures.RWReader;
 
 namespace RALNOZA.QsprTestObjects.Loops
 {

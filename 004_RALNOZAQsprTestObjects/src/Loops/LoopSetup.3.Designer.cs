@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using RALNOZA.QsprTestObjects.Tests.Base;
 using RALNOZA.QsprTestObjects.Parameters;
+using RALNOZA.QTMDotNetKernelInterface;
 
 namespace RALNOZA.QsprTestObjects.Loops
 {

@@ -11,11 +11,8 @@ using System.Windows.Forms;
 using RALNOZA.QsprShared;
 using RALNOZA.QsprShared.Dialogs;
 using RALNOZA.QsprTestObjects.Loops;
-using RALNOZA.QsprTestObjects.Properties;
 using RALNOZA.QsprTestObjects.Parameters;
 using RALNOZA.QsprTestObjects.Tests.Base;
-using RALNOZA.CTDS.DM.DataStructures;
-using RALNOZA.CTDS.DM.ApplicationsManager;
 
 namespace RALNOZA.QsprTestObjects.Loops
 {

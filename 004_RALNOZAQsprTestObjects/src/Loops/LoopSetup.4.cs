@@ -7,16 +7,10 @@ using System.Linq;
 using System.Windows.Forms;
 using RALNOZA.QsprShared.Dialogs;
 using RALNOZA.QsprShared.GlobalData;
-using RALNOZA.QsprShared.GlobalNames;
-using RALNOZA.QsprShared.SysInfo;
 using RALNOZA.QsprShared.Trace;
 using RALNOZA.QsprShared.Utilities;
-using RALNOZA.QsprTestObjects.Configs;
-using RALNOZA.QsprTestObjects.IO;
-using RALNOZA.QsprTestObjects.Loops.Utils;
 using RALNOZA.QsprTestObjects.Parameters;
 using RALNOZA.QsprTestObjects.Tests.Base;
-using RALNOZA.QsprTestObjects.Tests.Core;
 using RALNOZA.QTMInterface;
 
 #endregion

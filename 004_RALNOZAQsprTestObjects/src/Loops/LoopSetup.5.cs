@@ -1,12 +1,8 @@
-using RALNOZA.QsprShared.Configuration;
 using RALNOZA.QsprShared.Dialogs;
-using RALNOZA.QsprShared.Utility;
-using QTMInterface;
 using System;
 using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
-using RALNOZA.CTDS.DM.Core;
 using RALNOZA.QsprShared;
 using RALNOZA.QsprShared.Trace;
 

@@ -9,18 +9,10 @@ using System.Windows.Forms;
 using System.Data;
 using System.IO.Compression;
 
-using RALNOZA.CTDS.DM.ApplicationsManager;
 using RALNOZA.GlobalVariableManager;
 using RALNOZA.QSPR;
-using RALNOZA.QSPR.Utils;
 using RALNOZA.QsprShared.Dialogs;
-using RALNOZA.QsprTestObjects.ResultSetup;
 using RALNOZA.QsprTestObjects.Tests.Base;
-using RALNOZA.QsprTestObjects.Tests.Definitions;
-using RALNOZA.QsprTestObjects.Tests.Definitions.ClearTest;
-using RALNOZA.QsprTestObjects.Tests.Definitions.Common;
-using RALNOZA.QsprTestObjects.Tests.Definitions.ExecutableTest;
-using RALNOZA.QsprTestObjects.Tests.Definitions.Folder;
 using QsprMiscShared.Utilities;
 
 namespace RALNOZA.QsprTestObjects.Loops

@@ -1,6 +1,4 @@
 using RALNOZA.QsprTestObjects.Tests.Base;
-using RALNOZA.QSPR.Utils;
-using QTMInterface;
 using System;
 using System.Collections;
 using System.Data;

@@ -4,7 +4,6 @@ using RALNOZA.QsprTestObjects.TestConditions;
 using RALNOZA.QTMInterface;
 using RALNOZA.QsprTestObjects.Tests.Base;
 using RALNOZA.QsprTestObjects.Parameters;
-using CommonFunctions = RALNOZA.QsprShared.CommonFunctions;
 
 namespace RALNOZA.QsprTestObjects.Loops
 {

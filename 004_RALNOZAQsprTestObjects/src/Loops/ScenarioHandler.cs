@@ -1,6 +1,5 @@
 using System;
 using RALNOZA.QTMInterface;
-using CommonFunctions = RALNOZA.QsprShared.CommonFunctions;
 using RALNOZA.QsprTestObjects.Tests.Base;
 using RALNOZA.QsprShared.Trace;
 using System.Collections;

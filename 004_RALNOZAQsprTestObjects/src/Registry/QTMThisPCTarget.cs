@@ -3,18 +3,12 @@ using System.IO;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Runtime.Serialization;                                  //v2.0 Start
-using RALNOZA.QTMInterface.Scripting;                                     //v2.0
 using RALNOZA.QSPR;                                                       //v2.0 End
 using RALNOZA.QTMInterface;
-using RALNOZA.Domain.QsprTargets;
 using RALNOZA.QsprShared.Trace;
-using RALNOZA.QsprShared.Interfaces;
 using RALNOZA.QsprShared.Dialogs;
 using RALNOZA.QsprShared.Utilities;
-using RALNOZA.QsprShared.ObjectSerializer;
 using RALNOZA.QsprTestObjects.Tests.Base;
-using RALNOZA.HiveCOM.Kernel;
-using RALNOZA.HiveCOM.Kernel.ScriptKernel;
 
 namespace RALNOZA.QsprTestObjects.Registry
 {

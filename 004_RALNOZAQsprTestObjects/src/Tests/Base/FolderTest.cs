@@ -11,7 +11,6 @@ using System.Runtime.Serialization;
 using RALNOZA.QTMInterface;
 using RALNOZA.QsprShared.Trace;
 using RALNOZA.QsprShared.Dialogs;
-using RALNOZA.QsprShared.Database;
 using RALNOZA.QsprTestObjects.Tests.DotNet;
 using RALNOZA.QsprTestObjects.Tests.TestCase;
 using RALNOZA.QsprTestObjects.Tests.Hive;
@@ -22,12 +21,10 @@ using RALNOZA.QsprTestObjects.Loops;
 using RALNOZA.QsprTestObjects.Metadata;
 using RALNOZA.GlobalVariableManager;
 using RALNOZA.QTMSecurity;
-using RALNOZA.CTDS.DM.DataStructures.Tree;
 using System.Collections.Generic;
 using RALNOZA.QsprShared.GlobalData;
 using RALNOZA.QsprTestObjects.TestConditions;
 using System.Collections.ObjectModel;
-using RALNOZA.QsprTestObjects.TestConditions.Errors;
 namespace RALNOZA.QsprTestObjects.Tests.Base
 {
     /// <summary>

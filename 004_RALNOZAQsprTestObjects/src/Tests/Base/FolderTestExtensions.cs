@@ -1,19 +1,12 @@
 using System.Collections.Generic;
 using System.Runtime.Remoting;
-using RALNOZA.QSPR.Utils;
-using RALNOZA.QsprTestObjects.Diagnostics;
-using RALNOZA.QsprTestObjects.DynamicLimits;
 using RALNOZA.QsprTestObjects.Loops;
 using RALNOZA.QsprTestObjects.TestConditions;
-using RALNOZA.QsprShared.OutputLoggers;
 using RALNOZA.QsprShared.Trace;
 using RALNOZA.QsprTestObjects.Tests.Base;
-using RALNOZA.QsprTestObjects.Plot;
 using RALNOZA.QsprShared;
-using RALNOZA.QsprShared.XMLHandling;
 using RALNOZA.QsprTestObjects.Utility;
 using RALNOZA.QsprShared.Dialogs;
-using RALNOZA.QsprShared.DataTable;
 using RALNOZA.QsprTestObjects.Tests.TestCase;
 
 

@@ -590,8 +590,8 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
                 // Toggle the property's ReadOnly attribute
                 PropertyDescriptor propDescriptor = TypeDescriptor.GetProperties(this.GetType())["WaitForLogTimeout"];
                 ReadOnlyAttribute attrib = (ReadOnlyAttribute)propDescriptor.Attributes[typeof(ReadOnlyAttribute)];
-                System.Reflection.FieldInfo field = attrib.GetType().GetField("isReadOnly", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                field.SetValue(attrib, !this.cleanupFolder);
+                System.Reflection.FieldInfo @field = attrib.GetType().GetField("isReadOnly", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                @field.SetValue(attrib, !this.cleanupFolder);
             }
         }
 

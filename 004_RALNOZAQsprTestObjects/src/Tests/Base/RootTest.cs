@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using RALNOZA.QsprShared.Internal;
 using System.Xml;
 using RALNOZA.QsprTestObjects.Utility;
-using RALNOZA.CTDS.DM.ApplicationsManager;
 using RALNOZA.QsprShared.Trace;
 
 

@@ -5,13 +5,10 @@ using System.Security.Principal;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using RALNOZA.Common;
-using RALNOZA.CTDS.DM.DataStructures;
 using RALNOZA.QsprShared;
 using RALNOZA.QsprShared.Dialogs;
 using RALNOZA.QsprTestObjects.Metadata;
 using RALNOZA.QsprTestObjects.TestConditions;
-using RALNOZA.QsprTestObjects.Tests.PluginTests;
 using RALNOZA.QTMSecurity;
 
 namespace RALNOZA.QsprTestObjects.Tests.Base
