@@ -151,6 +151,8 @@ namespace RALNOZA.QsprTestObjects
             kernel.SetSUITETestParamDetails += eSUITETestParamDetailsHandler;
             kernel.OnSetGlobalVariable += eSetGlobalVarHandler;
             HiveKernel = kernel;
+            // Global variables set outside Hive are collected and sent before the next Hive test.
+            scheduler.Env.GlobalVariable.OnGlobalVariableChange += this.GlobalVariable_OnGlobalVariableChange;
             StartNewSUITETest();
             UpdateSUITELoopConditions();
         }
@@ -265,8 +267,8 @@ namespace RALNOZA.QsprTestObjects
         {
             try
             {
-                // The kernel returns "kept$documented"; ss[1] throws when there is no '$', and the
-                // empty catch then leaves listOfTests as the part before '$' or unchanged.
+                // The kernel returns "kept§documented"; ss[1] throws when there is no '§', and the
+                // empty catch then leaves listOfTests as the part before '§' or unchanged.
                 string[] ss = listOfTests.Split('§');
                 listOfTests = ss[0];
                 string docTests = ss[1];

@@ -33,7 +33,11 @@ namespace RALNOZA.QTMApplication
             GlobalStatus.SuppressAllMessagesMode = true;
             TestManagerHost host = new TestManagerHost(
                 (msgType, message) => Console.WriteLine(TestManagerHost.Describe(msgType, message)),
-                (windowName, text, level, noEndOfLine) => Console.WriteLine(windowName + ": " + text));
+                (windowName, text, level, noEndOfLine) =>
+                {
+                    if (text.Trim().Length > 0)
+                        Console.WriteLine(windowName + ": " + text.TrimEnd());
+                });
             if (!host.Open(treeFile))
                 Console.WriteLine("Not every test container could be loaded; see " + TraceMessage.SuppressedMsgLogFile);
 

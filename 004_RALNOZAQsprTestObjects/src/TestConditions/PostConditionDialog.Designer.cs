@@ -914,6 +914,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                 }
             }
             TestPostCondition newCondition = new TestPostCondition();
+            newCondition.root = CurrentTest.Root;
             if (conditionSelected != null)
             {
                 conditionSelected.Copy(newCondition);

@@ -130,6 +130,8 @@ namespace RALNOZA.QsprTestObjects.TestConditions    // DO NOT CHANGE THIS NAMESP
 
             base.Copy(pc);
 
+            pc.root = root;
+
             return pc;
         }
         

@@ -78,6 +78,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
         /// Properties of this node. The getter sets the owner on every read, so the properties
         /// always point back at this node, also after deserialisation.
         /// </summary>
+        [XmlIgnore]
         public virtual TestProperties Properties
         {
             get
@@ -89,6 +90,21 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             {
                 properties = value;
                 properties.Owner = this;
+            }
+        }
+
+        /// <summary>
+        /// The properties of a leaf as written to XML (element TestProperties); folders write their
+        /// own (FolderProperties, RootProperties), so for them this is null and not written.
+        /// </summary>
+        [XmlElement("TestProperties"), Browsable(false)]
+        public TestProperties LeafProperties
+        {
+            get { return (this is FolderTest) ? null : Properties; }
+            set
+            {
+                if (value != null)
+                    Properties = value;
             }
         }
 
@@ -130,7 +146,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             set
             {
                 parent = value;
-                if (value != null && value.Root != null && this.Root != value.Root)
+                if (value != null && value.Root != null)
                 {
                     this.Root = value.Root;
                 }
@@ -143,26 +159,25 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             get { return root; }
             set
             {
-                if (root != value)
+                root = value;
+                // Conditions evaluate global variables and tests through their root; conditions
+                // attached after the node joined the tree get it here too (Scheduler.RootFolder
+                // sets every node's parent again).
+                TestProperties props = this.Properties;
+                if ((props.Scenarios != null) && (props.Scenarios.Count > 0) && (props.Scenarios.Condition != null))
                 {
-                    root = value;
-                    // Conditions evaluate global variables and tests through their root.
-                    TestProperties props = this.Properties;
-                    if ((props.Scenarios != null) && (props.Scenarios.Count > 0) && (props.Scenarios.Condition != null))
-                    {
-                        foreach (BaseCondition cnd in props.Scenarios.Condition.Conditions)
-                            cnd.root = root;
-                    }
-                    if ((props.PreCondition != null) && (props.PreCondition.Conditions != null))
-                    {
-                        foreach (BaseCondition cnd in props.PreCondition.Conditions)
-                            cnd.root = root;
-                    }
-                    if ((props.PostCondition != null) && (props.PostCondition.Conditions != null))
-                    {
-                        foreach (BaseCondition cnd in props.PostCondition.Conditions)
-                            cnd.root = root;
-                    }
+                    foreach (BaseCondition cnd in props.Scenarios.Condition.Conditions)
+                        cnd.root = root;
+                }
+                if ((props.PreCondition != null) && (props.PreCondition.Conditions != null))
+                {
+                    foreach (BaseCondition cnd in props.PreCondition.Conditions)
+                        cnd.root = root;
+                }
+                if ((props.PostCondition != null) && (props.PostCondition.Conditions != null))
+                {
+                    foreach (BaseCondition cnd in props.PostCondition.Conditions)
+                        cnd.root = root;
                 }
             }
         }
@@ -600,11 +615,21 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
                             || (folderAttributes.StopOnError == StopOnErrorTypes.PauseTestTree)
                             || ParentHasRetry(this);
                     }
+                    else if (folderAttributes.PostConditionAction == PostConditionActions.RestartTestTreeWithoutMustRuns)
+                    {
+                        test = false;
+                    }
+                    else if (SkipsTests(folderAttributes.PostConditionAction))
+                    {
+                        // A post condition that skips the rest of the folder, loop iteration or tree
+                        // lets through only the tests that must run anyway.
+                        test = Properties.TreeMustRun;
+                    }
                     else if (Properties.ToolTest)
                     {
                         test = RuntimeAttributes.RightClickTest || folderAttributes.RightClickTest;
                     }
-                    else if (folderAttributes.PostConditionAction != PostConditionActions.SkipTheFolder)
+                    else
                     {
                         test = true;
                     }
@@ -613,6 +638,14 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
                 {
                     // An unchecked test runs when its folder is run from the context menu.
                     test = true;
+                }
+
+                if (test && scheduler.GlobalStatus.BranchOnError)
+                {
+                    // While branching on error, the tests before the branch target are skipped; the
+                    // target itself runs (PreRunSteps then ends the branch).
+                    string target = scheduler.GlobalStatus.BranchOnTestIndex.Trim();
+                    test = (Index.Trim() == target) || (OriginalIndex.Trim() == target);
                 }
 
                 if (test && Properties.PreCondition != null && Properties.PreCondition.Enabled)
@@ -653,6 +686,27 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             }
             TraceMessage.Write(ToString(), "EXIT: BaseTest.CanTestRun(" + Properties.TestName + ") returning " + test, TraceMessageType.Verbose);
             return test;
+        }
+
+        /// <summary>
+        /// Post-condition actions after which the remaining tests of the folder do not run.
+        /// </summary>
+        private static bool SkipsTests(PostConditionActions action)
+        {
+            switch (action)
+            {
+                case PostConditionActions.SkipTheFolder:
+                case PostConditionActions.SkipToNextLoopIteration:
+                case PostConditionActions.SkipToFirstTestAfterTheLoop:
+                case PostConditionActions.SkipToNextCategory:
+                case PostConditionActions.CompleteStop:
+                case PostConditionActions.CompleteStopNoRetry:
+                case PostConditionActions.IgnoreSession:
+                case PostConditionActions.RestartTestTree:
+                    return true;
+                default:
+                    return false;
+            }
         }
 
         private TestMessage CreateSkipMessage(TestMsgType msgType, TestResult result)

@@ -1734,7 +1734,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             {
                 FolderDetails details = new FolderDetails();
                 details.StartNewSheet = false;
-                details.NumberOfTests = this.folderProperties.NumberOfTests;
+                details.NumberOfTests = this.Properties.NumberOfTests;
                 TestMessage eMessage = new TestMessage();
                 eMessage.Message = Properties.TestName;
                 eMessage.NodeRID = Properties.NodeRID;
@@ -1800,7 +1800,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
 
                 TraceMessage.Write(ToString(), "StartTest " + Properties.TestName + " " + exc.Message, TraceMessageType.Error);
                 FolderDetails details = new FolderDetails();
-                details.NumberOfTests = this.folderProperties.NumberOfTests;
+                details.NumberOfTests = this.Properties.NumberOfTests;
 	            if (anyLoopTestsRan)
 		            details.isLoopFolder = true;
                 TestMessage eMessage = new TestMessage();
@@ -1858,7 +1858,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
 
             
             FolderDetails details2 = new FolderDetails();
-            details2.NumberOfTests = this.folderProperties.NumberOfTests;
+            details2.NumberOfTests = this.Properties.NumberOfTests;
 	        if (anyLoopTestsRan)
 		        details2.isLoopFolder= true;
             TestMessage eMessage2 = new TestMessage();

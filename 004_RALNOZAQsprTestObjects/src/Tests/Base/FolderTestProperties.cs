@@ -21,6 +21,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
     /// overridden only to hide them from the grid or from XML, since a folder has no post
     /// condition, branch or target of its own.
     /// </summary>
+    [XmlInclude(typeof(TestCaseTestProperties))]
     public class FolderTestProperties : TestProperties
     {
         public const string FOLDER_PROPERTY = "FolderProperty";

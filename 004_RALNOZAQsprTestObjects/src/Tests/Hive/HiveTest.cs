@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.IO;
 using System.Xml.Serialization;
 using RALNOZA.QsprTestObjects.Registry;
 using RALNOZA.QsprTestObjects.Tests.Base;

@@ -7,58 +7,35 @@ using RALNOZA.QsprTestObjects.Tests.Base;
 namespace RALNOZA.QsprTestObjects.Tests.TestCase
 {
     /// <summary>
-    /// A test case of a test plan: a folder whose children are its test steps. Its properties are
-    /// TestCaseTestProperties, used as its folder properties too, and are written to XML as
-    /// TestCaseProperties.
+    /// A test case of a test plan: a folder whose children are its test steps. Its folder
+    /// properties are TestCaseTestProperties (written to XML as FolderProperties of that type).
     /// </summary>
     [Serializable]
     public class TestCaseTest : FolderTest
     {
         public const string TESTCASE = "TestCase";
 
-        private TestCaseTestProperties testCaseProperties = new TestCaseTestProperties();
-
         public TestCaseTest()
             : base()
         {
-            testCaseProperties.RealName = TESTCASE;
+            TestCaseTestProperties properties = new TestCaseTestProperties();
+            properties.RealName = TESTCASE;
+            FolderProperties = properties;
         }
 
         public TestCaseTest(string name)
-            : base(name)
+            : this()
         {
-            testCaseProperties.RealName = TESTCASE;
-            testCaseProperties.TestName = name;
-            testCaseProperties.TestCaseName = name;
-            testCaseProperties.StopOnError = StopOnErrorTypes.None;
-        }
-
-        [XmlIgnore]
-        public override TestProperties Properties
-        {
-            get
-            {
-                testCaseProperties.Owner = this;
-                return testCaseProperties;
-            }
-            set
-            {
-                testCaseProperties = (TestCaseTestProperties)value;
-                testCaseProperties.Owner = this;
-            }
+            this.name = name;
+            TestCaseProperties.TestName = name;
+            TestCaseProperties.TestCaseName = name;
         }
 
         [XmlIgnore, Browsable(false)]
-        public override FolderTestProperties FolderProperties
-        {
-            get { return (FolderTestProperties)Properties; }
-            set { Properties = value; }
-        }
-
         public TestCaseTestProperties TestCaseProperties
         {
-            get { return (TestCaseTestProperties)Properties; }
-            set { Properties = value; }
+            get { return (TestCaseTestProperties)FolderProperties; }
+            set { FolderProperties = value; }
         }
 
         [XmlAttribute("NodeType"), Browsable(false)]

@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using RALNOZA.GlobalVariableManager;
+using RALNOZA.QsprTestObjects;
+using RALNOZA.QsprTestObjects.TestConditions;
+using RALNOZA.QsprTestObjects.Tests.Base;
+using RALNOZA.QTMInterface;
+using Xunit;
+
+namespace Tests.Part004Conditions
+{
+    [Collection("Part004Conditions UI")]
+    public class DialogTests
+    {
+        [Fact]
+        public void PreConditionDialogEditsAConditionOnAnEarlierTestsResult()
+        {
+            var run = new TreeRun();
+            var root = new RootTest("Unit");
+            var first = run.Script("First", "echo run");
+            var second = run.Script("Second", "echo run");
+            root.Add(first); root.Add(second);
+            root.Scheduler = run.Scheduler;
+            object result = null;
+
+            Ui.Drive<PreConditionDialog>(() => result = new EditorHost(second.Properties, "PreConditionEnabled").Edit("False"), dlg =>
+            {
+                Ui.Click(dlg, "btnNewCondition");
+                var tree = Ui.Find<TreeView>(dlg, "ultraTreeView");
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "First.sh");
+                Ui.Find<RadioButton>(dlg, "radioButtonPassed").Checked = true;
+                Ui.Click(dlg, "btnSaveCondition");
+                Ui.Click(dlg, "btnOK");
+            });
+
+            Assert.Equal("True", result);
+            var mgr = second.Properties.PreCondition;
+            Assert.Equal("C1", mgr.Expression);
+            var condition = (TestPreCondition)mgr.Conditions.Single();
+            Assert.Equal(ConditionType.TestResult, condition.TestConditionType);
+            Assert.Equal(TestResult.Passed, condition.Result);
+            Assert.Equal(first.Index, condition.TestIndex);
+            Assert.Equal("Result of First.sh is Passed", condition.ConditionString);
+        }
+
+        [Fact]
+        public void PostConditionDialogSetsABranchByNameOnAGlobalVariable_AndTheRunBranches()
+        {
+            string mode = "MODE_" + Guid.NewGuid().ToString("N");
+            QTMGlobalVariable.SetGlobalVariable(mode, "fast");
+            var run = new TreeRun();
+            var root = new RootTest("Unit");
+            var a = run.Script("A", "echo run");
+            var b = run.Script("B", "echo run");
+            var c = run.Script("C", "echo run");
+            root.Add(a); root.Add(b); root.Add(c);
+            root.Scheduler = run.Scheduler;
+            object result = null;
+
+            Ui.Drive<PostConditionDialog>(() => result = new EditorHost(a.Properties, "PostConditionAction").Edit("None"), dlg =>
+            {
+                Ui.Click(dlg, "btnNewCondition");
+                Ui.Find<ComboBox>(dlg, "cmbSelection").SelectedValue = "GlobalVariables";
+                var gvTree = Ui.Find<TreeView>(dlg, "ultraTreeGV");
+                gvTree.SelectedNode = gvTree.Nodes[mode];
+                Ui.Find<TextBox>(dlg, "txtGlobalValue").Text = "FAST";
+                Ui.Click(dlg, "btnSaveCondition");
+                Ui.Find<ComboBox>(dlg, "ultraComboPostCondition").SelectedValue = "Branch";
+                Ui.Find<CheckBox>(dlg, "chkBoxBranchByName").Checked = true;
+                Ui.Find<TextBox>(dlg, "txtBoxBranchTestName").Text = "C.sh";
+                Ui.Click(dlg, "btnOk");
+            });
+
+            Assert.Equal("Branch", result);
+            var mgr = a.Properties.PostCondition;
+            Assert.True(mgr.BranchByTestName);
+            Assert.Equal("C.sh", mgr.BranchOnTestName);
+            Assert.Equal(mode + " = FAST", mgr.Conditions.Single().ConditionString);
+
+            run.Run(root);
+
+            Assert.Equal(new[] { "A", "C" }, run.Ran);
+        }
+    }
+}
