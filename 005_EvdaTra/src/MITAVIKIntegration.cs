@@ -493,10 +493,9 @@ namespace EvdaTra
                 while (test_result != (int)ExecutionStatus.Passed && test_result != (int)ExecutionStatus.Failed)
                 {
                     // Polls every 10 ms until the scheduler is Waiting for the caller to act on
-                    // the next step. There is no timeout, so a tree that never reaches Waiting
-                    // (for example one that ends while this loop is spinning) keeps this thread
-                    // here.
-                    while (test_result != (int)ExecutionStatus.Waiting)
+                    // the next step, or the tree has ended (after its last step it ends without
+                    // passing through Waiting). There is no timeout.
+                    while (test_result != (int)ExecutionStatus.Waiting && test_result != (int)ExecutionStatus.Passed && test_result != (int)ExecutionStatus.Failed)
                     {
                         System.Threading.Thread.Sleep(10);
                         test_result = tree.GetExecutionStatus();

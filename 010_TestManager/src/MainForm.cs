@@ -48,10 +48,10 @@ namespace RALNOZA.QTMApplication
             SplitContainer grids = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             grids.Panel1.Controls.Add(propertyGrid);
             grids.Panel2.Controls.Add(parameterGrid);
-            SplitContainer treeAndGrids = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 350 };
+            SplitContainer treeAndGrids = new SplitContainer { Dock = DockStyle.Fill };
             treeAndGrids.Panel1.Controls.Add(treeView);
             treeAndGrids.Panel2.Controls.Add(grids);
-            SplitContainer main = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal, SplitterDistance = 450 };
+            SplitContainer main = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             main.Panel1.Controls.Add(treeAndGrids);
             main.Panel2.Controls.Add(messages);
 
@@ -70,6 +70,12 @@ namespace RALNOZA.QTMApplication
             Controls.Add(main);
             Controls.Add(menu);
             MainMenuStrip = menu;
+            Load += (s, e) =>
+            {
+                main.SplitterDistance = 450;
+                treeAndGrids.SplitterDistance = 400;
+                grids.SplitterDistance = 250;
+            };
 
             host = new TestManagerHost(OnMessage, OnTextOut);
             if (treeFile != null)

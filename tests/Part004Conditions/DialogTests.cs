@@ -82,5 +82,23 @@ namespace Tests.Part004Conditions
 
             Assert.Equal(new[] { "A", "C" }, run.Ran);
         }
+
+        [Fact]
+        public void FormulaBuilderAcceptsOnlyWellFormedExpressionsOverItsConditions()
+        {
+            var builder = new FormulaBuilderUC();
+            builder.AddCondition(new TestPostCondition { Name = "C1" });
+            builder.AddCondition(new TestPostCondition { Name = "C2" });
+            foreach (string good in new[] { "C1", "c1 and not (C2 OR C1)", "NOT NOT C2" })
+            {
+                builder.Expression = good;
+                Assert.True(builder.CheckSyntax(false), good);
+            }
+            foreach (string bad in new[] { "", "C1 AND", "(C1 OR C2", "C1 C2", "C1 OR C3", "AND C1" })
+            {
+                builder.Expression = bad;
+                Assert.False(builder.CheckSyntax(false), bad);
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Xml.Serialization;
@@ -29,6 +30,7 @@ namespace QC.QSPRSchedulerWrapper
         {
             scheduler = new Scheduler();
             scheduler.Registry = new QTMRegistry(scheduler);
+            scheduler.QTMData.messageQueue = new ArrayList();
             scheduler.SetMessageDelegate(OnTestMessage);
             scheduler.TestMsgBroadCaster.SetMessageDelegate(OnTestMessage);
             scheduler.TestMsgBroadCaster.SetTextOutDelegate(OnTextOut);
@@ -39,20 +41,25 @@ namespace QC.QSPRSchedulerWrapper
 
         /// <summary>
         /// Opens a test tree file (.xtt) for this scheduler and loads the containers of its tests.
-        /// A container that cannot be loaded is reported on the Error window; its tests can still
-        /// be run by the caller (see QSPRTestTree.SetNextTestResult).
+        /// The tree's folder becomes the working directory, so the relative container paths in
+        /// the tree are taken from there. A container that cannot be loaded is reported on the
+        /// Error window.
         /// </summary>
         public QSPRTestTree OpenXTT(string fileName)
         {
             RootTest root;
+            fileName = Path.GetFullPath(fileName);
             using (StreamReader reader = new StreamReader(fileName))
             {
                 root = (RootTest)new XmlSerializer(typeof(RootTest)).Deserialize(reader);
             }
             root.Scheduler = scheduler;
             root.SetMessageDelegate(OnTestMessage);
+            root.CreateParent(null);
             scheduler.RootFolder = root;
             root.GetSetNumberOfTests();
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(fileName));
+            scheduler.GlobalStatus.TreeName = fileName;
             if (!scheduler.Registry.LoadContainers(root))
                 RaiseDebugMessage("Error", "Not every test container of " + fileName + " could be loaded.", TraceLevel.Warning, false);
             return new QSPRTestTree(scheduler, root);
