@@ -631,11 +631,15 @@ namespace EvdaTra
                             int iScheduleTestStatus = 1;
                             try
                             {
+                                elapsedTime = Stopwatch.StartNew();
                                 if (!SimulationMode)
                                 {
-                                    elapsedTime = Stopwatch.StartNew();
                                     if (info.DLLName.Contains(sTorlalioMode_Subsys) || info.DLLName.Contains(sQSEQ_Subsys))
                                     {
+                                        // Records which application is running so HTML results
+                                        // from the event callback (sent while the test runs) go
+                                        // to the matching window.
+                                        currentActivity = TestServerActivity.RFVERIFY;
                                         // The result is ANDed into a running status, so one failed
                                         // verification step (0) keeps RFVERIFY_STATUS at 0 for the
                                         // rest of the run. For example, 1 & 0 gives 0, and a later
@@ -648,12 +652,10 @@ namespace EvdaTra
                                         }
                                         else
                                             currentInterface = MainForm.TestInterface.MM;
-                                        // Records which application is running so HTML results
-                                        // from the event callback go to the matching window.
-                                        currentActivity = TestServerActivity.RFVERIFY;
                                     }
                                     if (info.DLLName.Contains(sTorlalioRFCal_Subsys))
                                     {
+                                        currentActivity = TestServerActivity.RFCAL;
                                         rfcal_test_status &= iScheduleTestStatus = stm_execute_test_id(g_iSTM, ref g_RFCAL_assemblyInfo, iTestID);
                                         // When calibration failures are ignored, the tree always
                                         // sees RFCAL_STATUS as 1, but rfcal_test_status still
@@ -666,7 +668,6 @@ namespace EvdaTra
                                         {
                                             scheduler.SetGlobalVariable("RFCAL_STATUS", this.rfcal_test_status.ToString());
                                         }
-                                        currentActivity = TestServerActivity.RFCAL;
                                         currentInterface = MainForm.TestInterface.RFCAL;
                                     }
                                 }

@@ -62,10 +62,12 @@ namespace RALNOZA.QTMApplication
             menu.Items.Add(new ToolStripMenuItem("Tests", null,
                 new ToolStripMenuItem("Add .NET tests", null, (s, e) => OnAddDotNetTests()),
                 new ToolStripMenuItem("Add script test", null, (s, e) => OnAddScriptTest())));
+            // A run starts once the menu has closed: ScheduleTests pumps the messages until the run
+            // ends, and Stop must be reachable meanwhile.
             menu.Items.Add(new ToolStripMenuItem("Run", null,
-                new ToolStripMenuItem("Run", null, (s, e) => Run(host.Root, Scheduler.TestingType.GoNoGo, false)),
-                new ToolStripMenuItem("Rerun failed", null, (s, e) => Run(host.Root, Scheduler.TestingType.GoNoGo, true)),
-                new ToolStripMenuItem("Run selected", null, (s, e) => Run(SelectedFolder, Scheduler.TestingType.Debug, false)),
+                new ToolStripMenuItem("Run", null, (s, e) => BeginInvoke(new Action(() => Run(host.Root, Scheduler.TestingType.GoNoGo, false)))),
+                new ToolStripMenuItem("Rerun failed", null, (s, e) => BeginInvoke(new Action(() => Run(host.Root, Scheduler.TestingType.GoNoGo, true)))),
+                new ToolStripMenuItem("Run selected", null, (s, e) => BeginInvoke(new Action(() => Run(SelectedFolder, Scheduler.TestingType.Debug, false)))),
                 new ToolStripMenuItem("Stop", null, (s, e) => host.Scheduler.GlobalStatus.Stop = true)));
             Controls.Add(main);
             Controls.Add(menu);
@@ -217,7 +219,8 @@ namespace RALNOZA.QTMApplication
             {
                 running = false;
             }
-            ShowProperties();
+            propertyGrid.Refresh();
+            parameterGrid.Refresh();
         }
 
         private void OnMessage(TestMsgType msgType, TestMessage message)
@@ -240,7 +243,8 @@ namespace RALNOZA.QTMApplication
                 BeginInvoke(new TextOutDelegate(OnTextOut), windowName, text, level, noEndOfLine);
                 return;
             }
-            messages.AppendText(windowName + ": " + text + Environment.NewLine);
+            if (text.Trim().Length > 0)
+                messages.AppendText(windowName + ": " + text.TrimEnd() + Environment.NewLine);
         }
     }
 }

@@ -3,212 +3,225 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using RALNOZA.QsprShared.GlobalData;
 using RALNOZA.QsprShared.Trace;
 using RALNOZA.QsprTestObjects;
 using RALNOZA.QsprTestObjects.Loops;
 using RALNOZA.QsprTestObjects.Parameters;
-using RALNOZA.QTMInterface;
+using RALNOZA.QsprTestObjects.TestConditions;
 using RALNOZA.QsprTestObjects.Tests.Base;
 using RALNOZA.QsprTestObjects.Tests.DotNet;
+using RALNOZA.QTMInterface;
 using Xunit;
 
 namespace Tests.Part004Loops
 {
     /// <summary>
-    /// The Loop Setup dialog, opened on a folder and driven through its own controls (under Xvfb).
+    /// Loop tests rely on suppressed message boxes (a global switch another part's tests turn off), so they run alone.
     /// </summary>
+    [CollectionDefinition("Part004Loops", DisableParallelization = true)]
+    public class Part004LoopsCollection
+    {
+    }
+
+    /// <summary>
+    /// The Loop Setup dialog opened on a folder (Measure: voltage, table; Check: value) and driven through its own controls.
+    /// Messages are suppressed, so the dialog's texts are read from the suppressed-messages log.
+    /// </summary>
+    [Collection("Part004Loops")]
     public class LoopSetupDialogTests
     {
-        static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(LoopSetupDialogTests).Assembly.CodeBase).LocalPath);
+        readonly RootTest root = new RootTest("Unit");
+        readonly FolderTest folder = new FolderTest("Loop");
+        LoopSetup form;
 
-        class Dialog
+        public LoopSetupDialogTests()
         {
-            public readonly LoopSetup Form;
-            public readonly FolderTest Folder = new FolderTest("Loop");
-            public readonly RootTest Root = new RootTest("Unit");
-
-            public Dialog()
-            {
-                TraceMessage.TraceDirectory = Path.GetTempPath();
-                GlobalStatus.SuppressAllMessagesMode = true;
-                string dll = Path.Combine(Bin, "SampleTests.dll");
-                var measure = new DotNetTest(dll, "SampleTests.SampleTest.Measure", null);
-                measure.Properties.Parameters.Add(new ParameterCls { Name = "voltage", DataType = DataType.DOUBLE, Type = IOType.INPUT, Value = "5" });
-                measure.Properties.Parameters.Add(new ParameterCls { Name = "table", DataType = DataType.DataTable, Type = IOType.INPUT, Value = "" });
-                var check = new DotNetTest(dll, "SampleTests.SampleTest.Check", null);
-                check.Properties.Parameters.Add(new ParameterCls { Name = "value", DataType = DataType.INT, Type = IOType.INPUT, Value = "1" });
-                Folder.Add(measure);
-                Folder.Add(check);
-                Root.Add(Folder);
-                Root.Scheduler = new Scheduler();
-                Root.CreateParent(null);
-                Form = new LoopSetup { LoopFolder = Folder };
-                Form.Show();
-                Application.DoEvents();
-            }
-
-            public T Get<T>(string name) => (T)typeof(LoopSetup).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
-
-            public void Select(string test, string param)
-            {
-                var tree = Get<TreeView>("treeTest");
-                tree.SelectedNode = Find(tree.Nodes, test);
-                var pt = Get<TreeView>("treeParam");
-                pt.SelectedNode = pt.Nodes.Cast<TreeNode>().First(n => n.Text == param);
-            }
-
-            static TreeNode Find(TreeNodeCollection nodes, string text)
-            {
-                foreach (TreeNode n in nodes)
-                {
-                    if (n.Text == text) return n;
-                    var f = Find(n.Nodes, text);
-                    if (f != null) return f;
-                }
-                return null;
-            }
+            TraceMessage.TraceDirectory = Path.GetTempPath();
+            GlobalStatus.SuppressAllMessagesMode = true;
+            var measure = new DotNetTest("SampleTests.dll", "SampleTests.SampleTest.Measure", null);
+            measure.Properties.Parameters.Add(new ParameterCls { Name = "voltage", DataType = DataType.DOUBLE, Type = IOType.INPUT, Value = "5" });
+            measure.Properties.Parameters.Add(new ParameterCls { Name = "table", DataType = DataType.DataTable, Type = IOType.INPUT, Value = "" });
+            var check = new DotNetTest("SampleTests.dll", "SampleTests.SampleTest.Check", null);
+            check.Properties.Parameters.Add(new ParameterCls { Name = "value", DataType = DataType.INT, Type = IOType.INPUT, Value = "1" });
+            folder.Add(measure);
+            folder.Add(check);
+            root.Add(folder);
+            root.Scheduler = new Scheduler();
+            root.CreateParent(null);
         }
 
-        static string Log() => TraceMessage.SuppressedMsgLogFile == null ? "" : ReadShared(TraceMessage.SuppressedMsgLogFile);
-        static string ReadShared(string f) { using (var r = new StreamReader(new FileStream(f, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) return r.ReadToEnd(); }
-        static void Dump(string what, LoopScenarioValues s)
+        void Open()
         {
-            Console.Error.WriteLine(what + ": " + (s == null ? "null" : string.Join(" | ", s.LoopConditions.Cast<LoopCondition>().Select(l => l.LoopName + " " + l.LoopType + " " + l.LoopOnType + " " + l.TestName + "/" + l.ParamName + " [" + l.LoopValuesAsString + "] det=" + l.LoopDetails + " 2d=" + l.Array2DIndex))
-                + " rows=" + s.ConditionCheckAsString + " dontrun=" + s.DontRunConditionAsString + " cond=" + (s.Condition == null ? "none" : s.Condition.Expression + "/" + s.Condition.Enabled + "/" + s.Condition.Conditions.Count)));
+            form = new LoopSetup { LoopFolder = folder };
+            form.Show();
         }
-        void Add(Dialog d, string radio, string box, string text, string name)
+
+        static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        T Get<T>(string name) => Field<T>(form, name);
+        LoopScenarioValues Edited => Get<LoopScenarioValues>("loopScenario");
+        LoopScenarioValues Stored => folder.FolderProperties.Scenarios;
+
+        static TreeNode Node(TreeNodeCollection nodes, string text) =>
+            nodes.Cast<TreeNode>().Select(n => n.Text == text ? n : Node(n.Nodes, text)).FirstOrDefault(n => n != null);
+
+        /// <summary>Selects the test and parameter, fills the value box of the loop type and presses INPUT.</summary>
+        void Add(string test, string param, string radio, string box, string text, string name)
         {
-            d.Get<RadioButton>(radio).Checked = true;
-            if (box != null) d.Get<Control>(box).Text = text;
-            d.Get<TextBox>("txtLoopName").Text = name;
-            d.Get<Button>("btnInputChange").PerformClick();
+            Select(test, param);
+            Add(radio, box, text, name);
+        }
+
+        void Select(string test, string param)
+        {
+            Get<TreeView>("treeTest").SelectedNode = Node(Get<TreeView>("treeTest").Nodes, test);
+            Get<TreeView>("treeParam").SelectedNode = Node(Get<TreeView>("treeParam").Nodes, param);
+        }
+
+        void Add(string radio, string box, string text, string name)
+        {
+            Get<RadioButton>(radio).Checked = true;
+            Get<Control>(box).Text = text;
+            Get<TextBox>("txtLoopName").Text = name;
+            Get<Button>("btnInputChange").PerformClick();
+        }
+
+        void Ok()
+        {
+            Get<Button>("btnOK").PerformClick();
+            Assert.False(form.Visible);
+        }
+
+        static string SuppressedMessages()
+        {
+            using (var reader = new StreamReader(new FileStream(TraceMessage.SuppressedMsgLogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd();
         }
 
         [Fact]
-        public void Explore()
+        public void LoopsBreakConditionAndDontRunRow_AreStoredOnOk_AndKeptWithTheTree()
         {
-            var d = new Dialog();
-            d.Select("Measure", "voltage");
-            Add(d, "radioSSS", "textSSS", "1,3,1", "");
-            Console.Error.WriteLine("empty name log: " + Log().Contains("Loop name cannot be empty."));
-            Add(d, "radioSSS", "textSSS", "1,3,0", "Volt");
-            Console.Error.WriteLine("step0 log: " + Log());
-            Dump("after refusals", d.Get<LoopScenarioValues>("loopScenario"));
-            Add(d, "radioSSS", "textSSS", "1,3,1", "Volt");
-            d.Select("Check", "value");
-            Add(d, "radioList", "textList", "1,0,1", "Val");
-            d.Select("Measure", "table");
-            d.Get<TextBox>("txt2DArrayIndex").Text = "x";
-            Add(d, "radioList", "textList", "1,2,3", "Tab");
-            Dump("in dialog", d.Get<LoopScenarioValues>("loopScenario"));
-            var grid = d.Get<DataGridView>("dataGridLoop");
-            grid.Rows[1].Cells[2].Value = "Skip=1";
+            Open();
+            Add("Measure", "voltage", "radioSSS", "textSSS", "1,3,1", "Volt");
+            Add("Check", "value", "radioList", "textList", "1,0,1", "Val");
+            var grid = Get<DataGridView>("dataGridLoop");
+            grid.Rows[1].Cells[LoopSetup.DON_T_RUN_CONDITION_INDEX].Value = "Volt=2";
             grid.CurrentCell = grid.Rows[0].Cells[5];
-            Console.Error.WriteLine("currentCol=" + d.Get<DataGridViewColumn>("currentCol")?.Name);
-            var item = d.Get<ToolStripMenuItem>("applyToAllTestsToolStripMenuItem");
-            typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(d.Get<ContextMenuStrip>("contextMenuStrip1"), new object[] { new ToolStripItemClickedEventArgs(item) });
-            Dump("after apply all", d.Get<LoopScenarioValues>("loopScenario"));
-            d.Get<Button>("btnOK").PerformClick();
-            Application.DoEvents();
-            Dump("stored", d.Folder.FolderProperties.Scenarios);
-            Console.Error.WriteLine("visible after OK: " + d.Form.Visible);
-            Console.Error.WriteLine("log: " + Log());
-        }
-
-        [Fact]
-        public void ExploreCountTimeFileSeq()
-        {
-            var d = new Dialog();
-            d.Get<RadioButton>("radioCount").Checked = true;
-            d.Get<ComboBox>("cmbLoopCount").Text = "4";
-            d.Get<TextBox>("txtLoopName").Text = "Times";
-            d.Get<Button>("btnOK").PerformClick();
-            Application.DoEvents();
-            Dump("count stored", d.Folder.FolderProperties.Scenarios);
-
-            d = new Dialog();
-            d.Get<RadioButton>("radioTime").Checked = true;
-            d.Get<NumericUpDown>("numericUpDownTime").Value = 2;
-            d.Get<RadioButton>("radioButton5").Checked = true;
-            d.Get<TextBox>("txtLoopName").Text = "Secs";
-            d.Get<Button>("btnOK").PerformClick();
-            Application.DoEvents();
-            Dump("time stored", d.Folder.FolderProperties.Scenarios);
-
-            d = new Dialog();
-            string dir = Path.Combine(Path.GetTempPath(), "part004loops_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "volts.csv"), "Name,Volt\na,2\nb,8\n");
-            d.Root.Scheduler.GlobalStatus.TreeName = Path.Combine(dir, "tree.xtt");
-            d.Select("Measure", "voltage");
-            d.Get<RadioButton>("radioList").Checked = true;
-            d.Get<CheckBox>("chkListFromFile").Checked = true;
-            d.Get<TextBox>("txtFilename").Text = "volts.csv";
-            var cols = d.Get<ComboBox>("cmbFileColumnName");
-            typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cols, new object[] { EventArgs.Empty });
-            Console.Error.WriteLine("columns: " + string.Join(",", cols.Items.Cast<object>()));
-            cols.SelectedItem = "Volt";
-            d.Get<TextBox>("txtLoopName").Text = "Volt";
-            d.Get<Button>("btnInputChange").PerformClick();
-            d.Get<Button>("btnOK").PerformClick();
-            Application.DoEvents();
-            Dump("file stored", d.Folder.FolderProperties.Scenarios);
-
-            d = new Dialog();
-            d.Get<RadioButton>("radioSequence").Checked = true;
-            var tree = d.Get<TreeView>("treeTest");
-            foreach (TreeNode n in tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()))
-                n.Checked = true;
-            d.Get<Button>("btnGenPermutations").PerformClick();
-            d.Get<Button>("btnOK").PerformClick();
-            Application.DoEvents();
-            Dump("sequence stored", d.Folder.FolderProperties.Scenarios);
-            Console.Error.WriteLine("log: " + Log());
-        }
-
-        [Fact]
-        public void ExploreBreak()
-        {
-            var d = new Dialog();
-            d.Select("Check", "value");
-            Add(d, "radioList", "textList", "1,0,1", "Val");
-            var timer = new Timer { Interval = 200 };
+            var menu = Get<ContextMenuStrip>("contextMenuStrip1");
+            typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(menu, new object[] { new ToolStripItemClickedEventArgs(Get<ToolStripMenuItem>("applyToAllTestsToolStripMenuItem")) });
+            // The break condition dialog is modal: a timer fills it in once it is open.
+            var timer = new Timer { Interval = 100 };
             timer.Tick += (o, e) =>
             {
-                var f = Application.OpenForms.OfType<ScenarioConditionDialog>().FirstOrDefault();
-                if (f == null) return;
+                var dialog = Application.OpenForms.OfType<ScenarioConditionDialog>().FirstOrDefault();
+                if (dialog == null) return;
                 timer.Stop();
                 try
                 {
-                    T G<T>(object owner, string n) => (T)owner.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-                    G<Button>(f, "btnNewCondition").PerformClick();
-                    var tv = G<TreeView>(f, "ultraTreeView");
-                    TreeNode find(TreeNodeCollection ns) { foreach (TreeNode n in ns) { if (n.Text == "Check") return n; var r = find(n.Nodes); if (r != null) return r; } return null; }
-                    tv.SelectedNode = find(tv.Nodes);
-                    var uc = G<Control>(f, "createCondition");
-                    G<ComboBox>(uc, "cmbSelection").SelectedValue = "TestResult";
-                    G<RadioButton>(uc, "radioButtonFailed").Checked = true;
-                    G<Button>(f, "btnSaveCondition").PerformClick();
-                    G<CheckBox>(f, "chkConditionActive").Checked = true;
-                    G<Button>(f, "btnOK").PerformClick();
-                    Console.Error.WriteLine("break dialog result " + f.DialogResult);
+                    Field<Button>(dialog, "btnNewCondition").PerformClick();
+                    var tests = Field<TreeView>(dialog, "ultraTreeView");
+                    tests.SelectedNode = Node(tests.Nodes, "Check");
+                    var condition = Field<Control>(dialog, "createCondition");
+                    Field<ComboBox>(condition, "cmbSelection").SelectedValue = "TestResult";
+                    Field<RadioButton>(condition, "radioButtonFailed").Checked = true;
+                    Field<Button>(dialog, "btnSaveCondition").PerformClick();
+                    Field<CheckBox>(dialog, "chkConditionActive").Checked = true;
+                    Field<Button>(dialog, "btnOK").PerformClick();
                 }
-                catch (Exception ex) { Console.Error.WriteLine("drive: " + ex); f.Close(); }
+                finally
+                {
+                    if (dialog.Visible)
+                        dialog.Close();
+                }
             };
             timer.Start();
-            d.Get<Button>("btnBreakCondition").PerformClick();
-            Dump("with break", d.Get<LoopScenarioValues>("loopScenario"));
-            var c = d.Get<LoopScenarioValues>("loopScenario").Condition;
-            if (c != null) foreach (var x in c.Conditions) Console.Error.WriteLine(x.ConditionString + " valid=" + x.IsValid);
-            d.Get<Button>("btnOK").PerformClick();
-            Application.DoEvents();
-            Dump("stored", d.Folder.FolderProperties.Scenarios);
-            var xs = new System.Xml.Serialization.XmlSerializer(typeof(RootTest));
-            var w = new StringWriter(); xs.Serialize(w, d.Root);
-            var back = (RootTest)xs.Deserialize(new StringReader(w.ToString()));
-            Dump("reloaded", ((FolderTest)back.TestList[0]).FolderProperties.Scenarios);
-            Console.Error.WriteLine("log: " + Log());
+            Get<Button>("btnBreakCondition").PerformClick();
+            Ok();
+
+            var serializer = new XmlSerializer(typeof(RootTest));
+            var text = new StringWriter();
+            serializer.Serialize(text, root);
+            var loops = ((FolderTest)((RootTest)serializer.Deserialize(new StringReader(text.ToString()))).TestList[0]).FolderProperties.Scenarios;
+            foreach (var scenarios in new[] { Stored, loops })
+            {
+                var volt = (LoopCondition)scenarios.LoopConditions[0];
+                var val = (LoopCondition)scenarios.LoopConditions[1];
+                Assert.Equal(new object[] { "Volt", LoopTypes.STARTSTOPSTEP, "Measure", "voltage", "1,2,3" }, new object[] { volt.LoopName, volt.LoopType, volt.TestName, volt.ParamName, volt.LoopValuesAsString });
+                Assert.Equal(new object[] { "Val", LoopTypes.LIST, LoopSetup.ALL_TESTS, "value", "1,0,1" }, new object[] { val.LoopName, val.LoopType, val.TestName, val.ParamName, val.LoopValuesAsString });
+                Assert.Equal("True,True,True", scenarios.ConditionCheckAsString);
+                Assert.Equal(",Volt=2,", scenarios.DontRunConditionAsString);
+                Assert.True(scenarios.Condition.Enabled);
+                Assert.Equal("C1", scenarios.Condition.Expression);
+                Assert.Equal(ConditionType.TestResult, scenarios.Condition.Conditions.Single().TestConditionType);
+            }
+            Assert.Equal("Result of Check is Failed", Stored.Condition.Conditions.Single().ConditionString);
+        }
+
+        [Fact]
+        public void EmptyName_StepOfZero_AndBad2DIndex_AreRefusedWithTheDialogsMessages()
+        {
+            Open();
+            Add("Measure", "voltage", "radioSSS", "textSSS", "1,3,1", "");
+            Add("Measure", "voltage", "radioSSS", "textSSS", "1,3,0", "Volt");
+            Get<TextBox>("txt2DArrayIndex").Text = "x";
+            Add("Measure", "table", "radioList", "textList", "1,2", "Table");
+
+            Assert.Equal(0, Edited.Count);
+            string log = SuppressedMessages();
+            Assert.Contains("Loop name cannot be empty.", log);
+            Assert.Contains("Step Cannot be Zero(0)", log);
+            Assert.Contains("Array index should be in the format row,col", log);
+        }
+
+        [Fact]
+        public void CountTimeFileAndSequenceLoops_AreStored()
+        {
+            Open();
+            Get<RadioButton>("radioCount").Checked = true;
+            Get<ComboBox>("cmbLoopCount").Text = "4";
+            Get<TextBox>("txtLoopName").Text = "Times";
+            Ok();
+            Assert.Equal("4", ((LoopCondition)Stored.LoopConditions.Cast<LoopCondition>().Single(l => l.LoopType == LoopTypes.BYCOUNT)).OriginalValue);
+
+            folder.FolderProperties.Scenarios = null;
+            Open();
+            Get<RadioButton>("radioTime").Checked = true;
+            Get<NumericUpDown>("numericUpDownTime").Value = 2;
+            Get<RadioButton>("radioButton5").Checked = true;
+            Get<TextBox>("txtLoopName").Text = "Secs";
+            Ok();
+            var time = Stored.LoopConditions.Cast<LoopCondition>().Single();
+            Assert.Equal(new[] { "BYTIME", "2", "Seconds" }, new[] { time.LoopType.ToString(), time.OriginalValue, time.LoopDetails });
+
+            folder.FolderProperties.Scenarios = null;
+            string dir = Path.Combine(Path.GetTempPath(), "part004loops_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "volts.csv"), "Name,Volt\na,2\nb,8\n");
+            root.Scheduler.GlobalStatus.TreeName = Path.Combine(dir, "tree.xtt");
+            Open();
+            Select("Measure", "voltage");
+            Get<RadioButton>("radioList").Checked = true;
+            Get<CheckBox>("chkListFromFile").Checked = true;
+            Get<TextBox>("txtFilename").Text = "volts.csv";
+            var columns = Get<ComboBox>("cmbFileColumnName");
+            typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(columns, new object[] { EventArgs.Empty });
+            columns.SelectedItem = "Volt";
+            Add("radioList", "textList", "", "Volt");
+            Ok();
+            var file = Stored.LoopConditions.Cast<LoopCondition>().Single();
+            Assert.Equal(new[] { "2,8", "Comma@#$%volts.csv@#$%Volt@#$%False" }, new[] { file.LoopValuesAsString, file.LoopDetails });
+
+            folder.FolderProperties.Scenarios = null;
+            Open();
+            Get<RadioButton>("radioSequence").Checked = true;
+            Node(Get<TreeView>("treeTest").Nodes, "Measure").Checked = true;
+            Node(Get<TreeView>("treeTest").Nodes, "Check").Checked = true;
+            Get<Button>("btnGenPermutations").PerformClick();
+            Ok();
+            var sequence = Stored.LoopConditions.Cast<LoopCondition>().Single();
+            Assert.Equal(new[] { "BYSEQUENCE", "Measure_;_Check", "0_1,1_0" }, new[] { sequence.LoopType.ToString(), sequence.TestName, sequence.LoopValuesAsString });
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using RALNOZA.QsprShared.GlobalData;
 using RALNOZA.QsprShared.Trace;
 using RALNOZA.QsprTestObjects;
@@ -19,20 +19,24 @@ using Xunit;
 namespace Tests.Part004Loops
 {
     /// <summary>
-    /// Folder loops run by the scheduler (Scheduler.LoopTest) over the sample .NET tests.
+    /// Folder loops run by the scheduler (ScheduleTests -> FolderTest -> Scheduler.LoopTest) over the sample .NET tests.
     /// </summary>
+    [Collection("Part004Loops")]
     public class LoopTests
     {
-        static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(LoopTests).Assembly.CodeBase).LocalPath);
-        static readonly string SampleDll = Path.Combine(Bin, "SampleTests.dll");
+        static readonly string SampleDll = Path.Combine(Path.GetDirectoryName(new Uri(typeof(LoopTests).Assembly.CodeBase).LocalPath), "SampleTests.dll");
 
-        /// <summary>A tree: root, folder "Loop" holding Measure(voltage) and Check(value); each run of a test is recorded with its input.</summary>
+        /// <summary>
+        /// Root / folder "Loop" / Measure(voltage), Check(value). Each test run is recorded as "M" + voltage, or
+        /// "C" + value (+ "F" when it failed), read from the test when its result reaches the host.
+        /// </summary>
         class Tree
         {
             public readonly Scheduler Scheduler = new Scheduler();
-            public readonly RootTest Root = new RootTest("Unit");
-            public readonly FolderTest Folder = new FolderTest("Loop");
-            public readonly DotNetTest Measure, Check;
+            public RootTest Root = new RootTest("Unit");
+            public FolderTest Folder => (FolderTest)Root.TestList[0];
+            public BaseTest Measure => Folder.TestList[0];
+            public BaseTest Check => Folder.TestList[1];
             public readonly List<string> Runs = new List<string>();
             public readonly List<TestMsgType> Messages = new List<TestMsgType>();
 
@@ -40,30 +44,27 @@ namespace Tests.Part004Loops
             {
                 TraceMessage.TraceDirectory = Path.GetTempPath();
                 GlobalStatus.SuppressAllMessagesMode = true;
-                Measure = new DotNetTest(SampleDll, "SampleTests.SampleTest.Measure", KernelParameters("SampleTests.SampleTest.Measure"));
-                Check = new DotNetTest(SampleDll, "SampleTests.SampleTest.Check", KernelParameters("SampleTests.SampleTest.Check"));
+                var folder = new FolderTest("Loop");
+                folder.Add(new DotNetTest(SampleDll, "SampleTests.SampleTest.Measure", KernelParameters("SampleTests.SampleTest.Measure")));
+                folder.Add(new DotNetTest(SampleDll, "SampleTests.SampleTest.Check", KernelParameters("SampleTests.SampleTest.Check")));
+                Root.Add(folder);
                 Check.Properties.Parameters.GetParameter("value").Value = "1";
-                Folder.Add(Measure);
-                Folder.Add(Check);
-                Root.Add(Folder);
-                MessageDelegate toHost = (type, m) =>
-                {
-                    lock (Runs)
-                    {
-                        Messages.Add(type); Console.Error.WriteLine("MSG " + type + " " + m.Message + " " + m.Result);
-                        if (type == TestMsgType.TestDone && m.Message == "Measure")
-                            Runs.Add("M" + Measure.Properties.Parameters.GetParamValue("voltage"));
-                        if (type == TestMsgType.TestDone && m.Message == "Check")
-                            Runs.Add("C" + Check.Properties.Parameters.GetParamValue("value") + (m.Result == TestResult.Pass ? "" : "F"));
-                    }
-                };
-                Scheduler.QTMData.WConfig.EnableSound = false;
                 Scheduler.Registry = new QTMRegistry(Scheduler);
-                Scheduler.SetMessageDelegate(toHost);
-                Scheduler.TestMsgBroadCaster.SetMessageDelegate(toHost);
+                Scheduler.SetMessageDelegate(ToHost);
+                Scheduler.TestMsgBroadCaster.SetMessageDelegate(ToHost);
                 Scheduler.KernelMgr.InitializeDotNetKernel(Scheduler.TestMsgBroadCaster);
-                Root.Scheduler = Scheduler;
-                Root.SetMessageDelegate(toHost);
+            }
+
+            void ToHost(TestMsgType type, TestMessage m)
+            {
+                lock (Runs)
+                {
+                    Messages.Add(type);
+                    if (type == TestMsgType.TestDone && m.Message == "Measure")
+                        Runs.Add("M" + Measure.Properties.Parameters.GetParamValue("voltage"));
+                    if (type == TestMsgType.TestDone && m.Message == "Check")
+                        Runs.Add("C" + Check.Properties.Parameters.GetParamValue("value") + (m.Result == TestResult.Pass ? "" : "F"));
+                }
             }
 
             public LoopCondition Loop(string name, LoopTypes type, BaseTest test, string param, string value)
@@ -73,10 +74,16 @@ namespace Tests.Part004Loops
                 return loop;
             }
 
-            /// <summary>Sets the folder's loops, one selected row per value of the first loop, and runs the tree.</summary>
+            /// <summary>Gives the folder these loops, one ticked row per value of the first, and runs the tree.</summary>
             public bool Run(params LoopCondition[] loops)
             {
-                var scenarios = new LoopScenarioValues();
+                Set(loops);
+                return Run();
+            }
+
+            public void Set(params LoopCondition[] loops)
+            {
+                var scenarios = Folder.FolderProperties.Scenarios ?? new LoopScenarioValues();
                 int index = -1;
                 foreach (var loop in loops)
                     scenarios.AddLoopCondition(loop, ref index);
@@ -86,14 +93,27 @@ namespace Tests.Part004Loops
                     scenarios.Descriptions.Add("");
                     scenarios.DontRunCondition.Add("");
                 }
-                if (Folder.FolderProperties.Scenarios != null)
-                    scenarios.Condition = Folder.FolderProperties.Scenarios.Condition;
                 Folder.FolderProperties.Scenarios = scenarios;
+            }
+
+            public bool Run()
+            {
+                Root.Scheduler = Scheduler;
+                Root.SetMessageDelegate(ToHost);
                 Root.CreateParent(null);
                 Scheduler.RootFolder = Root;
                 Root.GetSetNumberOfTests();
                 Assert.True(Scheduler.Registry.LoadContainers(Root));
                 return Scheduler.ScheduleTests(Root, Scheduler.TestingType.GoNoGo);
+            }
+
+            /// <summary>Saves the tree and opens it again, as the program does with a tree file.</summary>
+            public void Reopen()
+            {
+                var serializer = new XmlSerializer(typeof(RootTest));
+                var text = new StringWriter();
+                serializer.Serialize(text, Root);
+                Root = (RootTest)serializer.Deserialize(new StringReader(text.ToString()));
             }
         }
 
@@ -172,23 +192,25 @@ namespace Tests.Part004Loops
         }
 
         [Fact]
-        public void BreakCondition_StopsTheLoop_AndDontRunRowsAreSkipped()
+        public void BreakCondition_StopsTheLoop_AndDontRunRowsAreSkipped_InAReopenedTree()
         {
             var tree = new Tree();
             var breakOnFail = new ConditionMgr("C1");
             breakOnFail.AddCondition(new ScenarioCondition("C1", ConditionType.TestResult, TestResult.TRFail, tree.Check.Index, tree.Root));
             tree.Folder.FolderProperties.Scenarios = new LoopScenarioValues { Condition = breakOnFail };
-            tree.Run(tree.Loop("Volt", LoopTypes.LIST, tree.Measure, "voltage", "1,2,3,4,5"),
+            tree.Set(tree.Loop("Volt", LoopTypes.LIST, tree.Measure, "voltage", "1,2,3,4,5"),
                      tree.Loop("Val", LoopTypes.LIST, tree.Check, "value", "1,1,1,0,1"));
+            tree.Reopen();
+            tree.Run();
             Assert.Equal(new[] { "M1", "C1", "M2", "C1", "M3", "C1", "M4", "C0F" }, tree.Runs);
 
-            tree.Runs.Clear();
-            tree.Folder.FolderProperties.Scenarios.Condition = null;
-            tree.Scheduler.Env.GlobalVariable.SetGlobalVariable("SkipRow", "1");
             var rows = tree.Folder.FolderProperties.Scenarios;
+            rows.Condition.Enabled = false;
             rows.DontRunCondition[1] = "SkipRow=1";
             rows.ConditionCheck[2] = false;
-            tree.Scheduler.ScheduleTests(tree.Root, Scheduler.TestingType.GoNoGo);
+            tree.Scheduler.Env.GlobalVariable.SetGlobalVariable("SkipRow", "1");
+            tree.Runs.Clear();
+            tree.Run();
             Assert.Equal(new[] { "M1", "C1", "M4", "C0F", "M5", "C1" }, tree.Runs);
             Assert.Single(tree.Messages, m => m == TestMsgType.TST_LoopIterationSkipped);
         }

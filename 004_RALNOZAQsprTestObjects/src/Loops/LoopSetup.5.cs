@@ -269,7 +269,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 							DeselectAll();
 							return;
 						}
-					case "Change For All Tests":
+					case "Apply For All Tests":
 						{
 							ApplyForAllTests();
 							return;

@@ -45,7 +45,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 		private const int SCENARIO_ON_ALL_INDEX	= -1;
 
 		private const string VALUE = "Value";
-		private const string INPUT = "Input";
+		private const string INPUT = "INPUT";
 		private const string UPPER_LIMIT = "UL";
 		private const string LOWER_LIMIT = "LL";
 

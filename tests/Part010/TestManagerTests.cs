@@ -1,0 +1,49 @@
+using System.Diagnostics;
+using System.IO;
+using RALNOZA.QTMApplication;
+using Xunit;
+
+namespace Tests.Part010
+{
+    public class TestManagerTests
+    {
+        static readonly string Exe = typeof(Program).Assembly.Location;
+
+        // TestManager.exe TREE.xtt -run in its own process (it changes the working directory and the message mode).
+        static int RunTree(string tree, out string output)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + Exe + "\" \"" + tree + "\" -run") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process process = Process.Start(start))
+            {
+                var read = process.StandardOutput.ReadToEndAsync();
+                Assert.True(process.WaitForExit(120000));
+                output = read.Result;
+                return process.ExitCode;
+            }
+        }
+
+        [Fact]
+        public void RunExampleTree_PrintsEachResultAndOutputs_ExitsZero()
+        {
+            string tree = Path.Combine(Path.GetDirectoryName(Exe), "..", "..", "..", "examples", "Example.xtt");
+            Assert.Equal(0, RunTree(tree, out string output));
+            Assert.Contains("TestDone Example.Power supply.MeasurePower: Passed power=2.5", output);
+            Assert.Contains("TestDone Example.Power supply.CheckSerialNumber: Passed", output);
+            Assert.Contains("TestDone Example.Example.sh: Passed Length=5", output);
+            Assert.EndsWith("PASS", output.Trim());
+        }
+
+        [Fact]
+        public void RunTreeWhoseTestAssemblyIsMissing_ReportsIt_ExitsOne()
+        {
+            // The example tree away from examples/: its relative bin/ExampleTests.dll is not there.
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "part010_" + Path.GetRandomFileName())).FullName;
+            string tree = Path.Combine(dir, "Example.xtt");
+            File.Copy(Path.Combine(Path.GetDirectoryName(Exe), "..", "..", "..", "examples", "Example.xtt"), tree);
+            Assert.Equal(1, RunTree(tree, out string output));
+            Assert.Contains("Not every test container could be loaded", output);
+            Assert.Contains("TestDone Example.Power supply.MeasurePower: Abort", output);
+            Assert.EndsWith("FAIL", output.Trim());
+        }
+    }
+}
