@@ -21,6 +21,8 @@ namespace Tests.Part004Conditions
         public static void Drive<T>(Action open, Action<T> drive) where T : Form
         {
             Exception error = null;
+            // Only a form that this dialog opens is driven, not one an earlier test left open.
+            var before = Application.OpenForms.Cast<Form>().ToList();
             var thread = new Thread(() =>
             {
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -28,7 +30,7 @@ namespace Tests.Part004Conditions
                 int ticks = 0;
                 timer.Tick += (s, e) =>
                 {
-                    var form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    var form = Application.OpenForms.OfType<T>().FirstOrDefault(f => !before.Contains(f));
                     if (++ticks > 100)
                     {
                         timer.Stop();
@@ -49,7 +51,8 @@ namespace Tests.Part004Conditions
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            thread.Join();
+            if (!thread.Join(60000))
+                throw new TimeoutException(typeof(T).Name + " did not close");
             if (error != null)
                 throw new Exception("Dialog drive failed", error);
         }
