@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml.Serialization;
 using RALNOZA.QTMInterface;
 using RALNOZA.QsprTestObjects;
+using RALNOZA.QsprTestObjects.Loops;
 using RALNOZA.QsprTestObjects.Registry;
 using RALNOZA.QsprTestObjects.Tests.Base;
 
@@ -18,6 +19,7 @@ namespace RALNOZA.QTMApplication
     {
         public readonly Scheduler Scheduler = new Scheduler();
         private readonly MessageDelegate onMessage;
+        private readonly ScenarioHandler scenarioHandler = new ScenarioHandler();
         private RootTest root;
 
         /// <summary>
@@ -27,11 +29,16 @@ namespace RALNOZA.QTMApplication
         /// </summary>
         public TestManagerHost(MessageDelegate onMessage, TextOutDelegate onTextOut)
         {
-            this.onMessage = onMessage;
+            this.onMessage = (msgType, message) =>
+            {
+                HandOnLoopMessage(msgType, message);
+                onMessage(msgType, message);
+            };
             Scheduler.Registry = new QTMRegistry(Scheduler);
+            Scheduler.QTMData.scenarioHandler = scenarioHandler;
             Scheduler.QTMData.messageQueue = new ArrayList();
-            Scheduler.SetMessageDelegate(onMessage);
-            Scheduler.TestMsgBroadCaster.SetMessageDelegate(onMessage);
+            Scheduler.SetMessageDelegate(this.onMessage);
+            Scheduler.TestMsgBroadCaster.SetMessageDelegate(this.onMessage);
             Scheduler.TestMsgBroadCaster.SetTextOutDelegate(onTextOut);
             Scheduler.KernelMgr.InitializeScriptKernel(Scheduler.TestMsgBroadCaster);
             Scheduler.KernelMgr.InitializeDotNetKernel(Scheduler.TestMsgBroadCaster);
@@ -84,6 +91,19 @@ namespace RALNOZA.QTMApplication
             root.CreateParent(null);
             Scheduler.RootFolder = root;
             root.GetSetNumberOfTests();
+        }
+
+        /// <summary>
+        /// The scheduler sends each loop value of an iteration (TST_LoopStructFinally) and the end
+        /// of the iteration (TST_LoopOnScenarioDone); the scenario handler keeps from them the
+        /// loop details that the don't-run conditions of inner loops are checked against.
+        /// </summary>
+        private void HandOnLoopMessage(TestMsgType msgType, TestMessage message)
+        {
+            if (msgType == TestMsgType.TST_LoopStructFinally)
+                scenarioHandler.ProcessMessage(TestMsgType.IM_LoopStart, message, root);
+            else if (msgType == TestMsgType.TST_LoopOnScenarioDone)
+                scenarioHandler.ProcessMessage(TestMsgType.IM_LoopEnd, message, root);
         }
 
         /// <summary>

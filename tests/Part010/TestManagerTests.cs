@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using RALNOZA.QTMApplication;
 using Xunit;
 
@@ -30,7 +31,21 @@ namespace Tests.Part010
             Assert.Contains("TestDone Example.Power supply.MeasurePower: Passed power=2.5", output);
             Assert.Contains("TestDone Example.Power supply.CheckSerialNumber: Passed", output);
             Assert.Contains("TestDone Example.Example.sh: Passed Length=5", output);
+            Assert.Contains("TestDone Example.Example.vi: Passed Echo=LabVIEW says hello", output);
             Assert.EndsWith("PASS", output.Trim());
+        }
+
+        [Fact]
+        public void RunLoopInLoop_InnerDontRunRowNamingTheOuterLoopValue_SkipsOnlyThatOuterIteration()
+        {
+            // Loops.xtt: folder Outer (count 3) / folder Inner (count 1, don't-run row "Outer=2") / Example.sh.
+            string tree = Path.Combine(Path.GetDirectoryName(Exe), "..", "..", "..", "tests", "Part010", "Loops.xtt");
+            Assert.Equal(0, RunTree(tree, out string output));
+            var steps = output.Split('\n').Select(l => l.Trim())
+                .Where(l => l == "TST_LoopStructFinally Loops.Outer" || l.StartsWith("TST_LoopIterationSkipped") || l.StartsWith("TestDone"));
+            Assert.Equal(new[] { "TST_LoopStructFinally Loops.Outer", "TestDone Loops.Outer.Inner.Example.sh: Passed Length=5",
+                "TST_LoopStructFinally Loops.Outer", "TST_LoopIterationSkipped Loops.Outer.Inner",
+                "TST_LoopStructFinally Loops.Outer", "TestDone Loops.Outer.Inner.Example.sh: Passed Length=5" }, steps);
         }
 
         [Fact]
