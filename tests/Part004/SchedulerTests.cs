@@ -26,7 +26,7 @@ namespace Tests.Part004
     public class SchedulerTests
     {
         static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(SchedulerTests).Assembly.CodeBase).LocalPath);
-        static readonly string SampleDll = Path.Combine(Bin, "SampleTests.dll");
+        static readonly string SampleDll = Hosting.SampleDll;
 
         /// <summary>
         /// A scheduler with its registry, kernels and host delegates, recording every message.
@@ -38,26 +38,20 @@ namespace Tests.Part004
 
             public Host()
             {
-                TraceMessage.TraceDirectory = Path.GetTempPath();
-                GlobalStatus.SuppressAllMessagesMode = true;
-                MessageDelegate toHost = (type, m) => { lock (Messages) Messages.Add(new KeyValuePair<TestMsgType, TestMessage>(type, m)); };
-                Scheduler.Registry = new QTMRegistry(Scheduler);
-                Scheduler.SetMessageDelegate(toHost);
-                Scheduler.TestMsgBroadCaster.SetMessageDelegate(toHost);
+                Hosting.Start(Scheduler, ToHost);
                 Scheduler.KernelMgr.InitializeDotNetKernel(Scheduler.TestMsgBroadCaster);
                 Scheduler.KernelMgr.InitializeScriptKernel(Scheduler.TestMsgBroadCaster);
                 Scheduler.KernelMgr.InitializeLabVIEWKernel(Scheduler.TestMsgBroadCaster);
             }
 
+            void ToHost(TestMsgType type, TestMessage m)
+            {
+                lock (Messages) Messages.Add(new KeyValuePair<TestMsgType, TestMessage>(type, m));
+            }
+
             public bool Run(RootTest root)
             {
-                root.Scheduler = Scheduler;
-                root.SetMessageDelegate((type, m) => { lock (Messages) Messages.Add(new KeyValuePair<TestMsgType, TestMessage>(type, m)); });
-                root.CreateParent(null);
-                Scheduler.RootFolder = root;
-                root.GetSetNumberOfTests();
-                Assert.True(Scheduler.Registry.LoadContainers(root));
-                return Scheduler.ScheduleTests(root, Scheduler.TestingType.GoNoGo);
+                return Hosting.Run(Scheduler, root, ToHost);
             }
 
             public TestMessage Done(string testName)
@@ -66,26 +60,14 @@ namespace Tests.Part004
             }
         }
 
-        /// <summary>The parameters the .NET kernel declares for a test method's arguments.</summary>
-        static object KernelParameters(string testName)
-        {
-            var kernel = new DotNetKernel(new QSPREnvironment(Guid.NewGuid().ToString()));
-            string list = "";
-            bool hide = false;
-            Assert.True(kernel.LoadTestDLL(SampleDll, ref list, false, ref hide));
-            object all = null;
-            kernel.GetAllParamInfo(SampleDll, testName, ref all);
-            return ((object[])all)[0];
-        }
-
         [Fact]
         public void GoNoGo_FolderOfTwoDotNetTests_ReportsEachResultToTheHost()
         {
             var root = new RootTest("Unit");
             var folder = new FolderTest("Group 1");
-            var measure = new DotNetTest(SampleDll, "SampleTests.SampleTest.Measure", KernelParameters("SampleTests.SampleTest.Measure"));
+            var measure = new DotNetTest(SampleDll, "SampleTests.SampleTest.Measure", Hosting.KernelParameters("SampleTests.SampleTest.Measure"));
             measure.Properties.Parameters.GetParameter("voltage").Value = "3";
-            var check = new DotNetTest(SampleDll, "SampleTests.SampleTest.Check", KernelParameters("SampleTests.SampleTest.Check"));
+            var check = new DotNetTest(SampleDll, "SampleTests.SampleTest.Check", Hosting.KernelParameters("SampleTests.SampleTest.Check"));
             check.Properties.Parameters.GetParameter("value").Value = "0";
             folder.Add(measure);
             folder.Add(check);

@@ -9,6 +9,7 @@ using RALNOZA.QsprTestObjects.Registry;
 using RALNOZA.QsprTestObjects.Tests.Base;
 using RALNOZA.QsprTestObjects.Tests.Script;
 using RALNOZA.QTMInterface;
+using Tests.Part004;
 using Xunit;
 
 namespace Tests.Part004Conditions
@@ -27,14 +28,10 @@ namespace Tests.Part004Conditions
 
         public TreeRun()
         {
-            TraceMessage.TraceDirectory = Path.GetTempPath();
-            GlobalStatus.SuppressAllMessagesMode = true;
             Directory.CreateDirectory(dir);
             shell = Path.Combine(dir, "sh.exe");
             File.Copy("/bin/sh", shell);
-            Scheduler.Registry = new QTMRegistry(Scheduler);
-            Scheduler.SetMessageDelegate(Record);
-            Scheduler.TestMsgBroadCaster.SetMessageDelegate(Record);
+            Hosting.Start(Scheduler, Record);
             Scheduler.KernelMgr.InitializeScriptKernel(Scheduler.TestMsgBroadCaster);
         }
 
@@ -69,13 +66,7 @@ namespace Tests.Part004Conditions
 
         public bool Run(RootTest root)
         {
-            root.Scheduler = Scheduler;
-            root.SetMessageDelegate(Record);
-            root.CreateParent(null);
-            Scheduler.RootFolder = root;
-            root.GetSetNumberOfTests();
-            Assert.True(Scheduler.Registry.LoadContainers(root));
-            return Scheduler.ScheduleTests(root, Scheduler.TestingType.GoNoGo);
+            return Hosting.Run(Scheduler, root, Record);
         }
 
         /// <summary>Names of the tests reported done, in order.</summary>

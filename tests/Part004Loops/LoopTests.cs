@@ -14,6 +14,7 @@ using RALNOZA.QsprTestObjects.Tests.DotNet;
 using RALNOZA.QTMDotNetKernel;
 using RALNOZA.QTMDotNetKernelInterface.Environment;
 using RALNOZA.QTMInterface;
+using Tests.Part004;
 using Xunit;
 
 namespace Tests.Part004Loops
@@ -24,7 +25,7 @@ namespace Tests.Part004Loops
     [Collection("Part004Loops")]
     public class LoopTests
     {
-        static readonly string SampleDll = Path.Combine(Path.GetDirectoryName(new Uri(typeof(LoopTests).Assembly.CodeBase).LocalPath), "SampleTests.dll");
+        static readonly string SampleDll = Hosting.SampleDll;
 
         /// <summary>
         /// Root / folder "Loop" / Measure(voltage), Check(value). Each test run is recorded as "M" + voltage, or
@@ -42,16 +43,12 @@ namespace Tests.Part004Loops
 
             public Tree()
             {
-                TraceMessage.TraceDirectory = Path.GetTempPath();
-                GlobalStatus.SuppressAllMessagesMode = true;
+                Hosting.Start(Scheduler, ToHost);
                 var folder = new FolderTest("Loop");
-                folder.Add(new DotNetTest(SampleDll, "SampleTests.SampleTest.Measure", KernelParameters("SampleTests.SampleTest.Measure")));
-                folder.Add(new DotNetTest(SampleDll, "SampleTests.SampleTest.Check", KernelParameters("SampleTests.SampleTest.Check")));
+                folder.Add(new DotNetTest(SampleDll, "SampleTests.SampleTest.Measure", Hosting.KernelParameters("SampleTests.SampleTest.Measure")));
+                folder.Add(new DotNetTest(SampleDll, "SampleTests.SampleTest.Check", Hosting.KernelParameters("SampleTests.SampleTest.Check")));
                 Root.Add(folder);
                 Check.Properties.Parameters.GetParameter("value").Value = "1";
-                Scheduler.Registry = new QTMRegistry(Scheduler);
-                Scheduler.SetMessageDelegate(ToHost);
-                Scheduler.TestMsgBroadCaster.SetMessageDelegate(ToHost);
                 Scheduler.KernelMgr.InitializeDotNetKernel(Scheduler.TestMsgBroadCaster);
             }
 
@@ -98,13 +95,7 @@ namespace Tests.Part004Loops
 
             public bool Run()
             {
-                Root.Scheduler = Scheduler;
-                Root.SetMessageDelegate(ToHost);
-                Root.CreateParent(null);
-                Scheduler.RootFolder = Root;
-                Root.GetSetNumberOfTests();
-                Assert.True(Scheduler.Registry.LoadContainers(Root));
-                return Scheduler.ScheduleTests(Root, Scheduler.TestingType.GoNoGo);
+                return Hosting.Run(Scheduler, Root, ToHost);
             }
 
             /// <summary>Saves the tree and opens it again, as the program does with a tree file.</summary>
@@ -115,17 +106,6 @@ namespace Tests.Part004Loops
                 serializer.Serialize(text, Root);
                 Root = (RootTest)serializer.Deserialize(new StringReader(text.ToString()));
             }
-        }
-
-        static object KernelParameters(string testName)
-        {
-            var kernel = new DotNetKernel(new QSPREnvironment(Guid.NewGuid().ToString()));
-            string list = "";
-            bool hide = false;
-            Assert.True(kernel.LoadTestDLL(SampleDll, ref list, false, ref hide));
-            object all = null;
-            kernel.GetAllParamInfo(SampleDll, testName, ref all);
-            return ((object[])all)[0];
         }
 
         [Fact]
