@@ -1205,6 +1205,7 @@ namespace RALNOZA.QsprTestObjects
             try
             {
                 GlobalStatus.TestRunning = true;
+                ResetRerun();
                 // The test count is sent as the message payload so that the UI can size its
                 // progress display.
                 object count = tests.QueueTestCount(0, new ArrayList());
@@ -2364,6 +2365,7 @@ namespace RALNOZA.QsprTestObjects
                     else
                         skip |= currentStatus;
                 }
+                andcounter++;
                 choice = previouswasandmarker;//set the marker for next operation
                 dontRunCondition = dontRunCondition.Remove(0, index1 + 1).Trim();
             }

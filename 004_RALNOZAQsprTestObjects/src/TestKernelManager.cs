@@ -169,7 +169,7 @@ namespace RALNOZA.QsprTestObjects
             try
             {
                 if (HiveKernel == null && !InitializeHiveKernel())
-                    return false;
+                    throw new System.InvalidOperationException(testDLL + ": the Hive kernel could not be created");
                 string tests = "";
                 // An empty third list means Hive gave no separate test list, so the tests are
                 // hidden and ListOfTests keeps what the kernel wrote into it.

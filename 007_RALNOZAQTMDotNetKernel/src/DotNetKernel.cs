@@ -623,15 +623,15 @@ namespace RALNOZA.QTMDotNetKernel
                 // A result that reads exactly SKIP, FAILED or PASSED is taken as that result
                 // directly. Any other text is checked against the fail pattern: at least one match
                 // means failed, and no match means passed.
-                if( strResult == TestResult.SKIP.ToString() )
+                if( strResult == nameof(TestResult.SKIP) )
                 {
                     return (int)TestResult.SKIP;
                 }
-                else if( strResult == TestResult.FAILED.ToString() )
+                else if( strResult == nameof(TestResult.FAILED) )
                 {
                     return (int)TestResult.FAILED;
                 }
-                else if( strResult == TestResult.PASSED.ToString() )
+                else if( strResult == nameof(TestResult.PASSED) )
                 {
                     return (int)TestResult.PASSED;
                 }

@@ -83,12 +83,14 @@ namespace Tests.Part003
         }
 
         [Fact]
-        public void RegexUtilityCopiesNamedGroups()
+        public void RegexUtilityCopiesNamedAndNumberedGroups()
         {
             var values = new Dictionary<string, string>();
 
             Assert.True(RegexUtility.ExtractParameters(@"Date: (?<Date>\d+-\w+-\d+)", "Death Date: 26-Dec-2012", values));
             Assert.Equal("26-Dec-2012", values["Date"]);
+            Assert.True(RegexUtility.ExtractParameters(@"SN(?<7>\d+)", "unit SN4711", values));
+            Assert.Equal("4711", values["7"]);
             Assert.False(RegexUtility.ExtractParameters(@"Date: (?<Date>\d+)", "no date", values));
         }
     }

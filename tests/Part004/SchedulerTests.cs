@@ -88,6 +88,29 @@ namespace Tests.Part004
         }
 
         [Fact]
+        public void RerunFailed_RunsOnlyTheFailedTest_AndADebugRunAfterItRunsEveryTest()
+        {
+            var root = new RootTest("Unit");
+            var folder = new FolderTest("Group 1");
+            folder.Add(new DotNetTest(SampleDll, "SampleTests.SampleTest.Measure", Hosting.KernelParameters("SampleTests.SampleTest.Measure")));
+            var check = new DotNetTest(SampleDll, "SampleTests.SampleTest.Check", Hosting.KernelParameters("SampleTests.SampleTest.Check"));
+            check.Properties.Parameters.GetParameter("value").Value = "0";
+            folder.Add(check);
+            root.Add(folder);
+            var host = new Host();
+            Assert.False(host.Run(root));
+            Func<string[]> done = () => host.Messages.Where(m => m.Key == TestMsgType.TestDone).Select(m => m.Value.Message).ToArray();
+
+            host.Messages.Clear();
+            host.Scheduler.ScheduleTests(root, Scheduler.TestingType.GoNoGo, true);
+            Assert.Equal(new[] { "Check" }, done());
+
+            host.Messages.Clear();
+            host.Scheduler.ScheduleTests(folder, Scheduler.TestingType.Debug);
+            Assert.Equal(new[] { "Measure", "Check" }, done());
+        }
+
+        [Fact]
         public void GoNoGo_ScriptTestInTree_RunsTheScriptAndTakesItsOutput()
         {
             string dir = Path.Combine(Path.GetTempPath(), "part004_" + Guid.NewGuid().ToString("N"));
@@ -146,13 +169,19 @@ namespace Tests.Part004
         }
 
         [Fact]
-        public void HiveKernel_WithoutCom_IsReportedAndNotCreated()
+        public void HiveKernel_WithoutCom_IsReportedAndNotCreated_AndItsContainersAreReported()
         {
             var host = new Host();
 
             Assert.False(host.Scheduler.KernelMgr.InitializeHiveKernel());
 
             Assert.Contains(host.Messages, m => m.Key == TestMsgType.TST_DebugMessage && m.Value.Message.StartsWith("The Hive kernel could not be created"));
+
+            // A Hive container is then refused and reported like a container of another kernel.
+            string list = "";
+            bool hide = false;
+            Assert.False(host.Scheduler.KernelMgr.LoadHiveTest(SampleDll, ref list, ref hide));
+            Assert.Contains(SampleDll + ": the Hive kernel could not be created", File.ReadAllText(TraceMessage.SuppressedMsgLogFile));
         }
     }
 }

@@ -186,7 +186,8 @@ namespace Tests.Part004Loops
 
             var rows = tree.Folder.FolderProperties.Scenarios;
             rows.Condition.Enabled = false;
-            rows.DontRunCondition[1] = "SkipRow=1";
+            // Terms joined by "|": the row is skipped when any of them holds, the first as well.
+            rows.DontRunCondition[1] = "SkipRow=1|SkipRow=2|SkipRow=3";
             rows.ConditionCheck[2] = false;
             tree.Scheduler.Env.GlobalVariable.SetGlobalVariable("SkipRow", "1");
             tree.Runs.Clear();

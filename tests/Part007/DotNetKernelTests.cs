@@ -85,7 +85,7 @@ namespace Tests.Part007
             string[] parts = list.Split(DotNetKernel.TEST_SEP);
             Assert.Equal(2, parts.Length);
             var tests = parts[0].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal(new[] { "Check", "Measure", "Throw" }.Select(m => "SampleTests.SampleTest." + m), tests.OrderBy(t => t));
+            Assert.Equal(new[] { "Check", "Measure", "Throw", "Verdict" }.Select(m => "SampleTests.SampleTest." + m), tests.OrderBy(t => t));
             Assert.Contains("SampleTests.SampleTest.Setup", parts[1].Split(','));
             Assert.True(hide);
         }
@@ -106,6 +106,14 @@ namespace Tests.Part007
         public void FailingReturnGivesFail()
         {
             var r = Run(LoadedKernel(), "SampleTests.SampleTest.Check", Inputs(new[] { "value", "0", "Input", "Int" }));
+
+            Assert.Equal((int)TestResult.FAIL, r.Item1);
+        }
+
+        [Fact]
+        public void ResultTextFailedGivesFailThoughTheFailPatternDoesNotMatch()
+        {
+            var r = Run(LoadedKernel(), "SampleTests.SampleTest.Verdict", Inputs(new[] { "text", "FAILED", "Input", "String" }));
 
             Assert.Equal((int)TestResult.FAIL, r.Item1);
         }
@@ -205,7 +213,7 @@ namespace Tests.Part007
 
             Assert.Null(failure);
             Assert.True(ok);
-            Assert.Equal(new[] { "Check", "Measure", "Setup", "Throw" }.Select(m => "SampleTests.SampleTest." + m),
+            Assert.Equal(new[] { "Check", "Measure", "Setup", "Throw", "Verdict" }.Select(m => "SampleTests.SampleTest." + m),
                 chosen.Keys.Cast<string>().OrderBy(k => k));
             Assert.Equal(false, Columns(chosen[Measure])["Gain"][12]);
         }

@@ -38,6 +38,12 @@ namespace SampleTests
             return value > 0;
         }
 
+        /// <summary>Returns its text, which the kernel reads as the result.</summary>
+        public string Verdict(string text)
+        {
+            return text;
+        }
+
         /// <summary>Always throws InvalidOperationException("Sample failure").</summary>
         public void Throw()
         {

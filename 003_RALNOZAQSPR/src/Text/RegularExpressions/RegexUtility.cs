@@ -42,7 +42,7 @@ namespace RALNOZA.QSPR.Text.RegularExpressions
             {
                 // Existing keys in outParameters are overwritten, and keys from earlier calls are
                 // kept.
-                outParameters[groupNames[index]] = match.Groups[index].Value;
+                outParameters[groupNames[index]] = match.Groups[groupNames[index]].Value;
             }
 
             return true;
