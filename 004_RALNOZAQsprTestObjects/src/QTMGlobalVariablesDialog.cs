@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using RALNOZA.GlobalVariableManager;
 
@@ -51,9 +49,7 @@ namespace RALNOZA.QsprTestObjects
 
         private void LoadGlobalVariables()
         {
-            List<string> names = QTMGlobalVariable.GVariables.Keys.Cast<object>().Select(k => k.ToString()).ToList();
-            names.Sort(StringComparer.OrdinalIgnoreCase);
-            listGlobalVariables.Items.AddRange(names.ToArray());
+            listGlobalVariables.Items.AddRange(QTMGlobalVariable.SortedGVNames);
         }
 
         private void InitializeComponent()

@@ -164,13 +164,26 @@ namespace EvdaTra
         }
 
         /// <summary>
-        /// Runs the DUT's tree (MITAVIKIntegration.DoWork) on a worker thread.
+        /// Runs the DUT's tree (MITAVIKIntegration.DoWork) on a worker thread. A run that ends in
+        /// an error leaves the DUT running: it is stopped once DoWork returns.
         /// </summary>
         private void Execute(int dut)
         {
             EnableExecute(dut, RunState.Stop);
             UpdateState(dut, RunState.Run);
-            Thread worker = new Thread(duts[dut - 1].DoWork);
+            Thread worker = new Thread(delegate ()
+            {
+                duts[dut - 1].DoWork();
+                OnWindowThread(delegate
+                {
+                    if (!executeButtons[dut - 1].Enabled)
+                    {
+                        UpdateState(dut, RunState.Stop);
+                        EnableExecute(dut, RunState.Run);
+                        RunNext(dut);
+                    }
+                });
+            });
             worker.Name = "DUT " + dut;
             worker.IsBackground = true;
             worker.Start();

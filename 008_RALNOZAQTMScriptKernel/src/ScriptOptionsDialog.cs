@@ -216,8 +216,8 @@ namespace RALNOZA.QTMScriptKernel
 		}
 
 		/// <summary>
-		/// Fills every cell of a new row so that later Value.ToString() calls in validation never
-		/// hit a null. The first IO and data types ("Input", "int") are the defaults.
+		/// Fills every cell of a new row. The first IO and data types ("Input", "int") are the
+		/// defaults.
 		/// </summary>
 		private void paramGrid_RowsAdded(object sender, System.Windows.Forms.DataGridViewRowsAddedEventArgs e)
 		{
@@ -389,14 +389,18 @@ namespace RALNOZA.QTMScriptKernel
         }
 
 		/// <summary>
-		/// Checks one row and may change it in place: invalid input limits are cleared, and an
-		/// invalid output value is replaced with DEFAULT_OUTPUT_VALUE. A Yes answer in a dialog
+		/// Checks one row and may change it in place: empty cells take the new row's defaults,
+		/// invalid input limits are cleared, and an invalid output value is replaced with
+		/// DEFAULT_OUTPUT_VALUE. A Yes answer in a dialog
 		/// means Ignore, No means Cancel. Any exception counts as Valid.
 		/// </summary>
 		private RowResult CheckRowResult(DataGridViewRow row)
 		{
 			try
 			{
+				foreach (DataGridViewCell cell in row.Cells)
+					if (cell.Value == null)
+						cell.Value = cell.OwningColumn.Name == IO_TYPE ? IOTypes[0] : cell.OwningColumn.Name == DATA_TYPE ? DataTypes[0] : "";
 				string Name = row.Cells[NAME].Value.ToString().Trim();
 				if (Name.Length == 0)
 				{

@@ -95,6 +95,7 @@ namespace Tests.Part004Loops
 
         static string SuppressedMessages()
         {
+            if (TraceMessage.SuppressedMsgLogFile == null) return "";
             using (var reader = new StreamReader(new FileStream(TraceMessage.SuppressedMsgLogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 return reader.ReadToEnd();
         }
@@ -157,6 +158,41 @@ namespace Tests.Part004Loops
                 Assert.Equal(ConditionType.TestResult, scenarios.Condition.Conditions.Single().TestConditionType);
             }
             Assert.Equal("Result of Check is Failed", Stored.Condition.Conditions.Single().ConditionString);
+        }
+
+        [Fact]
+        public void OkOnTheModalDialog_ClosesWithoutTheUnsavedWarning()
+        {
+            form = new LoopSetup { LoopFolder = folder };
+            form.Shown += (s, e) =>
+            {
+                Add("Measure", "voltage", "radioSSS", "textSSS", "1,3,1", "Volt");
+                Get<Button>("btnOK").PerformClick();
+            };
+            string before = SuppressedMessages();
+
+            Assert.Equal(DialogResult.OK, form.ShowDialog());
+            Assert.DoesNotContain("All unsaved information will be lost", SuppressedMessages().Substring(before.Length));
+        }
+
+        [Fact]
+        public void LoopCountFromGV_PicksAVariableOfTheScheduler()
+        {
+            root.Scheduler.Env.GlobalVariable.SetGlobalVariable("LoopTimes", "3");
+            Open();
+            Get<CheckBox>("chkLoopCountFromGV").Checked = true;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (o, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<QTMGlobalVariablesDialog>().FirstOrDefault();
+                if (dialog == null) return;
+                timer.Stop();
+                Field<ListBox>(dialog, "listGlobalVariables").SelectedItem = "LoopTimes";
+                Field<Button>(dialog, "btnOk").PerformClick();
+            };
+            timer.Start();
+            Get<Button>("btnSelectCountGV").PerformClick();
+            Assert.Equal("LoopTimes", Get<ComboBox>("cmbLoopCount").Text);
         }
 
         [Fact]

@@ -83,5 +83,31 @@ namespace Tests.Part005
             Assert.Equal(new[] { "RFCAL RF calibration FAILED", "MM Multimode PASSED" }, rows);
             Assert.Contains("Tree completed with result: FAILED", Pane(form, MainForm.TargetWindow.KERNEL));
         }
+
+        [Fact]
+        public void ADutWhoseRunEndsInAnError_CanBeExecutedAgain()
+        {
+            string cwd = Directory.GetCurrentDirectory();
+            MITAVIKIntegration dut = new MITAVIKIntegration();
+            MainForm form = new MainForm(new[] { dut });
+            CysaZa_Integration_Setting settings = Program.ReadSettings(Path.Combine(StationFolder, Program.DEFAULT_SETTINGS_FILE));
+            settings.XTT = Path.Combine(Path.GetTempPath(), "Part005_missing.xtt");
+            Program.SetUp(dut, 1, settings, StationFolder, form);
+            form.Show();
+            Button execute = (Button)form.Controls.Find("execute1", true)[0];
+            execute.PerformClick();
+            // The run's error is shown in a message box on the DUT's thread: it is closed there.
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!execute.Enabled && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray())
+                    box.BeginInvoke((MethodInvoker)box.Close);
+                Thread.Sleep(100);
+            }
+            Directory.SetCurrentDirectory(cwd);
+            Assert.True(execute.Enabled);
+            Assert.Equal("Stopped", form.Controls.Find("state1", true)[0].Text);
+        }
     }
 }

@@ -95,5 +95,29 @@ namespace Tests.Part008
             Assert.Equal("9", result[3, 1]);
             Assert.Equal("Output", result[4, 3]);
         }
+
+        [Fact]
+        public void ScriptOptionsDialog_RowTypedIntoTheNewRow_TakesTheDefaultTypes()
+        {
+            var dialog = new ScriptOptionsDialog(null);
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var grid = (DataGridView)typeof(ScriptOptionsDialog).GetField("paramGrid", flags).GetValue(dialog);
+            var ok = (Button)typeof(ScriptOptionsDialog).GetField("btnOk", flags).GetValue(dialog);
+            dialog.Shown += (s, e) =>
+            {
+                foreach (var typed in new[] { "Name=Text", "Value=5" })
+                {
+                    grid.CurrentCell = grid.Rows[0].Cells[typed.Split('=')[0]];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = typed.Split('=')[1];
+                    grid.EndEdit();
+                }
+                ok.PerformClick();
+            };
+
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+            var result = (object[,])dialog.Parameters;
+            Assert.Equal(new object[] { "Text", "int", "5", "Input" }, new[] { result[0, 0], result[1, 0], result[3, 0], result[4, 0] });
+        }
     }
 }

@@ -430,8 +430,8 @@ namespace RALNOZA.QsprTestObjects.Loops
                 status.LoopSelectionChanged = true;
             }
 
-            DialogResult = DialogResult.OK;
             okPressed = true;
+            DialogResult = DialogResult.OK;
             Close();
         }
 
