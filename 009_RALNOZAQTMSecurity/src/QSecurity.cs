@@ -299,10 +299,13 @@ namespace RALNOZA.QTMSecurity
 
         private static string GetConfigFilePath()
         {
-            if (!Directory.Exists(SECURITY_CONFIG_FOLDER))
-                Directory.CreateDirectory(SECURITY_CONFIG_FOLDER);
+            // Where a drive letter roots no path (Mono), the folder is taken beside the program and with the
+            // platform's separator: Directory and File would keep the backslashes in one name, FileStream not.
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SECURITY_CONFIG_FOLDER.Replace('\\', Path.DirectorySeparatorChar));
+            if (!Directory.Exists(folder))
+                Directory.CreateDirectory(folder);
 
-            return Path.Combine(SECURITY_CONFIG_FOLDER, SECURITY_CONFIG_FILE);
+            return Path.Combine(folder, SECURITY_CONFIG_FILE);
         }
 
         private static void LoadSecurityConfig()

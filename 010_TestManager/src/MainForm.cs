@@ -6,6 +6,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using RALNOZA.QTMInterface;
 using RALNOZA.QTMScriptKernel;
+using RALNOZA.QTMSecurity;
+using RALNOZA.QsprShared.Dialogs;
+using RALNOZA.QsprShared.GlobalData;
 using RALNOZA.QsprTestObjects;
 using RALNOZA.QsprTestObjects.Registry;
 using RALNOZA.QsprTestObjects.Tests.Base;
@@ -68,7 +71,24 @@ namespace RALNOZA.QTMApplication
                 new ToolStripMenuItem("Run", null, (s, e) => BeginInvoke(new Action(() => Run(host.Root, Scheduler.TestingType.GoNoGo, false)))),
                 new ToolStripMenuItem("Rerun failed", null, (s, e) => BeginInvoke(new Action(() => Run(host.Root, Scheduler.TestingType.GoNoGo, true)))),
                 new ToolStripMenuItem("Run selected", null, (s, e) => BeginInvoke(new Action(() => Run(SelectedFolder, Scheduler.TestingType.Debug, false)))),
-                new ToolStripMenuItem("Stop", null, (s, e) => host.Scheduler.GlobalStatus.Stop = true)));
+                new ToolStripMenuItem("Resume", null, (s, e) => host.Scheduler.GlobalStatus.Pause = false),
+                new ToolStripMenuItem("Stop", null, (s, e) => Stop())));
+            ToolStripMenuItem enableSecurity = new ToolStripMenuItem("Security enabled", null, (s, e) => QSecurity.EnableSecurity(QSecurity.IsSecurityDisabled));
+            ToolStripMenuItem passwordMode = new ToolStripMenuItem("Password mode", null, (s, e) => OnPasswordMode());
+            ToolStripMenuItem groupMode = new ToolStripMenuItem("Windows-group mode", null,
+                (s, e) => { if (!QSecurity.SwitchToWindowsGroupMode()) Refuse("Only an engineer in password mode can switch to Windows-group mode."); });
+            ToolStripMenuItem security = new ToolStripMenuItem("Security", null,
+                new ToolStripMenuItem("Log in", null, (s, e) => OnLogin()),
+                new ToolStripMenuItem("Log out", null, (s, e) => { if (QSecurity.IsPasswordMode) QSecurity.PasswordLogout(); else QSecurity.Logout(); }),
+                new ToolStripMenuItem("Change password", null, (s, e) => OnChangePassword()),
+                enableSecurity, passwordMode, groupMode);
+            security.DropDownOpening += (s, e) =>
+            {
+                enableSecurity.Checked = !QSecurity.IsSecurityDisabled;
+                passwordMode.Checked = QSecurity.IsPasswordMode;
+                groupMode.Checked = !QSecurity.IsPasswordMode;
+            };
+            menu.Items.Add(security);
             Controls.Add(main);
             Controls.Add(menu);
             MainMenuStrip = menu;
@@ -80,8 +100,15 @@ namespace RALNOZA.QTMApplication
             };
 
             host = new TestManagerHost(OnMessage, OnTextOut);
+            host.Scheduler.GlobalStatus.RunningStatusChangedEvent += state =>
+            {
+                if (state == GlobalStatus.RunningStateChanged.Pause && host.Scheduler.GlobalStatus.Pause)
+                    OnTextOut("Run", "Paused: Run > Resume goes on, Run > Stop ends the run", TraceLevel.Info, false);
+            };
+            QSecurity.UserAccessLevelChanged += OnUserAccessLevelChanged;
+            FormClosed += (s, e) => QSecurity.UserAccessLevelChanged -= OnUserAccessLevelChanged;
             if (treeFile != null)
-                host.Open(treeFile);
+                Open(treeFile);
             ShowTree();
         }
 
@@ -98,9 +125,25 @@ namespace RALNOZA.QTMApplication
             get { return SelectedTest as FolderTest ?? SelectedTest.Parent; }
         }
 
+        /// <summary>
+        /// The title names the open tree and the user's access level.
+        /// </summary>
+        private void ShowTitle()
+        {
+            Text = "Test Manager - " + host.TreeFileName + " [" + QSecurity.UserAccessLevel + "]";
+        }
+
+        private void OnUserAccessLevelChanged(object sender, UserAccessLevelChangedEventArgs e)
+        {
+            if (InvokeRequired)
+                BeginInvoke(new Action(ShowTitle));
+            else
+                ShowTitle();
+        }
+
         private void ShowTree()
         {
-            Text = "Test Manager - " + host.TreeFileName;
+            ShowTitle();
             treeView.Nodes.Clear();
             nodes.Clear();
             treeView.Nodes.Add(CreateNode(host.Root));
@@ -137,10 +180,24 @@ namespace RALNOZA.QTMApplication
         private void OnOpen()
         {
             OpenFileDialog dialog = new OpenFileDialog { Filter = "Test trees (*.xtt)|*.xtt|All files (*.*)|*.*" };
-            if (!running && dialog.ShowDialog(this) == DialogResult.OK)
-            {
-                host.Open(dialog.FileName);
+            if (!running && dialog.ShowDialog(this) == DialogResult.OK && Open(dialog.FileName))
                 ShowTree();
+        }
+
+        /// <summary>
+        /// Opens a tree file; a file that is not a tree is reported and the open tree stays.
+        /// </summary>
+        private bool Open(string fileName)
+        {
+            try
+            {
+                host.Open(fileName);
+                return true;
+            }
+            catch (Exception e)
+            {
+                new ExceptionDialog(e).Show();
+                return false;
             }
         }
 
@@ -221,6 +278,59 @@ namespace RALNOZA.QTMApplication
             }
             propertyGrid.Refresh();
             parameterGrid.Refresh();
+        }
+
+        /// <summary>
+        /// Stops the run; a paused run goes on to its end.
+        /// </summary>
+        private void Stop()
+        {
+            host.Scheduler.GlobalStatus.Stop = true;
+            host.Scheduler.GlobalStatus.Pause = false;
+        }
+
+        /// <summary>
+        /// The shortest password prompt: a hidden text box and OK. Returns null when it is closed.
+        /// </summary>
+        private string AskPassword(string caption)
+        {
+            TextBox password = new TextBox { Dock = DockStyle.Top, UseSystemPasswordChar = true };
+            Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+            using (Form prompt = new Form { Text = caption, ClientSize = new Size(300, 50), AcceptButton = ok, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent })
+            {
+                prompt.Controls.Add(password);
+                prompt.Controls.Add(ok);
+                return prompt.ShowDialog(this) == DialogResult.OK ? password.Text : null;
+            }
+        }
+
+        private void Refuse(string text)
+        {
+            AppMessageDialog.Show(this, text, "Security", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        private void OnLogin()
+        {
+            string password = AskPassword("Password");
+            if (password != null && !QSecurity.PasswordLogin(password))
+                Refuse("Wrong password.");
+        }
+
+        private void OnChangePassword()
+        {
+            string oldPassword = AskPassword("Old password");
+            string newPassword = oldPassword == null ? null : AskPassword("New password");
+            string confirm = newPassword == null ? null : AskPassword("Confirm the new password");
+            if (confirm != null && !QSecurity.ChangePassword(oldPassword, newPassword, confirm))
+                Refuse("The password is not changed: it needs an engineer, the old password and the new one twice.");
+        }
+
+        private void OnPasswordMode()
+        {
+            string password = AskPassword("New password");
+            string confirm = password == null ? null : AskPassword("Confirm the password");
+            if (confirm != null && !QSecurity.SwitchToPasswordMode(password, confirm))
+                Refuse("Only an engineer in Windows-group mode can switch to password mode, with the same password twice.");
         }
 
         private void OnMessage(TestMsgType msgType, TestMessage message)

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Windows.Forms;
 using RALNOZA.QSPR.Text.CommandLineParser;
 using RALNOZA.QsprShared.GlobalData;
 using RALNOZA.QsprShared.Trace;
 using RALNOZA.QsprTestObjects;
+using RALNOZA.QTMSecurity;
 
 namespace RALNOZA.QTMApplication
 {
@@ -19,6 +21,8 @@ namespace RALNOZA.QTMApplication
         {
             Dictionary<string, object> switches = new CommandLineParser().ParseCommandLineArgument(args);
             string treeFile = (args.Length > 0 && !args[0].StartsWith("-")) ? args[0] : null;
+            // The access level from the security settings: breakpoints break for an engineer or technician.
+            QSecurity.SetAccessLevel();
             if (switches.ContainsKey("run"))
                 return RunTree(treeFile);
 
@@ -38,8 +42,31 @@ namespace RALNOZA.QTMApplication
                     if (text.Trim().Length > 0)
                         Console.WriteLine(windowName + ": " + text.TrimEnd());
                 });
-            if (!host.Open(treeFile))
-                Console.WriteLine("Not every test container could be loaded; see " + TraceMessage.SuppressedMsgLogFile);
+            try
+            {
+                if (!host.Open(treeFile))
+                    Console.WriteLine("Not every test container could be loaded; see " + TraceMessage.SuppressedMsgLogFile);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Cannot open " + treeFile + ": " + e.Message + (e.InnerException == null ? "" : " " + e.InnerException.Message));
+                host.Scheduler.Registry.CloseKernels();
+                return 1;
+            }
+            // A breakpoint or a pausing post-condition pauses the run; it goes on when a line is read
+            // from standard input, and at once at its end, so a run without input never waits.
+            host.Scheduler.GlobalStatus.RunningStatusChangedEvent += state =>
+            {
+                if (state == GlobalStatus.RunningStateChanged.Pause && host.Scheduler.GlobalStatus.Pause)
+                {
+                    Console.WriteLine("Paused: press Enter to resume");
+                    ThreadPool.QueueUserWorkItem(unused =>
+                    {
+                        Console.ReadLine();
+                        host.Scheduler.GlobalStatus.Pause = false;
+                    });
+                }
+            };
 
             bool passed = host.Scheduler.ScheduleTests(host.Root, Scheduler.TestingType.GoNoGo);
             host.Scheduler.Registry.CloseKernels();

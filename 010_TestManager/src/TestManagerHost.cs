@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml.Serialization;
@@ -37,6 +38,7 @@ namespace RALNOZA.QTMApplication
             Scheduler.Registry = new QTMRegistry(Scheduler);
             Scheduler.QTMData.scenarioHandler = scenarioHandler;
             Scheduler.QTMData.messageQueue = new ArrayList();
+            Scheduler.QTMData.UpdateGVForLinkTree = UpdateGlobalVariablesForLinkedTree;
             Scheduler.SetMessageDelegate(this.onMessage);
             Scheduler.TestMsgBroadCaster.SetMessageDelegate(this.onMessage);
             Scheduler.TestMsgBroadCaster.SetTextOutDelegate(onTextOut);
@@ -91,6 +93,30 @@ namespace RALNOZA.QTMApplication
             root.CreateParent(null);
             Scheduler.RootFolder = root;
             root.GetSetNumberOfTests();
+        }
+
+        /// <summary>
+        /// At the start of a linked sub-tree the scheduler asks for its configuration: the folder's
+        /// ConfigLocation file (relative to the tree's folder, the working directory) holds a list of
+        /// TesterConfigurationInfo (name, value). Each becomes a global variable of the scheduler; the
+        /// values they replace are handed back, and the scheduler puts them back at the sub-tree's end.
+        /// </summary>
+        private ArrayList UpdateGlobalVariablesForLinkedTree(string configLocation, out Dictionary<string, string> overwrittenConfigs)
+        {
+            overwrittenConfigs = new Dictionary<string, string>();
+            if (string.IsNullOrEmpty(configLocation))
+                return new ArrayList();
+            TesterConfigurationInfo[] configs;
+            using (StreamReader reader = new StreamReader(configLocation))
+                configs = (TesterConfigurationInfo[])new XmlSerializer(typeof(TesterConfigurationInfo[])).Deserialize(reader);
+            foreach (TesterConfigurationInfo config in configs)
+            {
+                string replaced;
+                Scheduler.Env.GlobalVariable.GetGlobalVariable(config.Name, out replaced);
+                overwrittenConfigs[config.Name] = replaced;
+                Scheduler.Env.GlobalVariable.SetGlobalVariable(config.Name, config.Value);
+            }
+            return new ArrayList(configs);
         }
 
         /// <summary>

@@ -6,36 +6,19 @@ using Xunit;
 namespace Tests.Part009
 {
     /// <summary>
-    /// QSecurity keeps its config in the fixed relative folder C:\Talvavan\Common\Security
-    /// (relative on Linux). These tests run alone, in a temporary working folder that holds
-    /// that folder in both spellings Mono may use (literal name, or mapped to nested folders
-    /// under MONO_IOMAP), so nothing is written outside it.
+    /// QSecurity keeps its config in C:\Talvavan\Common\Security, on Linux the folder C:/Talvavan/Common/Security
+    /// beside the program (here beside the tests). These tests run alone and leave the code's defaults there:
+    /// Windows-group mode, security enabled.
     /// </summary>
     public sealed class SecurityFolder : IDisposable
     {
-        private readonly string previous = Environment.CurrentDirectory;
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "Part009_" + Guid.NewGuid().ToString("N"));
-
-        public SecurityFolder()
-        {
-            Directory.CreateDirectory(Path.Combine(Root, "C:", "Talvavan", "Common", "Security"));
-            Environment.CurrentDirectory = Root;
-        }
+        public readonly string ConfigFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "C:", "Talvavan", "Common", "Security", "Security.config");
 
         public void Dispose()
         {
             QSecurity.EnableSecurity(false);
             QSecurity.SwitchToWindowsGroupMode();
             QSecurity.EnableSecurity(true);
-            Environment.CurrentDirectory = previous;
-            try
-            {
-                Directory.Delete(Root, true);
-            }
-            catch (IOException)
-            {
-                // Under MONO_IOMAP a folder whose name holds backslashes cannot be removed.
-            }
         }
     }
 
@@ -85,13 +68,18 @@ namespace Tests.Part009
         {
             StartInPasswordMode("first");
             Assert.Equal(AccessLevel.Operator, QSecurity.UserAccessLevel);
-            Assert.Single(Directory.GetFiles(folder.Root, "Security.config", SearchOption.AllDirectories));
+            Assert.True(File.Exists(folder.ConfigFile));
 
             Assert.False(QSecurity.PasswordLogin("wrong"));
             Assert.True(QSecurity.PasswordLogin("first"));
             Assert.True(QSecurity.LoggedInWithPassword());
             Assert.False(QSecurity.ChangePassword("wrong", "second", "second"));
             Assert.True(QSecurity.ChangePassword("first", "second", "second"));
+            // A new application domain reads the saved settings, as the program does when it starts again.
+            AppDomain restarted = AppDomain.CreateDomain("restarted", null, AppDomain.CurrentDomain.SetupInformation);
+            restarted.DoCallBack(() => AppDomain.CurrentDomain.SetData("logins", QSecurity.PasswordLogin("first") + " " + QSecurity.PasswordLogin("second")));
+            Assert.Equal("False True", restarted.GetData("logins"));
+            AppDomain.Unload(restarted);
 
             Assert.True(QSecurity.PasswordLogout());
             Assert.False(QSecurity.IsTechnician);
