@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -170,6 +171,7 @@ namespace EvdaTra
         private void Execute(int dut)
         {
             EnableExecute(dut, RunState.Stop);
+            runAllButton.Enabled = false;
             UpdateState(dut, RunState.Run);
             Thread worker = new Thread(delegate ()
             {
@@ -247,7 +249,8 @@ namespace EvdaTra
         }
 
         /// <summary>
-        /// Called when the DUT's run is done: during Run all, starts the next DUT's run.
+        /// Called when the DUT's run is done: during Run all, starts the next DUT's run; else Run all
+        /// can be pressed again once no DUT runs.
         /// </summary>
         public void RunNext(int dut)
         {
@@ -260,7 +263,7 @@ namespace EvdaTra
                 else
                 {
                     runAll = false;
-                    runAllButton.Enabled = true;
+                    runAllButton.Enabled = executeButtons.All(button => button.Enabled);
                 }
             });
         }

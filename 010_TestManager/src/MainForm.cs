@@ -31,6 +31,7 @@ namespace RALNOZA.QTMApplication
         private TextBox messages = new TextBox();
         private Dictionary<string, TreeNode> nodes = new Dictionary<string, TreeNode>();
         private bool running;
+        private bool closeAfterRun;
 
         public MainForm(string treeFile)
         {
@@ -79,7 +80,7 @@ namespace RALNOZA.QTMApplication
                 (s, e) => { if (!QSecurity.SwitchToWindowsGroupMode()) Refuse("Only an engineer in password mode can switch to Windows-group mode."); });
             ToolStripMenuItem security = new ToolStripMenuItem("Security", null,
                 new ToolStripMenuItem("Log in", null, (s, e) => OnLogin()),
-                new ToolStripMenuItem("Log out", null, (s, e) => { if (QSecurity.IsPasswordMode) QSecurity.PasswordLogout(); else QSecurity.Logout(); }),
+                new ToolStripMenuItem("Log out", null, (s, e) => { if (QSecurity.IsPasswordMode) QSecurity.PasswordLogout(); else { QSecurity.Logout(); QSecurity.SetAccessLevel(); } }),
                 new ToolStripMenuItem("Change password", null, (s, e) => OnChangePassword()),
                 enableSecurity, passwordMode, groupMode);
             security.DropDownOpening += (s, e) =>
@@ -107,6 +108,9 @@ namespace RALNOZA.QTMApplication
             };
             QSecurity.UserAccessLevelChanged += OnUserAccessLevelChanged;
             FormClosed += (s, e) => QSecurity.UserAccessLevelChanged -= OnUserAccessLevelChanged;
+            // Closing the window during a run, paused or not, stops the run; the window closes, and
+            // the program exits, once the run has ended.
+            FormClosing += (s, e) => { if (running) { e.Cancel = closeAfterRun = true; Stop(); } };
             if (treeFile != null)
                 Open(treeFile);
             ShowTree();
@@ -278,6 +282,8 @@ namespace RALNOZA.QTMApplication
             }
             propertyGrid.Refresh();
             parameterGrid.Refresh();
+            if (closeAfterRun)
+                Close();
         }
 
         /// <summary>

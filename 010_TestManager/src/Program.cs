@@ -33,7 +33,8 @@ namespace RALNOZA.QTMApplication
 
         private static int RunTree(string treeFile)
         {
-            // Nobody answers a dialog in this run: message boxes are written to the suppressed-messages log.
+            // Nobody answers a dialog in this run: message boxes are written to the suppressed-messages
+            // log, which is closed when the mode is turned off on each way out.
             GlobalStatus.SuppressAllMessagesMode = true;
             TestManagerHost host = new TestManagerHost(
                 (msgType, message) => Console.WriteLine(TestManagerHost.Describe(msgType, message)),
@@ -51,6 +52,7 @@ namespace RALNOZA.QTMApplication
             {
                 Console.WriteLine("Cannot open " + treeFile + ": " + e.Message + (e.InnerException == null ? "" : " " + e.InnerException.Message));
                 host.Scheduler.Registry.CloseKernels();
+                GlobalStatus.SuppressAllMessagesMode = false;
                 return 1;
             }
             // A breakpoint or a pausing post-condition pauses the run; it goes on when a line is read
@@ -70,6 +72,7 @@ namespace RALNOZA.QTMApplication
 
             bool passed = host.Scheduler.ScheduleTests(host.Root, Scheduler.TestingType.GoNoGo);
             host.Scheduler.Registry.CloseKernels();
+            GlobalStatus.SuppressAllMessagesMode = false;
             Console.WriteLine(passed ? "PASS" : "FAIL");
             return passed ? 0 : 1;
         }

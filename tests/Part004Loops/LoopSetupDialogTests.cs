@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using RALNOZA.QsprShared.GlobalData;
@@ -160,19 +161,21 @@ namespace Tests.Part004Loops
             Assert.Equal("Result of Check is Failed", Stored.Condition.Conditions.Single().ConditionString);
         }
 
-        [Fact]
-        public void OkOnTheModalDialog_ClosesWithoutTheUnsavedWarning()
+        [Theory]
+        [InlineData("btnOK", DialogResult.OK, 0)]
+        [InlineData("btnCancel", DialogResult.Cancel, 1)]
+        public void OkOrCancelOnTheModalDialogWithChanges_WarnsOfUnsavedInformationOnlyOnCancel_Once(string button, DialogResult result, int warnings)
         {
             form = new LoopSetup { LoopFolder = folder };
             form.Shown += (s, e) =>
             {
                 Add("Measure", "voltage", "radioSSS", "textSSS", "1,3,1", "Volt");
-                Get<Button>("btnOK").PerformClick();
+                Get<Button>(button).PerformClick();
             };
             string before = SuppressedMessages();
 
-            Assert.Equal(DialogResult.OK, form.ShowDialog());
-            Assert.DoesNotContain("All unsaved information will be lost", SuppressedMessages().Substring(before.Length));
+            Assert.Equal(result, form.ShowDialog());
+            Assert.Equal(warnings, Regex.Matches(SuppressedMessages().Substring(before.Length), "All unsaved information will be lost").Count);
         }
 
         [Fact]

@@ -85,7 +85,7 @@ namespace Tests.Part005
         }
 
         [Fact]
-        public void ADutWhoseRunEndsInAnError_CanBeExecutedAgain()
+        public void ADutWhoseRunEndsInAnError_CanBeExecutedAgain_AndRunAllWaitsForIt()
         {
             string cwd = Directory.GetCurrentDirectory();
             MITAVIKIntegration dut = new MITAVIKIntegration();
@@ -95,7 +95,9 @@ namespace Tests.Part005
             Program.SetUp(dut, 1, settings, StationFolder, form);
             form.Show();
             Button execute = (Button)form.Controls.Find("execute1", true)[0];
+            Button runAll = form.Controls.OfType<Button>().Single(b => b.Text == "Run all");
             execute.PerformClick();
+            Assert.False(runAll.Enabled);
             // The run's error is shown in a message box on the DUT's thread: it is closed there.
             DateTime end = DateTime.Now.AddSeconds(30);
             while (!execute.Enabled && DateTime.Now < end)
@@ -107,6 +109,7 @@ namespace Tests.Part005
             }
             Directory.SetCurrentDirectory(cwd);
             Assert.True(execute.Enabled);
+            Assert.True(runAll.Enabled);
             Assert.Equal("Stopped", form.Controls.Find("state1", true)[0].Text);
         }
     }

@@ -1,6 +1,10 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
 using RALNOZA.QTMApplication;
 using RALNOZA.QTMSecurity;
 using Xunit;
@@ -78,6 +82,50 @@ namespace Tests.Part010
         }
 
         [Fact]
+        public void ClosingTheWindowDuringAPause_EndsTheRunAndTheProgram()
+        {
+            // Pause.xtt: First pauses the run when it completes; the window is closed then.
+            string cwd = Directory.GetCurrentDirectory();
+            MainForm form = new MainForm(Path.Combine(Path.GetDirectoryName(Exe), "..", "..", "Part010", "Pause.xtt"));
+            TextBox messages = (TextBox)typeof(MainForm).GetField("messages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                if (!messages.Text.Contains("Paused:")) return;
+                timer.Stop();
+                form.Close();
+            };
+            form.Shown += (s, e) =>
+            {
+                ((ToolStripMenuItem)form.MainMenuStrip.Items[2]).DropDownItems[0].PerformClick();
+                timer.Start();
+            };
+
+            Application.Run(form);
+            Directory.SetCurrentDirectory(cwd);
+            Assert.True(form.IsDisposed);
+            Assert.Contains("TestDone Pause.First: Passed", messages.Text);
+            Assert.DoesNotContain("TestStart Pause.Second", messages.Text);
+        }
+
+        [Fact]
+        public void LogOutInWindowsGroupMode_EndsThePasswordLogin()
+        {
+            // Windows-group mode with a password; the user running the tests is in no engineer group.
+            QSecurity.EnableSecurity(false);
+            QSecurity.SwitchToWindowsGroupMode();
+            QSecurity.SwitchToPasswordMode("pw", "pw");
+            QSecurity.SwitchToWindowsGroupMode();
+            QSecurity.EnableSecurity(true);
+            Assert.True(QSecurity.PasswordLogin("pw"));
+            MainForm form = new MainForm(null);
+            form.Show();
+            ((ToolStripMenuItem)form.MainMenuStrip.Items[3]).DropDownItems[1].PerformClick();
+            form.Close();
+            Assert.Equal(AccessLevel.Operator, QSecurity.UserAccessLevel);
+        }
+
+        [Fact]
         public void RunLinkedFolder_SwapsItsConfigurationIntoTheGlobalVariablesAndBack()
         {
             // LinkedTree.xtt: STATION=Main, folder linked with LinkedTree.config (STATION=Linked-station), then after it.
@@ -105,6 +153,8 @@ namespace Tests.Part010
             File.Copy(Path.Combine(Path.GetDirectoryName(Exe), "..", "..", "..", "examples", "Example.xtt"), tree);
             Assert.Equal(1, RunTree(tree, out string output));
             Assert.Contains("Not every test container could be loaded", output);
+            // The suppressed-messages log it names is closed at the end of the run.
+            XDocument.Load(output.Split(new[] { "; see " }, StringSplitOptions.None)[1].Split('\n')[0].Trim());
             Assert.Contains("TestDone Example.Power supply.MeasurePower: Abort", output);
             Assert.EndsWith("FAIL", output.Trim());
         }

@@ -665,8 +665,8 @@ namespace RALNOZA.QsprTestObjects.Loops
             // the cancel actually took effect.
             if (IsOKToCloseDialog())
             {
-                this.DialogResult = DialogResult.Cancel;
                 this.cancelPressed = true;
+                this.DialogResult = DialogResult.Cancel;
                 this.Close();
             }
             else
