@@ -35,6 +35,7 @@ namespace RALNOZA.QSPR.Threading
             {
                 ResetAbort();
                 Thread thread = new Thread(WaitForSignal);
+                thread.IsBackground = true;
                 thread.Start();
             }
         }
