@@ -288,8 +288,8 @@ namespace RALNOZA.QsprTestObjects.Loops
            get
            {
                StringBuilder strList = new StringBuilder();
-               // An empty list gives an empty string, and so does a list of exactly
-               // MAX_NO_LIST_ENTRY values, since neither branch matches that count.
+               // An empty list gives an empty string, and so does a list of MAX_NO_LIST_ENTRY or
+               // more values that is not a STARTSTOPSTEP loop.
                if (LoopValues.Count > 0 && LoopValues.Count < MAX_NO_LIST_ENTRY)
                {
                    for (int x = 0; x < LoopValues.Count - 1; x++)
@@ -299,7 +299,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                    }
                    strList.Append(LoopValues[LoopValues.Count - 1]);
                }
-               else if (LoopValues.Count > MAX_NO_LIST_ENTRY && LoopType == LoopTypes.STARTSTOPSTEP)
+               else if (LoopValues.Count >= MAX_NO_LIST_ENTRY && LoopType == LoopTypes.STARTSTOPSTEP)
                {
                    // A large range is saved as its start, stop and step instead of the full list
                    // of values.
@@ -373,7 +373,6 @@ namespace RALNOZA.QsprTestObjects.Loops
            if (test != null)
                param = test.Properties.Parameters.GetParameter(parameterName);
           
-           // As in LoopValuesAsString, a list of exactly MAX_NO_LIST_ENTRY values gives nothing.
            if (loopValues.Count > 0 && loopValues.Count < MAX_NO_LIST_ENTRY)
            {
                for (int x = 0; x < loopValues.Count; x++)
@@ -388,7 +387,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                    }
                }               
            }
-           else if (loopValues.Count > MAX_NO_LIST_ENTRY)
+           else if (loopValues.Count >= MAX_NO_LIST_ENTRY)
            {
                displayString.Add("LoopExceedMax:" + originalVal);
            }
@@ -421,7 +420,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                        strList.Append(loopValues[x].ToString());
                }
            }
-           else if (loopValues.Count > MAX_NO_LIST_ENTRY)
+           else if (loopValues.Count >= MAX_NO_LIST_ENTRY)
            {
                strList.Append("LoopExceedMax:" + originalVal);
            }
@@ -499,8 +498,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                         string[] loopDetailsArray = loopDetails.Split(new string[] { LoopCondition.LOOP_DETAILS_SEP }, StringSplitOptions.None);
                         string checkGV = loopDetailsArray[0];
                         int loopValue = 0;
-                        // Unless the flag is "True", the count becomes 0 and not any value typed
-                        // in.
+                        // Unless the flag is "True", the count typed in is kept.
                         if (string.Compare(checkGV, "True") == 0)
                         {
                             string loopCountGV = loopDetailsArray[1];
@@ -513,9 +511,9 @@ namespace RALNOZA.QsprTestObjects.Loops
                                 errorMessage = string.Format("Global Variable: {0} used for the loop count doesn't exist or the value is invalid.  \nPlease add or update this global variable with a valid loop count.", loopCountGV);
                                 return false;
                             }
+                            //Set the loop.
+                            strOrigValue = loopValue.ToString();
                         }
-                        //Set the loop.
-                        strOrigValue = loopValue.ToString();
                     }
                 }
                 else if (loopType == LoopTypes.BYTIME)
@@ -539,9 +537,9 @@ namespace RALNOZA.QsprTestObjects.Loops
                                     errorMessage = string.Format("Global Variable: {0} used for the time value doesn't exist or the value is invalid.  \nPlease add or update this global variable with a valid time.", loopCountGV);
                                     return false;
                                 }
+                                //Set the loop.
+                                strOrigValue = loopValue.ToString();
                             }
-                            //Set the loop.
-                            strOrigValue = loopValue.ToString();
                         }
                     }
                 }
@@ -781,11 +779,14 @@ namespace RALNOZA.QsprTestObjects.Loops
            assignedLoopType = LoopTypes.LIST;
            try
            {
-               // Case and spaces are removed first, so "sss( 1, 5, 1)" is matched; the returned
-               // text stays uppercased and without spaces even when it holds no SSS.
+               // Case and spaces are removed first, so "sss( 1, 5, 1)" is matched; text that
+               // holds no SSS is returned as given.
+               string givenValue = loopValue;
                loopValue = loopValue.ToUpper().Replace(" ","");
                Regex r = new Regex(@"SSS\([-+]?[0-9]*\.?[0-9]+,[-+]?[0-9]*\.?[0-9]+,[-+]?[0-9]*\.?[0-9]+\)");
                MatchCollection mc = r.Matches(loopValue);
+               if (mc.Count == 0)
+                   return givenValue;
 
                // Only a value that is exactly one SSS(...) makes a STARTSTOPSTEP loop, and only
                // the "start,stop,step" text is returned.
@@ -871,9 +872,9 @@ namespace RALNOZA.QsprTestObjects.Loops
                // can end at 0.9 because the running sum passes 1.
                for (double x = dStart; (dStep > 0 ? x <= dStop : x >= dStop); x = x + dStep)
                {
-                   // Values are written with the current culture, which differs from the invariant
-                   // culture used to read them.
-                   retVal.Add(x.ToString());
+                   // Values are written with the invariant culture, the same culture used to read
+                   // them.
+                   retVal.Add(x.ToString(CultureInfo.InvariantCulture));
                }
                Result = retVal.ToArray();
                strResult = string.Join(",", retVal.ToArray());
@@ -1011,6 +1012,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                    isNullable = this.isNullable,
                    scenarioID = this.scenarioID,
                    LoopDetails = this.LoopDetails,
+                   DontRunCond = this.DontRunCond,
                    IgnoreIntermediateResults = this.ignoreIntermediateResults
                };
            }
