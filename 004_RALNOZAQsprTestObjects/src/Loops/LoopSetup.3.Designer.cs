@@ -527,7 +527,8 @@ namespace RALNOZA.QsprTestObjects.Loops
 
         private void dataGridLoop_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            if (dataGridLoop.CurrentCell.ColumnIndex != e.ColumnIndex 
+            if (dataGridLoop.Rows.Count > 0
+                && (dataGridLoop.CurrentCell == null || dataGridLoop.CurrentCell.ColumnIndex != e.ColumnIndex)
                 && e.ColumnIndex >= 4)
             {
                 dataGridLoop.CurrentCell = dataGridLoop.Rows[0].Cells[e.ColumnIndex];
