@@ -56,8 +56,8 @@ namespace RALNOZA.QsprTestObjects.Loops
                 // by commas. The two lists are split on different characters.
                 string[] consts = tParam.Constraints.Split(';');
 
-                // An empty entry skips validation altogether. It returns the first character of
-                // the constraints string, not its first full constraint.
+                // An empty entry skips validation altogether. It returns the first full
+                // constraint.
                 if (userinput.Length > 0)
                 {
                     switch (tParam.DisplayHint)
@@ -320,9 +320,13 @@ namespace RALNOZA.QsprTestObjects.Loops
                                     int start = int.Parse(vals[0]);
                                     int stop = int.Parse(vals[1]);
                                     int step = int.Parse(vals[2]);
+                                    if (step <= 0 && start <= stop)
+                                    {
+                                        throw new Exception(" - Invalid Value: " + vals[2] + ".\n The step must be greater than zero");
+                                    }
                                     // The range includes its stop value. For example, "1,5,2"
-                                    // expands to 1, 3 and 5. A step of zero or less never moves
-                                    // past stop, so the loop does not end.
+                                    // expands to 1, 3 and 5. A step of zero or less is rejected
+                                    // when start does not exceed stop.
                                     for (int v = start; v <= stop; v += step)
                                     {
                                         listValues.Add(v);
@@ -333,6 +337,10 @@ namespace RALNOZA.QsprTestObjects.Loops
                                     double start = double.Parse(vals[0], CultureInfo.InvariantCulture);
                                     double stop = double.Parse(vals[1], CultureInfo.InvariantCulture);
                                     double step = double.Parse(vals[2], CultureInfo.InvariantCulture);
+                                    if (step <= 0 && start <= stop)
+                                    {
+                                        throw new Exception(" - Invalid Value: " + vals[2] + ".\n The step must be greater than zero");
+                                    }
                                     // Stepping with doubles can build up rounding error. Because
                                     // of that, the last value near stop may be left out, or may
                                     // fail the exact comparison with the constraints.
@@ -458,10 +466,9 @@ namespace RALNOZA.QsprTestObjects.Loops
                                             }
                                             else
                                             {
-                                                // The first matched value is stored as its position
-                                                // in the list. Each later value is stored as its
-                                                // number from listNumbers.
-                                                retVals = c.ToString();
+                                                // Each matched value is stored as its number
+                                                // from listNumbers.
+                                                retVals = listNumbers[c].ToString();
                                             }
                                             break;
                                         }
@@ -565,7 +572,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                 }
                 else
                 {
-                    retVals = tParam.Constraints[0].ToString();
+                    retVals = consts[0];
                 }
             }
             catch (Exception ex)
