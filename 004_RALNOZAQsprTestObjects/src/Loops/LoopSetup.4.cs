@@ -445,7 +445,7 @@ namespace RALNOZA.QsprTestObjects.Loops
             //Check for old loops  and update with corrseponding.
             foreach (System.Windows.Forms.DataGridViewRow row in dataGridLoop.Rows)
             {
-                string desc = row.Cells[3].Value.ToString();
+                string desc = Convert.ToString(row.Cells[3].Value);
                 if (desc.Trim() != "")
                 {
                     // Descriptions are comma-separated, one per test. They are padded with blanks
