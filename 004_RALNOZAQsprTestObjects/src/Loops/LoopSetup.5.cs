@@ -90,7 +90,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 				}
 
 				foreach (DataGridViewRow rowNum in this.dataGridLoop.Rows)
-					results.Add(rowNum.Cells[3].Value.ToString());
+					results.Add(Convert.ToString(rowNum.Cells[3].Value));
 			}
 			catch (Exception ex)
 			{
@@ -337,7 +337,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 					this.Copy();
 					this.DeleteRow();
 				}
-				else if (this.dataGridLoop.SelectedCells.Count > 0)
+				else if (this.dataGridLoop.SelectedCells.Count == 1)
 				{
 					this.Copy();
 					// Only the first selected cell is cleared.
@@ -792,7 +792,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 			this.modified = true;
 			try
 			{
-				if (this.currentCol != null)
+				if (this.currentCol != null && this.currentCol.Index > 4)
 				{
 					int cIndex = this.currentCol.Index;
 					if (cIndex != -1)
