@@ -62,11 +62,11 @@ namespace RALNOZA.QsprTestObjects.Metadata
             foreach (MetadataItem item in Items)
             {
                 // A parameter matches only when type, owning test index, source name and array
-                // index all agree.
+                // index all agree; the array index is ignored when it is not given (-2).
                 if (item.Type == MetadataItem.MetadataType.TestParameter &&
                     item.TestIndex == testIndex &&
                     item.SourceName == paramName &&
-                    item.ArrayIndex == arrayIndex)
+                    (arrayIndex == -2 || item.ArrayIndex == arrayIndex))
                 {
                     return true;
                 }
