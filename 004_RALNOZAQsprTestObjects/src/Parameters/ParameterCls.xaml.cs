@@ -1020,10 +1020,11 @@ namespace RALNOZA.QsprTestObjects.Parameters
             {
                 // The wrapper collection is rebuilt whenever its count differs from the children
                 // array.
-                if (_childrenCollection == null || _childrenCollection.Count != children.Length)
+                if (_childrenCollection == null || _childrenCollection.Count != (children == null ? 0 : children.Length))
                 {
                     _childrenCollection = new ParameterCollection();
-                    _childrenCollection.AddRange(children);
+                    if (children != null)
+                        _childrenCollection.AddRange(children);
                 }
                 return _childrenCollection;
             }
@@ -1441,7 +1442,7 @@ namespace RALNOZA.QsprTestObjects.Parameters
                     for (int i = 0; i < NoOfElements; i++)
                         enableDataLogging.Add(value);
                 }
-                bDataLogging = false;
+                bDataLogging = value;
             }
         }
 
