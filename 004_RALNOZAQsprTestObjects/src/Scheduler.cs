@@ -791,7 +791,7 @@ namespace RALNOZA.QsprTestObjects
                 item.IncludeInTestResults = true;
                 ret[item.Name] = item;
 
-                if (LinkedFolder.FolderProperties.LinkTreeStringID != "-1")
+                if (LinkedFolder.FolderProperties.LinkTreeStringID == "-1")
                 {
                     item = new RALNOZA.QTMInterface.TesterConfigurationInfo();
                     item.IncludeInTestResults = false;
