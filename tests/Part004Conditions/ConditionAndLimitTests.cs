@@ -62,6 +62,13 @@ namespace Tests.Part004Conditions
             Assert.True(mgr.IsConditionMet(parameters, TestResult.PASS));
             parameters[0].Value = "9";
             Assert.False(mgr.IsConditionMet(parameters, TestResult.PASS));
+
+            // A long is read as a long, not as a byte.
+            var counts = new ParameterCollection();
+            counts.Add(new ParameterCls("N", DataType.LONG, 1, "300", IOType.Output, "", "", "", "", "", 0, true));
+            var over = new ConditionMgr("Over");
+            over.AddCondition(new TestPostCondition { Name = "Over", TestConditionType = ConditionType.TestParameters, ParameterName = "N", ParameterSign = ConditionSign.GreaterThan, ParameterValue = "256", CompareToType = CompareType.Constant });
+            Assert.True(over.IsConditionMet(counts, TestResult.PASS));
         }
 
         [Fact]

@@ -640,7 +640,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                             double dParamRealValue;
                             // The actual value and the constant are read with the invariant
                             // culture, so "1.5" always uses a dot. The limits are parsed with
-                            // TryParse under the current culture.
+                            // TryParse under the invariant culture as well.
                             dParamRealValue = double.Parse(paramValue, System.Globalization.CultureInfo.InvariantCulture);
                             double dParamValue = 0.0;
 
@@ -656,7 +656,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                                     {
                                         // A limit that cannot be parsed switches to the text
                                         // comparison.
-                                        if (!double.TryParse(limitValue, out dParamValue))
+                                        if (!double.TryParse(limitValue, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out dParamValue))
                                             bCompareTypeGV = false; break;
                                     }
                                 case CompareType.GlobalVariable:
@@ -712,23 +712,23 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                         }
                     case DataType.LONG:
                         {
-                            byte bParamRealValue;
-                            // This data type is parsed as a byte, so only 0 to 255 are accepted.
-                            // Anything else throws and is caught, giving false.
-                            bParamRealValue = byte.Parse(paramValue);
-                            byte bParamValue = 0;
+                            long bParamRealValue;
+                            // This data type is parsed as a long. A value that does not parse
+                            // throws and is caught, giving false.
+                            bParamRealValue = long.Parse(paramValue);
+                            long bParamValue = 0;
 
                             switch (CompareToType)
                             {
                                 case CompareType.Constant:
                                     {
-                                        bParamValue = byte.Parse(ParameterValue);
+                                        bParamValue = long.Parse(ParameterValue);
                                         break;
                                     }
                                 case CompareType.LowerLimit:
                                 case CompareType.UpperLimit:
                                     {
-                                        if (!byte.TryParse(limitValue,out bParamValue))
+                                        if (!long.TryParse(limitValue,out bParamValue))
                                             bCompareTypeGV = false;break;
                                     }
                                 case CompareType.GlobalVariable:
@@ -886,9 +886,8 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                 {
                     //HANDLE NUMERIC VALUES
                     double gvVal;
-                    // The variable is parsed with the current culture, while a DOUBLE parameter is
-                    // parsed with the invariant culture.
-                    if (double.TryParse(strGVValue, out gvVal))
+                    // The variable is parsed with the invariant culture, like a DOUBLE parameter.
+                    if (double.TryParse(strGVValue, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out gvVal))
                     {
                         switch (dType)
                         {
@@ -990,9 +989,9 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                                 }
                             case DataType.LONG:
                                 {
-                                    // Parsed as a byte, so values outside 0 to 255 throw and give
-                                    // false.
-                                    Byte bPVal = byte.Parse(paramValue);
+                                    // Parsed as a long; a value that does not parse throws and
+                                    // gives false.
+                                    long bPVal = long.Parse(paramValue);
                                     switch (ParameterSign)
                                     {
                                         case ConditionSign.Equals:
