@@ -284,6 +284,21 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                 return false;
             }
 
+            // With no expression, the conditions are combined with an implicit AND.
+            if (fullParenExpr.Count == 0)
+            {
+                bool allMet = true;
+                foreach (BaseCondition c in Conditions)
+                {
+                    if (!c.IsConditionMet(currentTestParams, currentTestResult))
+                    {
+                        allMet = false;
+                        break;
+                    }
+                }
+                return NegateResult ? !allMet : allMet;
+            }
+
             foreach (TokenTypePair t in fullParenExpr)
             {
                 switch (t.Type)
