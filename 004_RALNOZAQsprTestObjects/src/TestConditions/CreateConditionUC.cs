@@ -917,6 +917,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
 								case CompareType.Constant:
 									//Set Parameter value
 									txtParameterValue.Text = value.ParameterValue;
+									this.radioParamToValue.Checked = true;
 									break;
 								case CompareType.GlobalVariable:
 									txtParamToGlobal.Text = value.GVToCompareName;
@@ -979,6 +980,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
 								case CompareType.Constant:
 									//Set GV value
 									this.txtGlobalValue.Text = value.GlobalVariableValue;
+									this.radioGlobalToValue.Checked = true;
 									break;
 								case CompareType.GlobalVariable:
 									this.txtGlobalToGlobal.Text = value.GVToCompareName;
