@@ -217,9 +217,9 @@ namespace RALNOZA.QsprTestObjects.TestConditions    // DO NOT CHANGE THIS NAMESP
 
             }
             TestPreCondition pc = (TestPreCondition)obj;
-            // The index is compared only for GlobalVariables and TestResult, not TestParameters,
+            // The index is compared for GlobalVariables, TestParameters and TestResult,
             // and both sides are decided by the other object's type.
-            if (pc.TestConditionType == ConditionType.GlobalVariables || pc.TestConditionType == ConditionType.TestResult)
+            if (pc.TestConditionType == ConditionType.GlobalVariables || pc.TestConditionType == ConditionType.TestParameters || pc.TestConditionType == ConditionType.TestResult)
             {
                 if (!pc.TestIndex.Equals(TestIndex))
                 {
