@@ -825,6 +825,7 @@ namespace RALNOZA.QsprTestObjects
                         pDetails.units = (units);
                         pDetails.maxLimit = (maxLimit);
                         pDetails.minLimit = (minLimit);
+                        currOutputParamDetails.Add(pDetails);
                         RALNOZA.QsprShared.Trace.TraceMessage.Write("SUITEData - Out", testOrParamName, RALNOZA.QsprShared.Trace.TraceMessageType.Debug);
 
                         scheduler.TestMsgBroadCaster.genericParamMsgDelegate("OutputParam", id.ToString(), testOrParamName, value, units, minLimit, maxLimit, (int)RALNOZA.QsprTestObjects.ResultMarkerTypes.SeperateChartMarker, "");
@@ -876,6 +877,10 @@ namespace RALNOZA.QsprTestObjects
                                     {
                                         if (!tempCondList.Contains(v))
                                         {
+                                            if (tempCondList.Count > 0)
+                                            {
+                                                currentDataSetLoopCond = currentDataSetLoopCond + LOOPSCENARIO_SEP;
+                                            }
                                             tempCondList.Add(v);
                                             scheduler.TestMsgBroadCaster.genericParamMsgDelegate("StartLoop", id.ToString(), loopVar[0], loopVar[1], "", "", "", (int)RALNOZA.QsprTestObjects.ResultMarkerTypes.SeperateChartMarker, "");
                                             currentDataSetLoopCond = currentDataSetLoopCond + v;
