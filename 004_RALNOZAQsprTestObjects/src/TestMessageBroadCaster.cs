@@ -200,8 +200,8 @@ namespace RALNOZA.QsprTestObjects {
         public void OnTestDone(string testName, int iResult, Object parameters) {
             TraceMessage.WriteAlways(ToString(), "ENTER: TestMessageBroadCaster.OnTestDone(" + testName + ")", TraceMessageType.Debug);
 
-            // Set before the early Abort return and cleared only in the finally block, so an
-            // aborted run returns here with ProcessingTestDone still true.
+            // Set before the early Abort return and cleared either on that return or in the
+            // finally block.
             Scheduler.GlobalStatus.ProcessingTestDone = true;
 
             // Get test end time
@@ -216,9 +216,10 @@ namespace RALNOZA.QsprTestObjects {
             // Clear the current result details
             ((QTMRegistry)Scheduler.QTMData.theRegistry).SetGlobalVariable("CurrentTestDetails", null);
 
-            // This early return happens before the mutex is taken, so the test is not removed from
-            // ListOfTestsRunning and no TestDone message is sent.
+            // This early return leaves the test in ListOfTestsRunning, where the folder's abort
+            // handling reports it as aborted; no TestDone message is sent.
             if (Scheduler.GlobalStatus.Abort) {
+                Scheduler.GlobalStatus.ProcessingTestDone = false;
                 return;
             }
 
