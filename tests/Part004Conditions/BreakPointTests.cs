@@ -12,7 +12,7 @@ namespace Tests.Part004Conditions
     [Collection("Part004Conditions access level")]
     public class BreakPointTests
     {
-        static int Breaks(AccessLevel level)
+        static int Breaks(AccessLevel level, bool stop = false)
         {
             var run = new TreeRun();
             var root = new RootTest("Unit");
@@ -20,8 +20,8 @@ namespace Tests.Part004Conditions
             var b = run.Script("B", "echo run");
             b.Properties.BreakPoint = BreakPointTypes.Enable;
             root.Add(a); root.Add(b);
-            // The host resumes the tree as soon as it is told of the break.
-            run.OnMessage = (type, m) => { if (type == TestMsgType.BreakMessage) run.Scheduler.GlobalStatus.Pause = false; };
+            // The host resumes (or stops) the tree as soon as it is told of the break.
+            run.OnMessage = (type, m) => { if (type == TestMsgType.BreakMessage) { run.Scheduler.GlobalStatus.Stop = stop; run.Scheduler.GlobalStatus.Pause = false; } };
             QSecurity.SetAccessLevel(level);
             try
             {
@@ -31,7 +31,9 @@ namespace Tests.Part004Conditions
             {
                 QSecurity.SetAccessLevel(AccessLevel.Operator);
             }
-            Assert.Equal(new[] { "A", "B" }, run.Ran);
+            Assert.Equal(stop ? new[] { "A" } : new[] { "A", "B" }, run.Ran);
+            // Stopped at the break, B is reported skipped under its own index.
+            Assert.Equal(stop, run.Messages.Any(m => m.Key == TestMsgType.TestSkipped && m.Value.TestIndex == b.Index));
             return run.Messages.Count(m => m.Key == TestMsgType.BreakMessage && m.Value.TestIndex == b.Index);
         }
 
@@ -41,6 +43,7 @@ namespace Tests.Part004Conditions
             Assert.Equal(0, Breaks(AccessLevel.Operator));
             Assert.Equal(1, Breaks(AccessLevel.Technician));
             Assert.Equal(1, Breaks(AccessLevel.Engineer));
+            Assert.Equal(1, Breaks(AccessLevel.Engineer, true));
         }
     }
 }

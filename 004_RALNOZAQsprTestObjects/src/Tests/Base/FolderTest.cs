@@ -2209,7 +2209,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
                         }
                         else
                         {
-                            DequeueTest();
+                            DequeueTest(test);
                             CheckForBranchOnError(test, this.runtimeAttributes);
                             return bRet;
                         }
@@ -2528,24 +2528,27 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
 
 		}
 
-        private void DequeueTest()
+        private void DequeueTest(BaseTest test)
         {
             ArrayList infoList = new ArrayList();
             MsgData msgInfo = new MsgData();
             msgInfo.msgType = TestMsgType.TestSkipped;
-            msgInfo.TestFullPath = TestPath;
-            msgInfo.TestIndex = Index;
-            msgInfo.TestName = this.RealName;
-            msgInfo.TestPathInTree = this.TestPath;
-            this.AddTestCaseDataToMsgDataIfApplicable(ref msgInfo);
+            msgInfo.TestFullPath = test.TestPath;
+            msgInfo.TestIndex = test.Index;
+            msgInfo.TestName = test.RealName;
+            msgInfo.TestPathInTree = test.TestPath;
+            if (test is FolderTest)
+                ((FolderTest)test).AddTestCaseDataToMsgDataIfApplicable(ref msgInfo);
+            else if (this is TestCaseTest)
+                msgInfo.TestCaseInfo.TestCaseRefID = ((TestCaseTest)this).TestCaseProperties.TestCaseID;
 
             infoList.Add(msgInfo);
             TestMessage tMessage = new TestMessage();
-            tMessage.Message = TestPath;
-            tMessage.NodeRID = this.Properties.NodeRID;
+            tMessage.Message = test.TestPath;
+            tMessage.NodeRID = test.Properties.NodeRID;
             tMessage.Object = infoList;
             tMessage.Result = TestResult.PASS;
-            tMessage.TestIndex = Index;
+            tMessage.TestIndex = test.Index;
             this.msgDelegate.Invoke(TestMsgType.TestSkipped, tMessage);
         }
 
