@@ -203,6 +203,9 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             newProp.preRequisite = this.preRequisite;
             newProp.configChecksum = this.configChecksum;
             newProp.saveAsNewSession = this.saveAsNewSession;
+            newProp.setupFolder = this.setupFolder;
+            newProp.cleanupFolder = this.cleanupFolder;
+            newProp.waitForLogTimeout = this.waitForLogTimeout;
             // Cloned so that loop edits on the copy do not change this folder.
             if (this.loopScenario != null) { newProp.loopScenario = this.loopScenario.Clone(); }
             base.Copy(newProp);
@@ -265,6 +268,11 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             newProp.linkTreeID = this.linkTreeID;
             newProp.linkTreeStringID = this.linkTreeStringID;
             newProp.linkRegisteredMachine = this.linkRegisteredMachine;
+            newProp.setupFolder = this.setupFolder;
+            newProp.cleanupFolder = this.cleanupFolder;
+            newProp.waitForLogTimeout = this.waitForLogTimeout;
+            newProp.failed = this.failed;
+            newProp.exception = this.exception;
             if (this.loopScenario != null) { newProp.loopScenario = this.loopScenario.Clone(); }
             base.Copy(newProp);
             return newProp;
