@@ -156,6 +156,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             // BranchOnError setter's parsing and conflict prompt do not run on the copy.
             newProp.branchOnErrorName = branchOnErrorName;
             newProp.branchOnErrorIndex = branchOnErrorIndex;
+            newProp.branchOnErrorByName = branchOnErrorByName;
 
             newProp.ToolTest = ToolTest;
             newProp.TreeMustRun = TreeMustRun;
@@ -185,6 +186,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             newProp.IsSetupTestStep = IsSetupTestStep;
             newProp.IsTearDownTestStep = IsTearDownTestStep;
             newProp.IsManual = IsManual;
+            newProp.BookKeeping = BookKeeping;
 
             // This shares the source loop for now. The block below replaces it with a clone
             // whenever the source loop is non-null, so the copy never keeps the shared reference.
