@@ -1063,6 +1063,8 @@ namespace RALNOZA.QTMDotNetKernel.Dialogs
             {
                 // A checked argument (Position other than -1) cannot be unchecked. Properties
                 // toggle freely, and an unchecked argument may still be checked.
+                // The space key is applied once, by the KeyPress handler.
+                e.Cancel = (e.Action == TreeViewAction.ByKeyboard);
                 if (e.Node.Checked)
                 {
                     TestParameter testParameter = (TestParameter) e.Node.Tag;
@@ -1169,6 +1171,7 @@ namespace RALNOZA.QTMDotNetKernel.Dialogs
         {
             try
             {
+                e.Cancel = (e.Action == TreeViewAction.ByKeyboard);
                 if (e.Node.Checked)
                 {
                     TestParameter testParameter = (TestParameter) e.Node.Tag;
