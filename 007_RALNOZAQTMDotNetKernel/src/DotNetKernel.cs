@@ -287,6 +287,10 @@ namespace RALNOZA.QTMDotNetKernel
                 {
 			        registry.Remove(mData.AssemblyName);
 			        testAssembly = loadTestAssembly(mData.AssemblyName);
+			        if( AppDomain.CurrentDomain.IsDefaultAppDomain() )
+			        {
+			            registry.Add(testAssembly);
+			        }
 			        testClass = (TestClass)testAssembly.Classes[className];
 		        }
 		
