@@ -126,6 +126,10 @@ namespace Tests.Part007
             Assert.Equal((int)TestResult.EXCEPTION, r.Item1);
             var inner = Assert.IsType<InvalidOperationException>(((Exception)r.Item2).InnerException);
             Assert.Equal("Sample failure", inner.Message);
+
+            // An argument that cannot be read is an exception too, not a run with a default value.
+            var unread = Run(LoadedKernel(), Measure, Inputs(new[] { "voltage", "four", "Input", "Double" }));
+            Assert.Equal((int)TestResult.EXCEPTION, unread.Item1);
         }
 
         [Fact]

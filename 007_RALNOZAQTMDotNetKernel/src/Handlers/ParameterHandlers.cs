@@ -500,7 +500,7 @@ namespace RALNOZA.QTMDotNetKernel.Handlers
                         break;
                 }
             }
-            catch { }
+            catch { throw; }
             return actualValue;
         }
         
@@ -535,7 +535,7 @@ namespace RALNOZA.QTMDotNetKernel.Handlers
 					objArgument = SetActualValueForArrayType(param, objArgument);
 				}
 			}
-			catch {}
+			catch { throw; }
 		}
 
 		#region string array
