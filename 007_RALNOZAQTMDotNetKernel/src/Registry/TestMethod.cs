@@ -609,10 +609,12 @@ namespace RALNOZA.QTMDotNetKernel.Registry
             tp.IsNullable = false;
             tp.ParentName = p.ParentName==null ? string.Empty : p.ParentName;
             tp.DisplayName = string.IsNullOrEmpty(p.ParamName) ? string.Empty : p.ParamName;
-            // Value is dereferenced here without a null check, unlike above; a null Value throws.
-            // The element count from Value.Count replaces NumElements set earlier.
-            tp.IsArray = (p.Value.Count > 1);
-            tp.NumberOfElements = p.Value.Count;
+            // When Value is present, the element count from Value.Count replaces NumElements set earlier.
+            if (p.Value != null)
+            {
+                tp.IsArray = (p.Value.Count > 1);
+                tp.NumberOfElements = p.Value.Count;
+            }
             tp.IsEditableInTestPlan = false;
             return tp;
         }
