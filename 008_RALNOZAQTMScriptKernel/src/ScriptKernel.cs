@@ -393,7 +393,7 @@ namespace RALNOZA.QTMScriptKernel
 
 				try
 				{
-					args = scriptFile + " ";
+					args = (scriptFile.Length > 0 ? "\"" + scriptFile + "\"" : scriptFile) + " ";
 					
 					//Loop through the parameter list to create the arguments array
 					foreach (Parameter param in parameters)

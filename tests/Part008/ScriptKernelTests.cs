@@ -38,7 +38,9 @@ namespace Tests.Part008
         [Fact]
         public void RunTest_RunsScriptThroughNamedProgram_AndReportsOutputs()
         {
-            string dir = NewDir();
+            // A folder name with a space stays one argument.
+            string dir = Path.Combine(NewDir(), "my scripts");
+            Directory.CreateDirectory(dir);
             string script = Path.Combine(dir, "calc.sh");
             File.WriteAllText(script, "echo \"hello $1 $2\"\necho \".SUM.$(($1+$2))\"\necho \".prod.$(($1*$2))\"\nexit 0\n");
             // The verb names the program (".EXE"); the script path becomes its first argument.
