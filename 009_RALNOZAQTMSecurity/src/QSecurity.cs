@@ -313,7 +313,7 @@ namespace RALNOZA.QTMSecurity
             string configFile = GetConfigFilePath();
             if (File.Exists(configFile))
             {
-                FileStream file = new FileStream(configFile, FileMode.Open);
+                FileStream file = new FileStream(configFile, FileMode.Open, FileAccess.Read);
                 try
                 {
                     BinaryFormatter formatter = new BinaryFormatter();
