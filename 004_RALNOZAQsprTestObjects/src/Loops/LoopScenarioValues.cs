@@ -536,7 +536,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 					}
 					ConditionCheckString += loopDontRunConds[loopDontRunConds.Count-1];
 				}
-				else if ((totalRows > 20000) && (eLoopType == LoopTypes.STARTSTOPSTEP))
+				else if ((totalRows >= 20000) && (eLoopType == LoopTypes.STARTSTOPSTEP))
 				{
 					ConditionCheckString = "LoopExceedMax:" + sOriginalValue;
 				}
@@ -615,9 +615,8 @@ namespace RALNOZA.QsprTestObjects.Loops
 
 				GetLoopInfo(out noOfValues, out loopType, out originalValue);
 
-				// Above 20000 values, a STARTSTOPSTEP loop is written as a marker plus its
-				// original value, not as one entry per row. At exactly 20000 neither branch
-				// applies, and the result is "".
+				// From 20000 values on, a STARTSTOPSTEP loop is written as a marker plus its
+				// original value, not as one entry per row.
 				if (loopSelections.Count > 0 && noOfValues < 20000)
 				{
 					for (int i=0; i<(loopSelections.Count-1); i++)
@@ -626,7 +625,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 					}
 					ConditionCheckString += loopSelections[loopSelections.Count-1];
 				}
-				else if ((noOfValues > 20000) && (loopType == LoopTypes.STARTSTOPSTEP))
+				else if ((noOfValues >= 20000) && (loopType == LoopTypes.STARTSTOPSTEP))
 				{
 					ConditionCheckString = "LoopExceedMax:" + originalValue;
 				}
@@ -736,7 +735,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 					DescriptionString += loopDescriptions[loopDescriptions.Count-1];
 				}
 
-				else if ((noOfValues > 20000) && (loopType == LoopTypes.STARTSTOPSTEP))
+				else if ((noOfValues >= 20000) && (loopType == LoopTypes.STARTSTOPSTEP))
 				{
 					DescriptionString = "LoopExceedMax:" + originalValue;
 				}
