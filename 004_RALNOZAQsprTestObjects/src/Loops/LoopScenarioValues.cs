@@ -528,7 +528,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 
 				GetLoopInfo(out totalRows, out eLoopType, out sOriginalValue);
 
-				if (loopDontRunConds.Count > 0 && totalRows < 20000)
+				if (loopDontRunConds.Count > 0 && totalRows < LoopCondition.MAX_NO_LIST_ENTRY)
 				{
 					for (int i=0; i<(loopDontRunConds.Count-1); i++)
 					{
@@ -536,7 +536,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 					}
 					ConditionCheckString += loopDontRunConds[loopDontRunConds.Count-1];
 				}
-				else if ((totalRows >= 20000) && (eLoopType == LoopTypes.STARTSTOPSTEP))
+				else if ((totalRows >= LoopCondition.MAX_NO_LIST_ENTRY) && (eLoopType == LoopTypes.STARTSTOPSTEP))
 				{
 					ConditionCheckString = "LoopExceedMax:" + sOriginalValue;
 				}
@@ -617,7 +617,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 
 				// From 20000 values on, a STARTSTOPSTEP loop is written as a marker plus its
 				// original value, not as one entry per row.
-				if (loopSelections.Count > 0 && noOfValues < 20000)
+				if (loopSelections.Count > 0 && noOfValues < LoopCondition.MAX_NO_LIST_ENTRY)
 				{
 					for (int i=0; i<(loopSelections.Count-1); i++)
 					{
@@ -625,7 +625,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 					}
 					ConditionCheckString += loopSelections[loopSelections.Count-1];
 				}
-				else if ((noOfValues >= 20000) && (loopType == LoopTypes.STARTSTOPSTEP))
+				else if ((noOfValues >= LoopCondition.MAX_NO_LIST_ENTRY) && (loopType == LoopTypes.STARTSTOPSTEP))
 				{
 					ConditionCheckString = "LoopExceedMax:" + originalValue;
 				}
@@ -726,7 +726,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 
 				GetLoopInfo(out noOfValues, out loopType, out originalValue);
 
-				if (loopDescriptions.Count > 0 &&  noOfValues < 20000)
+				if (loopDescriptions.Count > 0 &&  noOfValues < LoopCondition.MAX_NO_LIST_ENTRY)
 				{
 					for (int i=0; i<(loopDescriptions.Count-1); i++)
 					{
@@ -735,7 +735,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 					DescriptionString += loopDescriptions[loopDescriptions.Count-1];
 				}
 
-				else if ((noOfValues >= 20000) && (loopType == LoopTypes.STARTSTOPSTEP))
+				else if ((noOfValues >= LoopCondition.MAX_NO_LIST_ENTRY) && (loopType == LoopTypes.STARTSTOPSTEP))
 				{
 					DescriptionString = "LoopExceedMax:" + originalValue;
 				}

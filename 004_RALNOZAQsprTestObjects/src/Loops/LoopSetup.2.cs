@@ -241,8 +241,8 @@ namespace RALNOZA.QsprTestObjects.Loops
                         // The file type, the raw file-name text (the variable name when the
                         // checkbox is set), the column and the checkbox state are joined with
                         // "@#$%" as separator. Example: "CSV@#$%data.csv@#$%Volt@#$%False".
-                        fileDetails = GetSelectedRBValue(groupBoxFileType) + "@#$%" + txtFilename.Text.Trim() +
-                            "@#$%" + cmbFileColumnName.Text.Trim() + "@#$%" +
+                        fileDetails = GetSelectedRBValue(groupBoxFileType) + LoopCondition.LOOP_DETAILS_SEP + txtFilename.Text.Trim() +
+                            LoopCondition.LOOP_DETAILS_SEP + cmbFileColumnName.Text.Trim() + LoopCondition.LOOP_DETAILS_SEP +
                             chkFileNameFromGV.Checked.ToString();
                     }
                     // A list typed by hand stores an empty LoopDetails string.
@@ -342,7 +342,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                                 // the checkbox state and the variable name, joined with "@#$%", so
                                 // the name can be shown again later.
                                 loop.OriginalValue = loopCount.ToString();
-                                count = chkLoopCountFromGV.Checked.ToString() + "@#$%" + cmbLoopCount.Text.Trim();
+                                count = chkLoopCountFromGV.Checked.ToString() + LoopCondition.LOOP_DETAILS_SEP + cmbLoopCount.Text.Trim();
                             }
                             else
                             {
@@ -414,8 +414,8 @@ namespace RALNOZA.QsprTestObjects.Loops
                             loop.OriginalValue = iLoopTime.ToString();
                             // Details hold the selected unit, the checkbox state and the variable
                             // name, joined with "@#$%".
-                            time = GetSelectedRBValue(groupBoxHoursMinutes) + "@#$%" + chkLoopTimeFromGV.Checked.ToString() +
-                                     "@#$%" + timeTxt.Text.Trim();
+                            time = GetSelectedRBValue(groupBoxHoursMinutes) + LoopCondition.LOOP_DETAILS_SEP + chkLoopTimeFromGV.Checked.ToString() +
+                                     LoopCondition.LOOP_DETAILS_SEP + timeTxt.Text.Trim();
                         }
                         else
                         {
@@ -491,7 +491,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                     }
 
                     // The limit is strictly greater than 20000, so exactly 20000 still passes.
-                    if (scenarioCount > 20000)
+                    if (scenarioCount > LoopCondition.MAX_NO_LIST_ENTRY)
                     {
                         return true;
                     }

@@ -1185,7 +1185,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                         {
                             // A count loop holds "useGV@#$%count" in LoopDetails. Any other number
                             // of fields leaves the plain count shown above.
-                            string[] loopCountArg = loop.LoopDetails.Split(new string[] {"@#$%"}, StringSplitOptions.None);
+                            string[] loopCountArg = loop.LoopDetails.Split(new string[] {LoopCondition.LOOP_DETAILS_SEP}, StringSplitOptions.None);
                             if (loopCountArg.Length == 2)
                             {
                                 //Repopulate the form with the loop condition info
@@ -1212,7 +1212,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                             // A list loop read from a file holds
                             // fileType@#$%fileName@#$%column@#$%useGV. Having fewer than four
                             // fields throws, and the catch ends the restore partway through.
-                            string[] dataListFileArg = loop.LoopDetails.Split(new string[] { "@#$%" }, StringSplitOptions.None);
+                            string[] dataListFileArg = loop.LoopDetails.Split(new string[] { LoopCondition.LOOP_DETAILS_SEP }, StringSplitOptions.None);
                             try
                             {
                                 //Repopulate the form with the loop condition info
@@ -1261,7 +1261,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                         //check GV Loop condition
                         try
                         {
-                            string[] testTimeArg = loop.LoopDetails.Split(new string[] { "@#$%" }, StringSplitOptions.None);
+                            string[] testTimeArg = loop.LoopDetails.Split(new string[] { LoopCondition.LOOP_DETAILS_SEP }, StringSplitOptions.None);
                             // A time loop with a single field stores only the hours/minutes unit.
                             // With three fields it stores unit@#$%useGV@#$%gvValue.
                             if (testTimeArg.Length == 1)

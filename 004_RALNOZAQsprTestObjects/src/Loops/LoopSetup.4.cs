@@ -550,7 +550,7 @@ namespace RALNOZA.QsprTestObjects.Loops
             {
                 if (chkLoopTimeFromGV.Checked && !string.IsNullOrWhiteSpace(timeTxt.Text))
                 {
-                    ((LoopCondition)loopScenario.LoopConditions[0]).LoopDetails = GetSelectedRBValue(groupBoxHoursMinutes) + "@#$%" + chkLoopTimeFromGV.Checked.ToString() + "@#$%" + timeTxt.Text.Trim();
+                    ((LoopCondition)loopScenario.LoopConditions[0]).LoopDetails = GetSelectedRBValue(groupBoxHoursMinutes) + LoopCondition.LOOP_DETAILS_SEP + chkLoopTimeFromGV.Checked.ToString() + LoopCondition.LOOP_DETAILS_SEP + timeTxt.Text.Trim();
                 }
                 else
                 {
@@ -996,7 +996,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                         // written whenever the check box is ticked, even with an empty time text.
                         if (chkLoopTimeFromGV.Checked)
                         {
-                            ((LoopCondition)loopScenario.LoopConditions[iCol - 4]).LoopDetails = GetSelectedRBValue(groupBoxHoursMinutes) + "@#$%" + chkLoopTimeFromGV.Checked.ToString() + "@#$%" + timeTxt.Text.Trim();
+                            ((LoopCondition)loopScenario.LoopConditions[iCol - 4]).LoopDetails = GetSelectedRBValue(groupBoxHoursMinutes) + LoopCondition.LOOP_DETAILS_SEP + chkLoopTimeFromGV.Checked.ToString() + LoopCondition.LOOP_DETAILS_SEP + timeTxt.Text.Trim();
                         }
                         else
                         {
