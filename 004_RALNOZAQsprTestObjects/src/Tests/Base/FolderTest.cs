@@ -3434,9 +3434,9 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
                         string error = "";
                         if (!condition.UpdateLoopValues(this.Root, out error, this.Root.Scheduler.GlobalStatus.TreeName))
                         {
-                            // Warnings are shown while a test is running unless the scenario
-                            // suppresses them. The first failure stops updating both this folder
-                            // and the remaining children.
+                            // Warnings are always shown while a test is running; when the tree is
+                            // opened the scenario may suppress them. The first failure stops
+                            // updating both this folder and the remaining children.
                             if (this.Root.Scheduler.GlobalStatus.TestRunning || (!this.FolderProperties.Scenarios.SuppressWarnings))
                             {
                                 AppMessageDialog.Show("Loop values could not be updated for Folder: " + this.Properties.TestName + "\n" + error, "QSPR - Message Center", MessageBoxButtons.OK, MessageBoxIcon.Error, DialogResult.OK, MessageDialogType.Informational);
