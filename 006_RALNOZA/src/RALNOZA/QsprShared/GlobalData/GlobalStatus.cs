@@ -550,8 +550,7 @@ namespace RALNOZA.QsprShared.GlobalData
         {
             get
             {
-                // Uses the literal 0x1, which must stay equal to StatusFlags.RIGHT_CLICK.
-                if ((CURRENT_STATUS & 0x1) == 0x1)
+                if ((CURRENT_STATUS & (byte)StatusFlags.RIGHT_CLICK) == (byte)StatusFlags.RIGHT_CLICK)
                     return true;
                 else
                     return false;
@@ -575,8 +574,7 @@ namespace RALNOZA.QsprShared.GlobalData
         {
             get
             {
-                // Uses the literal 0x2, which must stay equal to StatusFlags.STOP.
-                if ((CURRENT_STATUS & 0x2) == 0x2)
+                if ((CURRENT_STATUS & (byte)StatusFlags.STOP) == (byte)StatusFlags.STOP)
                     return true;
                 else
                     return false;
@@ -643,8 +641,7 @@ namespace RALNOZA.QsprShared.GlobalData
         {
             get
             {
-                // Compares against the literal 0x20, which must stay equal to StatusFlags.ABORT.
-                if ((CURRENT_STATUS & (byte)StatusFlags.ABORT) == 0x20)
+                if ((CURRENT_STATUS & (byte)StatusFlags.ABORT) == (byte)StatusFlags.ABORT)
                     return true;
                 else
                     return false;
@@ -1216,8 +1213,7 @@ namespace RALNOZA.QsprShared.GlobalData
         }
 
         /// <summary>
-        /// Bit positions inside the int status words. Some accessors compare with hard-coded
-        /// literals, so the values here must not change. GO_NO_GO has no accessor in this class.
+        /// Bit positions inside the int status words. GO_NO_GO has no accessor in this class.
         /// </summary>
         public enum StatusFlags : byte
         {
