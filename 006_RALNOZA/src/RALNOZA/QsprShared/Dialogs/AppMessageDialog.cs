@@ -348,8 +348,7 @@ namespace RALNOZA.QsprShared.Dialogs
             // defaultResult Yes is logged as "... ; Action taken:Yes" at Warning level.
             switch (msgdialogType)
             {
-                // The enum member is spelled CritialError; the case has to match that spelling.
-                case MessageDialogType.CritialError:
+                case MessageDialogType.Critical:
                     TraceMessage.WriteSuppressedMsg("Suppressed Critical Error Messages.",
                                 text + "; Action taken:" + result.ToString(), TraceMessageType.Error);
                     break;

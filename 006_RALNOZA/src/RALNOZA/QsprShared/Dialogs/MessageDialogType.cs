@@ -12,7 +12,6 @@ namespace RALNOZA.QsprShared.Dialogs
         Warning = 1,
         Exclamation = 1,
         Alert = 1,
-        CritialError = 2,
         Critical = 2,
         Exception = 3,
         Error = 4,
