@@ -7,7 +7,7 @@ namespace RALNOZA.QSPR
 {
     /// <summary>
     /// Returns every ordering of the items. Union removes duplicates, so repeated values give
-    /// shorter sequences, and an empty input recurses without end. Three items give 3! = 6
+    /// shorter sequences, and an empty input gives no orderings. Three items give 3! = 6
     /// orderings.
     /// </summary>
     public static class Permutation
@@ -19,9 +19,9 @@ namespace RALNOZA.QSPR
                 if(list.Count()==1) 
                     return new List<IEnumerable<T>> { list };
         
-                    return list.Select((VALUE1, i) =>
-                Permute(list.Where((VALUE2, j) => j != i))
-                .Select(VALUE2 => (new List<T> { VALUE1 }).Union(VALUE2))).SelectMany(VALUE3 => VALUE3);
+                    return list.Select((item, i) =>
+                Permute(list.Where((other, j) => j != i))
+                .Select(rest => (new List<T> { item }).Union(rest))).SelectMany(orderings => orderings);
         }
     }
 

@@ -23,13 +23,13 @@ namespace RALNOZA.QSPR.Text.CommandLineParser
                 {
                     commandLine = " " + commandLine;
                 }
-                string[] command1 = new string[1] { " -" };
-                char[] command2 = new char[1] { ' ' };
+                string[] switchSeparator = new string[1] { " -" };
+                char[] wordSeparator = new char[1] { ' ' };
                 commandMap = new Dictionary<string, object>();
-                string[] commandLineArguments = commandLine.Split(command1, StringSplitOptions.None);
+                string[] commandLineArguments = commandLine.Split(switchSeparator, StringSplitOptions.None);
                 for (int i = 1; i < commandLineArguments.Length; i++)
                 {
-                    string[] words = commandLineArguments[i].Split(command2, StringSplitOptions.None);
+                    string[] words = commandLineArguments[i].Split(wordSeparator, StringSplitOptions.None);
                     string keyword = "";
                     string parameter = "";
                     for (int j = 0; j < words.Length; j++)
@@ -64,8 +64,7 @@ namespace RALNOZA.QSPR.Text.CommandLineParser
                         if (commandMap[keyword] is string)
                         {
                             values = new ArrayList();
-                            string temp = (string)commandMap[keyword];
-                            values.Add(temp);
+                            values.Add(commandMap[keyword]);
                         }
                         else
                         {
@@ -98,9 +97,7 @@ namespace RALNOZA.QSPR.Text.CommandLineParser
                 // Joins the arguments with spaces, so an argument that itself contains " -" is
                 // split into separate switches.
                 String argCommand = StringUtils.ConvertTostring(command).TrimEnd();
-                Dictionary<string, object> commandMap = new Dictionary<string, object>();
-                commandMap = ParseCommandLineArgument(argCommand);
-                return commandMap;
+                return ParseCommandLineArgument(argCommand);
             }
             catch (Exception er)
             {
