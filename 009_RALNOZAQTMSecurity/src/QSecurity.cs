@@ -569,7 +569,7 @@ namespace RALNOZA.QTMSecurity
             string authInfo = Convert.ToBase64String(Encoding.UTF8.GetBytes("SERVICE_ACCOUNT:SERVICE_PASSWORD"));
             var getUsersGroupRequestUrl = $"https://people-service.example:9402/xml/Enterprise/Solutions/PeopleDS/Public/PDS/getEmployeeGroups?userid={Uri.EscapeDataString(username)}";
 
-            var request = (CreateRequest(getUsersGroupRequestUrl)) as HttpWebRequest;
+            var request = CreateRequest(getUsersGroupRequestUrl);
             request.CookieContainer = new System.Net.CookieContainer();
             request.Method = "GET";
             request.AllowAutoRedirect = false;
@@ -583,22 +583,21 @@ namespace RALNOZA.QTMSecurity
             var xmlDoc = new XmlDocument();
             xmlDoc.LoadXml(dataString);
 
-            var xmlNodeList = xmlDoc.GetElementsByTagName("ns1:cn");
-            var xmlGroupIds = xmlDoc.GetElementsByTagName("ns1:qcGroupType");
+            var groupNameNodes = xmlDoc.GetElementsByTagName("ns1:cn");
+            var groupTypeNodes = xmlDoc.GetElementsByTagName("ns1:qcGroupType");
 
-            for (int i = 0; i < xmlGroupIds.Count; i++)
+            for (int i = 0; i < groupTypeNodes.Count; i++)
             {
-                if (xmlGroupIds[i].InnerText == "qgroup" || xmlGroupIds[i].InnerText == "mail_list")
+                if (groupTypeNodes[i].InnerText == "qgroup" || groupTypeNodes[i].InnerText == "mail_list")
                 {
-                    groupNames.Add(xmlNodeList[i].InnerText);
+                    groupNames.Add(groupNameNodes[i].InnerText);
                 }
             }
         }
 
         protected static HttpWebRequest CreateRequest(string url)
         {
-            var request = (WebRequest.Create(new Uri(url)) as HttpWebRequest);
-            return request;
+            return WebRequest.Create(new Uri(url)) as HttpWebRequest;
         }
 
         private static string EscapeLdapValue(string value)
