@@ -944,7 +944,6 @@ namespace RALNOZA.QsprTestObjects
                 // never both applied.
                 if (r == TestResult.WARNING)
                 {
-                    //for 239433 
                     Env.GlobalVariable.SetGlobalVariable("TreeType", "IgnoreSession");
                 }
                 else if (GlobalStatus.DVTMode)
@@ -975,7 +974,6 @@ namespace RALNOZA.QsprTestObjects
         /// for now that if in memory changes to the tree have been committed, then the link tree
         /// node may not have the correct results.  The other more logical place would have been
         /// EndOfLinkedTesting, but at that point we have not commited the changes into memory.
-        /// the outcome behind bug 280732
         /// </summary>
         public void OnTreeDone()
         {
@@ -1022,8 +1020,8 @@ namespace RALNOZA.QsprTestObjects
             Env.GlobalVariable.GetGlobalVariable("SUBERRORCODE", out subErrorCode);
 
             //do not print the subErrorCode is not set
-            //40057: SubErrorCode is not needed to reset its value after testing; 
-            //32950: Only prints subErrorCode when it is not empty and not 0 at the end of testing
+            //SubErrorCode is not needed to reset its value after testing; 
+            //Only prints subErrorCode when it is not empty and not 0 at the end of testing
             if (IsSubErrorSet(subErrorCode))
             {
                 RALNOZA.QTMInterface.TesterConfigurationInfo item = new RALNOZA.QTMInterface.TesterConfigurationInfo("SUBERRORCODE",subErrorCode);
@@ -1123,7 +1121,6 @@ namespace RALNOZA.QsprTestObjects
         /// <summary>
         /// Sets/Unsets SubErrorCode to TRUE
         /// To Add the SubErrorCode in Unit End Message
-        /// Bug 239433
         ///    - Only log the SubERrorCode to TestResult table if it's non-zero
         ///    - Only log LastError to TestResult table if ErrorCode is non-zero      
         /// </summary>
@@ -1421,7 +1418,6 @@ namespace RALNOZA.QsprTestObjects
             set { secondaryQueue = value; }
         }
 
-        // special logic for bug 428909
         private void RunBranchOnErrorTest()
         {
             // Finds the test at BranchOnTestIndex and runs it alone as a debug run. It is wrapped
@@ -1757,7 +1753,7 @@ namespace RALNOZA.QsprTestObjects
                         //we need to terminate XML logging in the scenario loop.
                         TraceMessage.EndXMLLogging();
 
-                        //297334: if failed because of either of these two conditions, then do the condition check
+                        //if failed because of either of these two conditions, then do the condition check
                         //either the post condition is met or root post condition is met
                         bool conditionMet = false;
                         if (ParentFolder.FolderProperties.Scenarios.Condition != null)
@@ -1779,7 +1775,6 @@ namespace RALNOZA.QsprTestObjects
                                     msgDelegate(RALNOZA.QTMInterface.TestMsgType.TST_LoopStart, test_tm);
                             }
 
-                            //below if condition added for bug 282575
                             //we need to check if a failure message has been sent from QPST or not (this also means we have to check if we are actually holding messages)
                             //if we are holding messages, we should mark that we failed
                             if (this.GlobalStatus.TestMsgHold && previousSetting == false && this.QTMData.PeekForFailedMessageInQueue())
@@ -1838,7 +1833,7 @@ namespace RALNOZA.QsprTestObjects
                 {
                     // While a retry is in progress, the retry folder sends the held messages
                     // itself. Only the start of the retry is signalled here.
-                    if (!ParentFolder.IsInRetry()) //291606: If in retry, running the retry folder will send the hold messages
+                    if (!ParentFolder.IsInRetry()) //If in retry, running the retry folder will send the hold messages
                     {
                         TestMessage tMessage = new TestMessage();//reset the first run marker for message hold
                         tMessage.Message = "";
@@ -2088,7 +2083,7 @@ namespace RALNOZA.QsprTestObjects
                                 {
                                     strLoopValue = GetLastParamValue(test, loop);
                                     loopStruct.sLoopValue = GetConditionName(test, loop, strLoopValue);
-                                } //fix for issue 298932 - if the loop value is empty but the param is nullable
+                                } //if the loop value is empty but the param is nullable
                                 else
                                 {
                                     UpdateParams(test, loop, strLoopValue);

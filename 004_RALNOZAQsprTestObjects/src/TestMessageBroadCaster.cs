@@ -443,14 +443,13 @@ namespace RALNOZA.QsprTestObjects {
                             Scheduler.Env.GlobalVariable.GetGlobalVariable("SN", out strSerialNumber);
                             msgTestData.SerialNumber = strSerialNumber;
 
-                            // Fix for defect 76641
                             if (currentTest.Properties.DataLoggingOnlyOnFailure && result == TestResult.Pass) {
                                 msgTestData.DoNotSendToPlugins = false;// okay, float it has been set to True, but simple send to plugin that result were PASSED!
                                 msgTestData.Object = new System.Collections.ArrayList();
                             }
 
                             // Force the Test Case test to send
-                            // to all plugins (bug 163044)
+                            // to all plugins
                             if (currentTest.Parent is TestCaseTest) {
                                 msgTestData.DoNotSendToPlugins = false;
                             }
