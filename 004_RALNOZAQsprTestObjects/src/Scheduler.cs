@@ -850,7 +850,7 @@ namespace RALNOZA.QsprTestObjects
         /// <param name="RootFolder"></param>
         private void StartOfUnitTesting(RootTest RootFolder)
         {
-            //This sets all the run time attributes of the Tests(TestUserInterface Class object) to True
+            //This resets the run time attributes of the Tests (TestUserInterface Class object)
             TraceMessage.Write("RALNOZA.QTMApplication.Scheduler", "StartOfUnitTesting", TraceMessageType.QSPRTraceDebug);
             try
             {
@@ -1400,10 +1400,10 @@ namespace RALNOZA.QsprTestObjects
         /// <summary>
         /// Used for Registering the Test Communicator's SendMessage function as a Delegate
         /// </summary>
-        /// <param name="SomeFunction"></param>
-        public void SetMessageDelegate(MessageDelegate SomeFunction)
+        /// <param name="handler"></param>
+        public void SetMessageDelegate(MessageDelegate handler)
         {
-            msgDelegate = SomeFunction;
+            msgDelegate = handler;
         }
 
         public Queue TestQueue
@@ -1577,7 +1577,7 @@ namespace RALNOZA.QsprTestObjects
                         if (!(bool)scenarios[0])
                             break;
 
-                        if (initialLoop.OriginalValue == "Loop Forever")
+                        if (initialLoop.OriginalValue == LoopSetup.LOOP_FOREVER)
                         {
                             // For "Loop Forever", the index wraps before it can overflow. This
                             // keeps the row index shown to the UI and checked below from going
@@ -2051,7 +2051,7 @@ namespace RALNOZA.QsprTestObjects
                             if (loop.LoopValues.Count > scenarioIndex)
                                 strLoopValue = (string)loop.LoopValues[scenarioIndex];
                             
-                            if (loop.TestName == "ALLTests")
+                            if (loop.TestName == LoopSetup.ALL_TESTS)
                             {
                                 // An empty value is applied only if the parameter may be null.
                                 // Otherwise the parameters keep their last values.
@@ -2066,7 +2066,7 @@ namespace RALNOZA.QsprTestObjects
                                         loopStruct.sLoopValue = strLoopValue;
                                 }
                             }
-                            else if (string.Compare(loop.TestName,"Global Variables") == 0)
+                            else if (string.Compare(loop.TestName,LoopSetup.GV_LIST) == 0)
                             {
                                 loopStruct.sLoopValue = HandleGVLoop(scenarioIndex, loop);
                             }
@@ -2335,43 +2335,43 @@ namespace RALNOZA.QsprTestObjects
         /// </summary>
         private bool CanScenarioRun(string dontRunCondition)
         {
-            bool skip = false;
-            int andcounter = 0;
+            bool canRun = false;
+            int termCount = 0;
             bool currentStatus = false;
-            bool choice = false;
-            bool previouswasandmarker = false;
+            bool combineWithAnd = false;
+            bool lastSeparatorWasOr = false;
             while (dontRunCondition.Contains("&") || dontRunCondition.Contains("|"))
             {
-                previouswasandmarker = false;
+                lastSeparatorWasOr = false;
                 int index1 = dontRunCondition.IndexOf("&");
                 if (index1 == -1)
                 {
                     //it must bring an '|'
-                    previouswasandmarker = true;
+                    lastSeparatorWasOr = true;
                     index1 = dontRunCondition.IndexOf("|");
                 }
                 currentStatus = CanScenarioRunThisCondition(dontRunCondition.Substring(0, index1).Trim());
-                if (andcounter == 0)
-                    skip = currentStatus;
+                if (termCount == 0)
+                    canRun = currentStatus;
                 else
                 {
-                    if (choice)
-                        skip &= currentStatus;
+                    if (combineWithAnd)
+                        canRun &= currentStatus;
                     else
-                        skip |= currentStatus;
+                        canRun |= currentStatus;
                 }
-                andcounter++;
-                choice = previouswasandmarker;//set the marker for next operation
+                termCount++;
+                combineWithAnd = lastSeparatorWasOr;//set the marker for next operation
                 dontRunCondition = dontRunCondition.Remove(0, index1 + 1).Trim();
             }
 
             currentStatus = CanScenarioRunThisCondition(dontRunCondition);
 
-            if (choice)
-                skip &= currentStatus;
+            if (combineWithAnd)
+                canRun &= currentStatus;
             else
-                skip |= currentStatus;
-            return skip;
+                canRun |= currentStatus;
+            return canRun;
         }
 
         private bool CanScenarioRunThisCondition(string dontRunCondition)
@@ -2430,7 +2430,7 @@ namespace RALNOZA.QsprTestObjects
             {
                 // The loop details are a flat list of name and value tokens. A value is the token
                 // that follows its name.
-                string[] splitWords = detailsInDontRun.Split(new string[] { "_._", "_ _", "__" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] splitWords = detailsInDontRun.Split(new string[] { ScenarioHandler.LOOPS_SEP, ScenarioHandler.LOOPSCENARIO_SEP, ScenarioHandler.LOOPVALUE_SEP }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < splitWords.Length; i++)
                 {
                     if (leftOperand == splitWords[i].Trim())

@@ -746,7 +746,7 @@ namespace RALNOZA.QsprTestObjects
             {
                 switch (dataInfo)
                 {
-                    case 1: //test result
+                    case 1: //test start
                         {
                             currTest = testOrParamName;
                             if (value != null)
@@ -831,7 +831,7 @@ namespace RALNOZA.QsprTestObjects
                         scheduler.TestMsgBroadCaster.genericParamMsgDelegate("OutputParam", id.ToString(), testOrParamName, value, units, minLimit, maxLimit, (int)RALNOZA.QsprTestObjects.ResultMarkerTypes.SeperateChartMarker, "");
                         SaveSuiteParamToGV(testOrParamName, value, true);
                         break;
-                    case 4: //another input condition
+                    case 4: //new data set
                         // Closes the previous data set's result and restarts the test marker only
                         // when that data set had conditions.
                         if (!String.IsNullOrEmpty(currentDataSetLoopCond))

@@ -341,7 +341,7 @@ namespace RALNOZA.QsprTestObjects {
                             !currentTest.Properties.Parameters.OutputParametersInLimits) {
                             // Any positive result counts as a pass. Failing limits with
                             // TestResultBasedOnLimits set downgrades it to a fail.
-                            iResult = 0;
+                            iResult = iFailed;
                         }
 
                         if (iResult > 0) // Test passed
@@ -726,34 +726,34 @@ namespace RALNOZA.QsprTestObjects {
 
 
         #region Delegate Operations..
-        public void SetTextOutDelegate(TextOutDelegate SomeFunction) {
+        public void SetTextOutDelegate(TextOutDelegate handler) {
 
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetTextOutDelegate", TraceMessageType.Debug);
 
             try {
-                this.textOutDelegate = SomeFunction;
+                this.textOutDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetTextOutDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetPrintDebugDelegate(PrintDebugDelegate SomeFunction) {
+        public void SetPrintDebugDelegate(PrintDebugDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetPrintDebugDelegate", TraceMessageType.Debug);
 
             try {
-                this.printDebugDelegate = SomeFunction;
+                this.printDebugDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetPrintDebugDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetOnGenericMessageDelegate(GenericMessageDelegate SomeFunction) {
+        public void SetOnGenericMessageDelegate(GenericMessageDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnGenericMessageDelegate", TraceMessageType.Debug);
 
             try {
-                this.genericMsgDelegate = SomeFunction;
+                this.genericMsgDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnGenericMessageDelegate " + e.Message, TraceMessageType.Error);
@@ -762,11 +762,11 @@ namespace RALNOZA.QsprTestObjects {
         }
 
         #region STIL Updates
-        public void SetOnGenericParamMessageDelegate(GenericParamMessageDelegate SomeFunction) {
+        public void SetOnGenericParamMessageDelegate(GenericParamMessageDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnGenericParamMessageDelegate", TraceMessageType.Debug);
 
             try {
-                this.genericParamMsgDelegate = SomeFunction;
+                this.genericParamMsgDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnGenericParamMessageDelegate " + e.Message, TraceMessageType.Error);
@@ -774,110 +774,110 @@ namespace RALNOZA.QsprTestObjects {
         }
         #endregion
 
-        public void SetOnCustomMessageDelegate(CustomMessageDelegate SomeFunction) {
+        public void SetOnCustomMessageDelegate(CustomMessageDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnCustomMessageDelegate", TraceMessageType.Debug);
 
             try {
-                this.customMsgDelegate = SomeFunction;
+                this.customMsgDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnCustomMessageDelegate " + e.Message, TraceMessageType.Error);
             }
 
         }
-        public void SetOnTpl2WindowDelegate(Tpl2WindowDelegate SomeFunction) {
+        public void SetOnTpl2WindowDelegate(Tpl2WindowDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnTpl2WindowDelegate", TraceMessageType.Debug);
 
             try {
-                this.tpl2WindowDelegate = SomeFunction;
+                this.tpl2WindowDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnTpl2WindowDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetOnHTMLWindowDelegate(HTMLWindowDelegate SomeFunction) {
+        public void SetOnHTMLWindowDelegate(HTMLWindowDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnHTMLWindowDelegate", TraceMessageType.Debug);
 
             try {
-                this.htmlWindowDelegate = SomeFunction;
+                this.htmlWindowDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetOnHTMLWindowDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetClearDebugMessageDelegate(ClearDebugMsgDelegate SomeFunction) {
+        public void SetClearDebugMessageDelegate(ClearDebugMsgDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetClearDebugDelegate", TraceMessageType.Debug);
 
             try {
-                this.clearDebugDelegate = SomeFunction;
+                this.clearDebugDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetClearDebugDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetSaveDebugMessageDelegate(SaveDebugMsgDelegate SomeFunction) {
+        public void SetSaveDebugMessageDelegate(SaveDebugMsgDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetSaveDebugDelegate", TraceMessageType.Debug);
 
             try {
-                this.saveDebugDelegate = SomeFunction;
+                this.saveDebugDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetSaveDebugDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetClearAllDebugDelegate(ClearAllDebugMsgDelegate SomeFunction) {
+        public void SetClearAllDebugDelegate(ClearAllDebugMsgDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetClearAllDebugDelegate", TraceMessageType.Debug);
 
             try {
-                this.clearAllDebugDelegate = SomeFunction;
+                this.clearAllDebugDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetClearAllDebugDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetSaveAllDebugDelegate(SaveAllDebugMsgDelegate SomeFunction) {
+        public void SetSaveAllDebugDelegate(SaveAllDebugMsgDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetSaveAllDebugDelegate", TraceMessageType.Debug);
 
             try {
-                this.saveAllDebugDelegate = SomeFunction;
+                this.saveAllDebugDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetSaveAllDebugDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetDebugWindowInFocusDelegate(SetDebugWindowInFocusDelegate SomeFunction) {
+        public void SetDebugWindowInFocusDelegate(SetDebugWindowInFocusDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetDebugWindowInFocusDelegate", TraceMessageType.Debug);
 
             try {
-                this.setDebugWindowInFocusDelegate = SomeFunction;
+                this.setDebugWindowInFocusDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetDebugWindowInFocusDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void RemoveDebugWindowDelegate(RemoveDebugWindowDelegate SomeFunction) {
+        public void RemoveDebugWindowDelegate(RemoveDebugWindowDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "RemoveDebugWindowDelegate", TraceMessageType.Debug);
 
             try {
-                this.removeDebugWindowDelegate = SomeFunction;
+                this.removeDebugWindowDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "RemoveDebugWindowDelegate " + e.Message, TraceMessageType.Error);
             }
         }
 
-        public void SetMessageDelegate(MessageDelegate SomeFunction) {
+        public void SetMessageDelegate(MessageDelegate handler) {
             TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetMessageDelegate", TraceMessageType.Debug);
 
             try {
-                this.msgDelegate = SomeFunction;
+                this.msgDelegate = handler;
             }
             catch (Exception e) {
                 TraceMessage.Write("RALNOZA.QTMApp.BaseTest", "SetMessageDelegate " + e.Message, TraceMessageType.Error);

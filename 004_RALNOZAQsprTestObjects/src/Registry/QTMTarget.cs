@@ -44,7 +44,7 @@ namespace RALNOZA.QsprTestObjects.Registry
 
         public abstract bool LoadContainer(QTMTestContainer testContainer, ref string listOfTests);
 
-        public abstract void UnloadContainer(QTMTestTypes sender, string name);
+        public abstract void UnloadContainer(QTMTestTypes containerType, string name);
 
         public abstract void GetAllParamInfo(BaseTest sender, string realName, string containerName, ref object obj);
 

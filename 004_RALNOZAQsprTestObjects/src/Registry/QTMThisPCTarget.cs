@@ -139,12 +139,12 @@ namespace RALNOZA.QsprTestObjects.Registry
 		/// <summary>
 		/// This is used to unload a container
 		/// </summary>
-		/// <param name="sender">Type of test container to unload. e.g. DLL, VI, EXE</param>
+		/// <param name="containerType">Type of test container to unload. e.g. DLL, VI, EXE</param>
 		/// <param name="name">Container name</param>
-		public override void UnloadContainer(QTMTestTypes sender, string name)
+		public override void UnloadContainer(QTMTestTypes containerType, string name)
         {
             // An unmatched container type is ignored and nothing is unloaded.
-            switch (sender)                                              //v2.0 Start
+            switch (containerType)                                              //v2.0 Start
             {
                 case QTMTestTypes.HiveTest:
                     // The second argument to UnloadHiveTest is always false here.

@@ -301,10 +301,10 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
         /// <summary>
         /// Used by the host to receive the messages of this node and of every node below it.
         /// </summary>
-        public void SetMessageDelegate(MessageDelegate SomeFunction)
+        public void SetMessageDelegate(MessageDelegate handler)
         {
             TraceMessage.Write(ToString(), "SetMessageDelegate", TraceMessageType.Debug);
-            msgDelegate = SomeFunction;
+            msgDelegate = handler;
         }
 
         /// <summary>

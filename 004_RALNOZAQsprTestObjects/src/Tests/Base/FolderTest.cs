@@ -988,7 +988,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
                         {
                             if ((bool)values.ConditionCheck[0])
                             {
-                                if (((LoopCondition)values.LoopConditions[0]).LoopValues[0].ToString() == "Loop Forever")
+                                if (((LoopCondition)values.LoopConditions[0]).LoopValues[0].ToString() == LoopSetup.LOOP_FOREVER)
                                     return noOfTests;
                                 else
                                     noOfTests *= Int32.Parse(((LoopCondition)values.LoopConditions[0]).LoopValues[0].ToString());
@@ -2741,13 +2741,13 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
             TraceMessage.Write(ToString(), "ENTER: FolderTest.PostRunSteps(" + test.Properties.TestName + ")", TraceMessageType.Verbose);
             if (isExternalTestRun)
             {
-                int result = 1;
+                int result = (int)TestResult.PASS;
                 if (test.RuntimeAttributes.Exception)
-                    result = 2;
+                    result = (int)TestResult.Abort;
                 else if (test.RuntimeAttributes.Failed)
-                    result = 0;
+                    result = (int)TestResult.FAIL;
                 else if (test.RuntimeAttributes.Skipped)
-                    result = 7;
+                    result = (int)TestResult.FakePass;
                 test.Root.Scheduler.TestMsgBroadCaster.OnTestDone(test.Properties.TestName, result, test.Properties.Parameters.GetParameterObject(test.Root.Scheduler));
             }
 

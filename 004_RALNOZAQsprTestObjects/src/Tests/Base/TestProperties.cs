@@ -11,6 +11,7 @@ using RALNOZA.QsprShared.GlobalData;
 using RALNOZA.QsprTestObjects.Loops;
 using RALNOZA.QsprTestObjects.Metadata;
 using RALNOZA.QsprTestObjects.Parameters;
+using RALNOZA.QsprTestObjects.Registry;
 using RALNOZA.QsprTestObjects.TestConditions;
 
 namespace RALNOZA.QsprTestObjects.Tests.Base
@@ -72,7 +73,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
         /// initializer. Initializers must therefore match the DefaultValue attributes, as "This PC"
         /// does here.
         /// </summary>
-        protected string targetName = "This PC"; /// Target computer ID
+        protected string targetName = QTMRegistry.THIS_PC; /// Target computer ID
         protected string notes = ""; /// Notes for user
         private bool testResult; /// result of the last execution of the test
         private bool loopingInstance; /// is looped instance
@@ -527,7 +528,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
         /// <summary>
         /// Target computer name of the test
         /// </summary>
-        [DefaultValue("This PC"), ReadOnly(true), Description("Target name of the test."), Category("Target")]
+        [DefaultValue(QTMRegistry.THIS_PC), ReadOnly(true), Description("Target name of the test."), Category("Target")]
         public virtual string TargetName
         {
             get
