@@ -176,7 +176,7 @@ namespace EvdaTra
         /// Static and created only when zero, so every instance in the process shares one native
         /// interface.
         /// </summary>
-        static public IntPtr g_iSTM = (IntPtr)0;
+        static public IntPtr g_iSTM = IntPtr.Zero;
         stm_assembly_info g_RFCAL_assemblyInfo;
         stm_assembly_info g_RFVERIFY_assemblyInfo;
 
@@ -184,7 +184,7 @@ namespace EvdaTra
         public string COM_Port = "";
         public string Multiplex_Manager_Config_File = "";
         public string RFCAL_XTT = "";
-        public string RVERIFYF_XTT = "";
+        public string RFVERIFY_XTT = "";
         public string XTT_TIMEOUT = "100";
         public string XTT_TIMEOUT_OFFSET = "5";
         public string DataBasePath = "";
@@ -270,7 +270,7 @@ namespace EvdaTra
                 System.Environment.SetEnvironmentVariable("PATH", System.Environment.GetEnvironmentVariable("PATH") + ";" + strRFVerifyDLLPath);
             }
 
-            if (g_iSTM == (IntPtr)0)
+            if (g_iSTM == IntPtr.Zero)
                 g_iSTM = stm_create_suite_manager_interface();
 
             if (m_bUseRFCAL)
@@ -473,7 +473,7 @@ namespace EvdaTra
                 }
                 if (m_bUseRFVerify)
                 {
-                    stm_set_log_filename(g_iSTM, ref g_RFVERIFY_assemblyInfo, RVERIFYF_XTT);
+                    stm_set_log_filename(g_iSTM, ref g_RFVERIFY_assemblyInfo, RFVERIFY_XTT);
                 }
 
                 //QSEQ Subsystem only loads the primary sequence during LoadDeviceConfig() function, so we must inject the
@@ -727,14 +727,14 @@ namespace EvdaTra
                 long totalSeconds = elapsedTimeGlobal.ElapsedMilliseconds / 1000;
                 ui.SetTestTime(m_DUT_Index,totalSeconds.ToString());
                 ui.UpdateState(m_DUT_Index,MainForm.RunState.Stop);
-                ui.EnableExecute(m_DUT_Index,MainForm.RunState.Run);  //Only if RunAll.
+                ui.EnableExecute(m_DUT_Index,MainForm.RunState.Run);
                 // Clears the tests added during this run so the next run starts with an empty
                 // database.
                 if (m_bUseRFCAL)
                     stm_clear_test_db(g_iSTM, ref g_RFCAL_assemblyInfo);
                 if (m_bUseRFVerify)
                     stm_clear_test_db(g_iSTM, ref g_RFVERIFY_assemblyInfo);
-                ui.RunNext(m_DUT_Index); //Only if RunAll.
+                ui.RunNext(m_DUT_Index); //Goes on to the next DUT only during Run all.
             }
             catch (System.Exception e)
             {

@@ -65,7 +65,7 @@ namespace EvdaTra
             integration.SimulationMode = settings.IsSimulationMode();
             integration.XTT = FullPath(folder, samePlan ? settings.XTT : DutSetting(settings, dut, "XTT"));
             integration.RFCAL_XTT = samePlan ? settings.RFCAL_XTT : DutSetting(settings, dut, "RFCAL_XTT");
-            integration.RVERIFYF_XTT = samePlan ? settings.RFVERIFY_XTT : DutSetting(settings, dut, "RFVERIFY_XTT");
+            integration.RFVERIFY_XTT = samePlan ? settings.RFVERIFY_XTT : DutSetting(settings, dut, "RFVERIFY_XTT");
             integration.COM_Port = DutSetting(settings, dut, "COM_Port");
             integration.Multiplex_Manager_Config_File = FullPath(folder, settings.MULTIPLEX_MANAGER_CONFIG_FILE);
             integration.DataBasePath = FullPath(folder, settings.DATABASES_FOLDER);

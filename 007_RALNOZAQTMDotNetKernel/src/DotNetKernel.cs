@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Diagnostics;
 using RALNOZA.QTMDotNetKernelInterface.Environment;
+using RALNOZA.QTMDotNetKernelInterface.Evaluation;
 using RALNOZA.QTMDotNetKernel.Handlers;
 using RALNOZA.QTMDotNetKernel.Registry;
 using RALNOZA.QTMDotNetKernel.Dialogs;
@@ -189,7 +190,7 @@ namespace RALNOZA.QTMDotNetKernel
             {
                 try
                 {
-                    AppDomain myDomain = getDomainChange(assemblyName);
+                    AppDomain myDomain = FindDomain(assemblyName);
 		
                     if( null != myDomain )					
                     {
@@ -437,7 +438,7 @@ namespace RALNOZA.QTMDotNetKernel
 
 		        testMethod.SetDynamicOutputParameters();
 
-                object strParamerterObject = 
+                object parameterObject = 
                     ParameterHandler.GetParameterObject( testMethod.Parameters );
                 string strResult = "";
 
@@ -449,7 +450,7 @@ namespace RALNOZA.QTMDotNetKernel
                 int iResult = ParseResult( strResult, propHandler.FailString );
 
                 TestDone(propHandler.DescriptiveName, 
-                    iResult, strParamerterObject);
+                    iResult, parameterObject);
             }
             catch (Exception exc)
             {
@@ -498,7 +499,7 @@ namespace RALNOZA.QTMDotNetKernel
 	        // loaded in place and registered directly.
 	        if( AppDomain.CurrentDomain.IsDefaultAppDomain() ) 
             {      
-		        AppDomain myDomain = getDomainChange(assemblyName);
+		        AppDomain myDomain = FindDomain(assemblyName);
 
 		        // If domain is not found create a new domain
 		        if( null == myDomain ) 
@@ -547,7 +548,7 @@ namespace RALNOZA.QTMDotNetKernel
                 TraceMessageType.Normal);
         }
 		
-        private AppDomain getDomainChange(string assemblyName)
+        private AppDomain FindDomain(string assemblyName)
         {
             int i = 0;
             int count = domainList.Count;
@@ -673,7 +674,7 @@ namespace RALNOZA.QTMDotNetKernel
                 // load assembly into a new domain
                 if (true == isExclusive)
                 {
-                    AppDomain myDomain = getDomainChange(assemblyName);
+                    AppDomain myDomain = FindDomain(assemblyName);
 
                     // If domain is not found create a new domain
                     if (null == myDomain)
@@ -949,7 +950,7 @@ namespace RALNOZA.QTMDotNetKernel
         /// <summary>
         /// pluginTypes defaults to 7 in every forwarder and is passed through unchanged.
         /// </summary>
-        protected void GenericMessage(string messageType, GenericTestData data = null, byte pluginTypes = 7, 
+        protected void GenericMessage(string messageType, GenericTestData data = null, byte pluginTypes = (byte)EvaluationPluginTypes.All, 
             string pluginNames = "")  
         {
             if( OnGenericMsg != null )
@@ -957,14 +958,14 @@ namespace RALNOZA.QTMDotNetKernel
         }
 
         protected void GenericParamMessage(string messageType, string id = "", string name = "", string value = "", 
-            string units = "", string lowerLimit = "", string upperLimit = "", byte pluginTypes = 7, 
+            string units = "", string lowerLimit = "", string upperLimit = "", byte pluginTypes = (byte)EvaluationPluginTypes.All, 
             string pluginNames = "")  
         {
             if( OnGenericParamMsg != null )
                 OnGenericParamMsg( messageType, id, name, value, units, lowerLimit, upperLimit, pluginTypes, pluginNames);
         }        
 
-        protected void CustomMessage( object customData, byte pluginTypes = 7, 
+        protected void CustomMessage( object customData, byte pluginTypes = (byte)EvaluationPluginTypes.All, 
             string pluginNames = "" )
         {
             if( OnCustomMsg != null )

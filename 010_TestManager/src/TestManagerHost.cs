@@ -32,7 +32,7 @@ namespace RALNOZA.QTMApplication
         {
             this.onMessage = (msgType, message) =>
             {
-                HandOnLoopMessage(msgType, message);
+                HandleLoopMessage(msgType, message);
                 onMessage(msgType, message);
             };
             Scheduler.Registry = new QTMRegistry(Scheduler);
@@ -124,7 +124,7 @@ namespace RALNOZA.QTMApplication
         /// of the iteration (TST_LoopOnScenarioDone); the scenario handler keeps from them the
         /// loop details that the don't-run conditions of inner loops are checked against.
         /// </summary>
-        private void HandOnLoopMessage(TestMsgType msgType, TestMessage message)
+        private void HandleLoopMessage(TestMsgType msgType, TestMessage message)
         {
             if (msgType == TestMsgType.TST_LoopStructFinally)
                 scenarioHandler.ProcessMessage(TestMsgType.IM_LoopStart, message, root);

@@ -92,11 +92,10 @@ namespace RALNOZA.QTMDotNetKernel.Dialogs
             // Calling Sort before any nodes exist turns on sorting, so the nodes added by
             // LoadAssembly are kept in order.
             this.treeClasses.Sort();
-            // These indexes are IMG_NAMESPACE, IMG_CLASS and IMG_METHOD. They and the legend
-            // labels depend on the image order in imageList.
-            this.Namespace.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList.Images[3]).GetHicon());  
-            this.Class.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList.Images[1]).GetHicon());  
-            this.Method.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList.Images[2]).GetHicon());  
+            // The legend labels depend on the image order in imageList.
+            this.Namespace.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList.Images[IMG_NAMESPACE]).GetHicon());  
+            this.Class.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList.Images[IMG_CLASS]).GetHicon());  
+            this.Method.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList.Images[IMG_METHOD]).GetHicon());  
 
             this.LoadAssembly(testAssembly);
 		}

@@ -64,13 +64,13 @@ namespace RALNOZA.QTMDotNetKernel.Registry
 		{
 			AppDomain myDomain = AppDomain.CurrentDomain;
 			string name = myDomain.FriendlyName;
-			Assembly[] asseblies = myDomain.GetAssemblies();
-			string[] tempArray = new string[asseblies.Length];
-			for(int i=0;i<asseblies.Length;i++)
+			Assembly[] assemblies = myDomain.GetAssemblies();
+			string[] names = new string[assemblies.Length];
+			for(int i=0;i<assemblies.Length;i++)
 			{
-				tempArray[i] = asseblies[i].FullName;
+				names[i] = assemblies[i].FullName;
 			}
-			return tempArray;
+			return names;
 		}
 
 		public bool AddClass(Type type)
