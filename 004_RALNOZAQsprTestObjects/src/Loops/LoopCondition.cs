@@ -73,7 +73,7 @@ namespace RALNOZA.QsprTestObjects.Loops
        private bool isNullable = false;
        private long scenarioID = -1;
        private string loopDetails = "";
-       private bool ignoreIntermediateResults = false;    //v4.3
+       private bool ignoreIntermediateResults = false;
 
        public LoopCondition()
        {
@@ -82,7 +82,6 @@ namespace RALNOZA.QsprTestObjects.Loops
        #region GridVisibleProperties
 
        /// <summary>
-       /// 20090623-01
        /// this property is used only for the UI of the loops.
        /// allows user to be able to specify data file in different
        /// ways.
@@ -178,7 +177,6 @@ namespace RALNOZA.QsprTestObjects.Loops
        }
 
        /// <summary>
-       /// 042810
        /// gets or sets the IsNullable flag, true if parameter is nullable
        /// </summary>
        /// <summary>
@@ -265,7 +263,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                    {
                        // For example "LoopExceedMax:1,30000,1" becomes "1,30000,1", which is then
                        // expanded back into 30000 values.
-                       string orgValue = value.Replace("LoopExceedMax:", "");
+                       string orgValue = value.Replace(LoopCondition.EXCEED_MAX + ":", "");
                        SetLoopValuesForSSS(orgValue);
                    }
                    else
@@ -303,7 +301,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                {
                    // A large range is saved as its start, stop and step instead of the full list
                    // of values.
-                   strList.Append("LoopExceedMax:" + OriginalValue);
+                   strList.Append(LoopCondition.EXCEED_MAX + ":" + OriginalValue);
                }
                return strList.ToString();
            }
@@ -319,7 +317,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                if (this.loopType == LoopTypes.BYSEQUENCE)
                {
                    // For example testName "A_;_B_;_C" with loopString "2_0" gives "C_;_A".
-                   string[] testNames = testName.Split(new string[] { "_;_" }, StringSplitOptions.None);
+                   string[] testNames = testName.Split(new string[] { ScenarioHandler.SEQUENCE_TESTNAME_SEP }, StringSplitOptions.None);
                    string[] s = loopString.Split(new char[] { '_' });
 
                    for (int x = 0; x < s.Length; x++)
@@ -327,7 +325,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                        if (x == s.Length - 1)
                              strList.Append(string.Format("{0}", testNames[int.Parse(s[x])]));
                        else
-                       strList.Append(string.Format("{0}{1}", testNames[int.Parse(s[x])], "_;_"));
+                       strList.Append(string.Format("{0}{1}", testNames[int.Parse(s[x])], ScenarioHandler.SEQUENCE_TESTNAME_SEP));
                    }
                }
                else
@@ -389,7 +387,7 @@ namespace RALNOZA.QsprTestObjects.Loops
            }
            else if (loopValues.Count >= MAX_NO_LIST_ENTRY)
            {
-               displayString.Add("LoopExceedMax:" + originalVal);
+               displayString.Add(LoopCondition.EXCEED_MAX + ":" + originalVal);
            }
 
            return displayString;
@@ -422,7 +420,7 @@ namespace RALNOZA.QsprTestObjects.Loops
            }
            else if (loopValues.Count >= MAX_NO_LIST_ENTRY)
            {
-               strList.Append("LoopExceedMax:" + originalVal);
+               strList.Append(LoopCondition.EXCEED_MAX + ":" + originalVal);
            }
            return strList.ToString();
        }
@@ -432,7 +430,6 @@ namespace RALNOZA.QsprTestObjects.Loops
        /// Depending on the data source:
        /// Grid Display This will create a data source and copy all values from the data source to the loop.
        /// File Name, this will check if the file exists.
-       /// 20090623-01
        /// </summary>
        /// <param name="root"></param>
        /// <param name="errorMessage"></param>
@@ -460,7 +457,6 @@ namespace RALNOZA.QsprTestObjects.Loops
 
                         if (loopDetailsArray.Length > 3)
                         {
-                            //quick fix for DataVu.                    
                             string checkGV = loopDetailsArray[3];
                             // When the flag is "True", the file name field names a global variable
                             // whose value must be an existing file path.
@@ -847,7 +843,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 
                double dStart = double.Parse(values[0], CultureInfo.InvariantCulture);
                double dStop = double.Parse(values[1], CultureInfo.InvariantCulture);
-               double dStep = double.Parse(values[2], CultureInfo.InvariantCulture);  //1.3
+               double dStep = double.Parse(values[2], CultureInfo.InvariantCulture);
                // A step of zero would never end the loop, so it is refused.
                if (dStep == 0)
                {
@@ -863,7 +859,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                    dStep = -dStep;
                }
 
-               if (dStep < 0 && dStop > dStart)  //1.3
+               if (dStep < 0 && dStop > dStart)
                {
                    dStep = -dStep;
                }
@@ -967,7 +963,7 @@ namespace RALNOZA.QsprTestObjects.Loops
        }
 
        /// <summary>
-       /// v4.3 IgnoreIntermediateResults
+       /// IgnoreIntermediateResults
        /// </summary>
        [DefaultValue(false)]
        public bool IgnoreIntermediateResults

@@ -84,7 +84,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 		/// through condition "C1" on TRFail. Any exception during setup returns null instead of a
 		/// partial object.
 		/// </summary>
-		public static LoopScenarioValues CreateRetyrLoop(string testname, string testindex, int byCountTimes, Tests.Base.RootTest rootTest)
+		public static LoopScenarioValues CreateRetryLoop(string testname, string testindex, int byCountTimes, Tests.Base.RootTest rootTest)
 		{
 			int LineNumber = -1;
 
@@ -538,7 +538,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 				}
 				else if ((totalRows >= LoopCondition.MAX_NO_LIST_ENTRY) && (eLoopType == LoopTypes.STARTSTOPSTEP))
 				{
-					ConditionCheckString = "LoopExceedMax:" + sOriginalValue;
+					ConditionCheckString = LoopCondition.EXCEED_MAX + ":" + sOriginalValue;
 				}
 				return ConditionCheckString;
 			}
@@ -554,7 +554,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 
 					// The marker form stores no per-row entries, so one empty condition is rebuilt
 					// per summed loop value.
-					if (value.Contains("LoopExceedMax") && (loopType == LoopTypes.STARTSTOPSTEP))
+					if (value.Contains(LoopCondition.EXCEED_MAX) && (loopType == LoopTypes.STARTSTOPSTEP))
 					{
 						//No need to store all the values. Only get 
 						//the count and set the array with empty strings accordingly.
@@ -627,7 +627,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 				}
 				else if ((noOfValues >= LoopCondition.MAX_NO_LIST_ENTRY) && (loopType == LoopTypes.STARTSTOPSTEP))
 				{
-					ConditionCheckString = "LoopExceedMax:" + originalValue;
+					ConditionCheckString = LoopCondition.EXCEED_MAX + ":" + originalValue;
 				}
 				return ConditionCheckString;
 			}
@@ -645,7 +645,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 
 					// GetLoopInfo reads LoopConditions, so loop conditions must already be loaded
 					// before this string is set. Otherwise the count is 0 and no rows are added.
-					if (value.Contains("LoopExceedMax") && (loopType == LoopTypes.STARTSTOPSTEP))
+					if (value.Contains(LoopCondition.EXCEED_MAX) && (loopType == LoopTypes.STARTSTOPSTEP))
 					{
 						//No need to store all the values, use true for all. Only get 
 						//the count and set the boolean array accordingly.
@@ -737,7 +737,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 
 				else if ((noOfValues >= LoopCondition.MAX_NO_LIST_ENTRY) && (loopType == LoopTypes.STARTSTOPSTEP))
 				{
-					DescriptionString = "LoopExceedMax:" + originalValue;
+					DescriptionString = LoopCondition.EXCEED_MAX + ":" + originalValue;
 				}
 
 				return DescriptionString;
@@ -754,7 +754,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 
 					// This mirrors the selection and skip-condition setters. It appends rather
 					// than replaces, and it needs LoopConditions loaded first for the marker form.
-					if (value.Contains("LoopExceedMax") && (loopType == LoopTypes.STARTSTOPSTEP))
+					if (value.Contains(LoopCondition.EXCEED_MAX) && (loopType == LoopTypes.STARTSTOPSTEP))
 					{
 						//No need to store all description: Use empty as default since it will be used for all. 
 						//Only get 

@@ -753,7 +753,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                 string[] indices = checkedNodesSequence.Select(node => ((BaseTest)node.Tag).Index).ToArray();
                 // The names are joined with "_;_" because test names may themselves contain a
                 // dash.
-                cond.TestName = string.Join("_;_", names); //Separator "_;_" because in one of the test-name for the Delta Report, there is a '-'         
+                cond.TestName = string.Join(ScenarioHandler.SEQUENCE_TESTNAME_SEP, names); //Separator "_;_" because in one of the test-name for the Delta Report, there is a '-'         
                 cond.TestIndex = string.Join(",", indices);
 
                 //Populate values

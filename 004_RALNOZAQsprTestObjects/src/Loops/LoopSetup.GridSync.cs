@@ -792,7 +792,7 @@ namespace RALNOZA.QsprTestObjects.Loops
                                     }
                                 }
 
-                                // Added for the fix of issue of Enter / Esc change the name every time it is entered.
+                                // Hides the name editor without the user-change prompt, so Enter or Esc does not rename again.
                                 bColumnNameChangeUser = true;
                                 lblNewColumnName.Visible = false;
                                 txtColumnName.Visible = false;

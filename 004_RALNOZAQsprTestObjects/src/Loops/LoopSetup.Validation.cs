@@ -63,27 +63,27 @@ namespace RALNOZA.QsprTestObjects.Loops
 
                 // The rejected substrings are refused so the loop name cannot contain them. The
                 // name is checked untrimmed here but stored trimmed below.
-                if (txtLoopName.Text.Contains("_._"))
+                if (txtLoopName.Text.Contains(ScenarioHandler.LOOPS_SEP))
                 {
                     AppMessageDialog.Show("Loop name cannot contain the string: \"_._\"",
                         "QSPR - Loop Setup", MessageBoxButtons.OK, MessageBoxIcon.Error, DialogResult.OK, MessageDialogType.Critical);
                     return false;
                 }
 
-                if (txtLoopName.Text.Contains("_ _"))
+                if (txtLoopName.Text.Contains(ScenarioHandler.LOOPSCENARIO_SEP))
                 {
                     AppMessageDialog.Show("Loop name cannot contain the string: \"_ _\"",
                         "QSPR - Loop Setup", MessageBoxButtons.OK, MessageBoxIcon.Error, DialogResult.OK, MessageDialogType.Critical);
                     return false;
                 }
-                if (txtLoopName.Text.Contains("__"))
+                if (txtLoopName.Text.Contains(ScenarioHandler.LOOPVALUE_SEP))
                 {
                     AppMessageDialog.Show("Loop name cannot contain the string: \"__\"",
                         "QSPR - Loop Setup", MessageBoxButtons.OK, MessageBoxIcon.Error, DialogResult.OK, MessageDialogType.Critical);
                     return false;
                 }
 
-                if (txtLoopName.Text.Contains("_;_"))
+                if (txtLoopName.Text.Contains(ScenarioHandler.SEQUENCE_TESTNAME_SEP))
                 {
                     AppMessageDialog.Show("Loop name cannot contain the string: \"_;_\"",
                         "QSPR - Loop Setup", MessageBoxButtons.OK, MessageBoxIcon.Error, DialogResult.OK, MessageDialogType.Critical);
@@ -532,7 +532,7 @@ namespace RALNOZA.QsprTestObjects.Loops
 						if (value.Trim() =="") continue;
 						// Per-value type parsing runs only for display hints 0 and 256. Any other
 						// hint skips straight to ValidateValues.
-						if (tParam.DisplayHint == 0 || tParam.DisplayHint == 256)
+						if (tParam.DisplayHint == 0 || tParam.DisplayHint == DISPLAY_HINT_CONSTRAINT_LIST)
 						{
 							switch (loop.DataType)
 							{

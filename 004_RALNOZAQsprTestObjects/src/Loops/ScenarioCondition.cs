@@ -109,15 +109,15 @@ namespace RALNOZA.QsprTestObjects.Loops
                         // A parameter index of -3 means no index is shown. -2 is shown as "any",
                         // -1 as "all", and any other value is printed as a number, for example
                         // "[3]".
-                        if (parameterIndex != -3)
+                        if (parameterIndex != NO_PARAM_INDEX)
                         {                            
                             sbCondnString.Append('[');
                             switch (parameterIndex)
                             {
-                                case -2:
+                                case ANY_PARAM_INDEX:
                                     sbCondnString.Append("any");
                                     break;
-                                case -1:
+                                case ALL_PARAM_INDEX:
                                     sbCondnString.Append("all");
                                     break;
                                 default:

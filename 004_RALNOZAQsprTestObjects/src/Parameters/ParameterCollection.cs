@@ -182,9 +182,9 @@ namespace RALNOZA.QsprTestObjects.Parameters
                     DataType type = StringToDataType((string)param[1, i]);
                     IOType ioType = StringToIOType((string)param[4, i]);
 
-                    bool enableRealTimeDataLogging = false;
-                    string dataLoggingCondition = "";
-                    string dataLoggingRawScript = string.Empty;
+                    bool isNullable = false;
+                    string parentName = "";
+                    string realName = string.Empty;
 
                     // For older arrays without row 15, an element count of -1 marks a dynamic
                     // array. When row 15 is present it overrides this.
@@ -192,13 +192,13 @@ namespace RALNOZA.QsprTestObjects.Parameters
                     bool isEditableInPlan = false;
                     bool canEditResultValue = false;
                     // Rows 14 to 18 are only read when row 13 exists. A 14-row array therefore
-                    // keeps the defaults for everything after logging.
+                    // keeps the defaults for everything after IsNullable.
                     if (param.GetLength(0) > 13)
                     {
-                        enableRealTimeDataLogging = (bool)param[13, i];
+                        isNullable = (bool)param[13, i];
                         if (param.GetLength(0) > 14)
                         {
-                            dataLoggingCondition = (string)param[14, i];
+                            parentName = (string)param[14, i];
                         }
                         if (param.GetLength(0) > 15)
                         {
@@ -214,7 +214,7 @@ namespace RALNOZA.QsprTestObjects.Parameters
                         }
                         if (param.GetLength(0) > 18)
                         {
-                            dataLoggingRawScript = (string)param[18, i];
+                            realName = (string)param[18, i];
                         }
                     }
 
@@ -230,11 +230,11 @@ namespace RALNOZA.QsprTestObjects.Parameters
                         param[8, i].ToString(),  //Description
                         param[9,i].ToString(),   //Constraints
                         (int)param[10,i], // Display Hint
-                        (bool)param[11,i], //selected
-                        enableRealTimeDataLogging, // Enable Data Logging
-                        dataLoggingCondition, // Data Logging Condition
+                        (bool)param[11,i], //use run-time limits
+                        isNullable, // nullable
+                        parentName, // parent name
                         isArray, // is Array?
-                        dataLoggingRawScript);
+                        realName);
 
                     // For DataTable parameters the value lives in DataTableValue. The ToString of
                     // row 3 passed to the constructor only fills Value with the type name.
@@ -1138,18 +1138,18 @@ namespace RALNOZA.QsprTestObjects.Parameters
                 IOType IO;
                 string UL, LL, Unit, Description;
                 int DisplayHint;
-                bool Selected;
+                bool useRunTimeLimits;
                 // The Constraint and Unit arguments to the constructor below are in a different
                 // order from the other constructor call, and the fields are read from rows 7 to 9
                 // in the same pattern.
                 string Constraint ="";
 
-                //'Variables for Data Logging
-                bool EnableDataLogging=false;
+                //Values of rows 13 to 18
+                bool isNullable=false;
                 // These values carry over from the previous column when a shorter array lacks the
                 // row, because they are declared outside the loop.
-                string DataLoggingCondition="";
-                string DataLoggingRawScript = string.Empty;
+                string parentName="";
+                string realName = string.Empty;
 
                 //Data for determining array
                 bool isDynamicArray = false;
@@ -1179,20 +1179,20 @@ namespace RALNOZA.QsprTestObjects.Parameters
                     Unit = param[8, i].ToString( );
                     Description = param[9, i].ToString( );
                     DisplayHint = (int)param[10, i];
-                    Selected = (bool)param[11, i];
+                    useRunTimeLimits = (bool)param[11, i];
     
                     // param Constraint
                     Constraint = param[7, i].ToString();
 
-                    EnableDataLogging = false;
+                    isNullable = false;
                     // to avoid index out range error.
                     //  in some cases param array length is less than 14
                     if (param.GetLength(0) > 13)
                     {
-                        EnableDataLogging = (bool)param[13, i];
+                        isNullable = (bool)param[13, i];
                         if (param.GetLength(0) > 14)
                         {
-                            DataLoggingCondition = (string)param[14, i];
+                            parentName = (string)param[14, i];
                         }
 
                         if (param.GetLength(0) > 15)
@@ -1207,15 +1207,15 @@ namespace RALNOZA.QsprTestObjects.Parameters
 
                         if (param.GetLength(0) > 18)
                         {
-                            DataLoggingRawScript = (string)param[18, i];
+                            realName = (string)param[18, i];
                         }
 
                     }
 
                     ParameterCls newParam = new ParameterCls(
                         Name, Type, NoOfElements, Value, IO, UL, LL, Constraint,
-                        Unit, Description, DisplayHint, Selected, EnableDataLogging,
-                        DataLoggingCondition, isDynamicArray , DataLoggingRawScript );
+                        Unit, Description, DisplayHint, useRunTimeLimits, isNullable,
+                        parentName, isDynamicArray , realName );
 
                     if ( Type == DataType.DATATABLE )
                         newParam.DataTableValue = ValueDataTable;
@@ -1858,16 +1858,16 @@ namespace RALNOZA.QsprTestObjects.Parameters
         public PropertyDescriptorCollection GetProperties()
         {
             var propCol = new PropertyDescriptorCollection(null);
-            // hasParent is actually true when any item has an empty ParentName. Only items with an
-            // empty ParentName are then shown. If every item has a parent name, only items with a
-            // non-empty ParentName are shown.
-            bool hasParent = false;
+            // When any item has an empty ParentName, only items with an empty ParentName are
+            // shown. If every item has a parent name, only items with a non-empty ParentName are
+            // shown.
+            bool hasTopLevelItem = false;
 
-            //test if the the collection has a parent
+            //test if the collection has an item without a parent
             for (int i = 0; i < this.Count; i++)
             {
                 if (this[i].ParentName == string.Empty)
-                    hasParent = true; // do not include controls that have a parent
+                    hasTopLevelItem = true; // do not include controls that have a parent
             }
 
             for (int i = 0; i < this.List.Count; i++)
@@ -1875,11 +1875,11 @@ namespace RALNOZA.QsprTestObjects.Parameters
                 var pd = new ParamCollectionPropertyDescriptor(this, i);
 
                 //if display parameter tree and no parent then include in collection.
-                if (hasParent && string.IsNullOrEmpty(this[i].ParentName))
+                if (hasTopLevelItem && string.IsNullOrEmpty(this[i].ParentName))
                     propCol.Add(pd);
 
                 //if not display parameter tree and yes parent then include in collection.
-                if (!hasParent && !string.IsNullOrEmpty(this[i].ParentName))
+                if (!hasTopLevelItem && !string.IsNullOrEmpty(this[i].ParentName))
                     propCol.Add(pd);
             }
 

@@ -508,10 +508,9 @@ namespace RALNOZA.QsprTestObjects.TestConditions
         private bool CompareParamToValue(ParameterCls param, string paramValue, int index)
         {
             bool bRes = false;
-            // Despite the name, this flag means "numeric comparison possible". When a limit does
-            // not parse as a number, or the data type is not numeric, it goes false and the text
-            // comparison further down runs instead.
-            bool bCompareTypeGV = true;
+            // When a limit does not parse as a number, or the data type is not numeric, this goes
+            // false and the text comparison further down runs instead.
+            bool compareAsNumber = true;
             DataType dType = param.DataType;
             string limitValue = "";
             try
@@ -572,12 +571,12 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                                             // A limit that is not valid hex falls back to the text
                                             // comparison instead of failing.
                                             if (!int.TryParse(limitValue, System.Globalization.NumberStyles.HexNumber, null, out iParamValue))
-                                                bCompareTypeGV = false;
+                                                compareAsNumber = false;
                                         }
                                         else
                                         {
                                             if (!int.TryParse(limitValue, out iParamValue))
-                                                bCompareTypeGV = false;
+                                                compareAsNumber = false;
                                         }
                                         break;
                                     }
@@ -591,7 +590,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
 
                                     }
                             }
-                            if (bCompareTypeGV)
+                            if (compareAsNumber)
                             {
                                 switch (ParameterSign)
                                 {
@@ -657,7 +656,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                                         // A limit that cannot be parsed switches to the text
                                         // comparison.
                                         if (!double.TryParse(limitValue, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out dParamValue))
-                                            bCompareTypeGV = false; break;
+                                            compareAsNumber = false; break;
                                     }
                                 case CompareType.GlobalVariable:
                                 default:
@@ -666,7 +665,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                                     }
                             }
                             
-                            if (bCompareTypeGV)
+                            if (compareAsNumber)
                             {
                                 switch (ParameterSign)
                                 {
@@ -729,7 +728,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                                 case CompareType.UpperLimit:
                                     {
                                         if (!long.TryParse(limitValue,out bParamValue))
-                                            bCompareTypeGV = false;break;
+                                            compareAsNumber = false;break;
                                     }
                                 case CompareType.GlobalVariable:
                                 default:
@@ -738,7 +737,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                                     }
                             }
 
-                            if (bCompareTypeGV)
+                            if (compareAsNumber)
                             {
                                 switch (ParameterSign)
                                 {
@@ -785,12 +784,12 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                     default:
                         {
                             // Data types not handled above are compared as text.
-                            bCompareTypeGV = false;
+                            compareAsNumber = false;
                             break;
                         }
                 }
     
-                if (!bCompareTypeGV)
+                if (!compareAsNumber)
                 {
                     // The text comparison is case-insensitive after trimming. CompareTo is
                     // culture-sensitive ordinal-free ordering, so for example "ABC" < "ABD".
@@ -877,7 +876,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
         private bool CompareParamToGV(DataType dType, string paramValue)
         {
             bool bRes = false;
-            bool bCompareTypeGV = true;
+            bool compareAsNumber = true;
 
             try
             {
@@ -1036,7 +1035,7 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                                 }
                             default:
                                 {
-                                    bCompareTypeGV = false;
+                                    compareAsNumber = false;
                                     break;
                                 }
 
@@ -1046,9 +1045,9 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                     {
                         // A non-numeric variable forces a text comparison, even for numeric
                         // parameter types.
-                        bCompareTypeGV = false;
+                        compareAsNumber = false;
                     }
-                    if (bCompareTypeGV == false)
+                    if (compareAsNumber == false)
                     {
                         string val;
                         val = paramValue.Trim().ToUpper();

@@ -617,7 +617,7 @@ namespace RALNOZA.QsprTestObjects.Tests.Base
                     // copy, only the count changes and any existing loop stays. Per the
                     // description, 2 means two runs in all: one try plus one retry.
                     if ((Owner != null) && (value != 0))
-                        loopScenario = LoopScenarioValues.CreateRetyrLoop(TestName, TestIndexCopy, value, Owner.Root);
+                        loopScenario = LoopScenarioValues.CreateRetryLoop(TestName, TestIndexCopy, value, Owner.Root);
 
                     retryCount = value;
                 }
