@@ -55,7 +55,7 @@ namespace SubSysRFCalibration_ServerLib
             this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out tempConnectionPoint);
             // Assigned only after FindConnectionPoint returns, so if the lookup throws, the field
             // stays null and the next add tries Init again.
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tempConnectionPoint));
+            this.m_ConnectionPoint = tempConnectionPoint;
             // Create the list of sinks
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
@@ -132,7 +132,7 @@ namespace SubSysRFCalibration_ServerLib
                         sinkHelper = ((_ICommonSuiteServerEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
                         // If it is the one to remove
                         if (((sinkHelper.m_ReceiveMessageDebugDelegate != null) 
-                                    && sinkHelper.m_ReceiveMessageDebugDelegate.Equals((handler as System.Delegate))))
+                                    && sinkHelper.m_ReceiveMessageDebugDelegate.Equals(handler)))
                         {
                             // Remove it from the list
                             this.m_aEventSinkHelpers.RemoveAt(index);
@@ -233,7 +233,7 @@ namespace SubSysRFCalibration_ServerLib
                         sinkHelper = ((_ICommonSuiteServerEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
                         // If it is the one to remove
                         if (((sinkHelper.m_ReceiveMessageLogDelegate != null) 
-                                    && sinkHelper.m_ReceiveMessageLogDelegate.Equals((handler as System.Delegate))))
+                                    && sinkHelper.m_ReceiveMessageLogDelegate.Equals(handler)))
                         {
                             // Remove it from the list
                             this.m_aEventSinkHelpers.RemoveAt(index);
@@ -326,7 +326,7 @@ namespace SubSysRFCalibration_ServerLib
                         sinkHelper = ((_ICommonSuiteServerEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
                         // If it is the one to remove
                         if (((sinkHelper.m_ReceiveMessageErrorDelegate != null) 
-                                    && sinkHelper.m_ReceiveMessageErrorDelegate.Equals((handler as System.Delegate))))
+                                    && sinkHelper.m_ReceiveMessageErrorDelegate.Equals(handler)))
                         {
                             // Remove it from the list
                             this.m_aEventSinkHelpers.RemoveAt(index);
@@ -419,7 +419,7 @@ namespace SubSysRFCalibration_ServerLib
                         sinkHelper = ((_ICommonSuiteServerEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
                         // If it is the one to remove
                         if (((sinkHelper.m_ReceiveMessageTPL3Delegate != null) 
-                                    && sinkHelper.m_ReceiveMessageTPL3Delegate.Equals((handler as System.Delegate))))
+                                    && sinkHelper.m_ReceiveMessageTPL3Delegate.Equals(handler)))
                         {
                             // Remove it from the list
                             this.m_aEventSinkHelpers.RemoveAt(index);
@@ -512,7 +512,7 @@ namespace SubSysRFCalibration_ServerLib
                         sinkHelper = ((_ICommonSuiteServerEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
                         // If it is the one to remove
                         if (((sinkHelper.m_ReceiveMessageHTMLDelegate != null) 
-                                    && sinkHelper.m_ReceiveMessageHTMLDelegate.Equals((handler as System.Delegate))))
+                                    && sinkHelper.m_ReceiveMessageHTMLDelegate.Equals(handler)))
                         {
                             // Remove it from the list
                             this.m_aEventSinkHelpers.RemoveAt(index);

@@ -76,8 +76,7 @@ namespace RALNOZA.QSPR.Collections
         }
 
         /// <summary>
-        /// Returns false if it reaches end of the queue, because of overflow at queue
-        /// head, it returns true if it succeeds normally
+        /// Returns false when the queue is empty, and true when a byte was dequeued
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>

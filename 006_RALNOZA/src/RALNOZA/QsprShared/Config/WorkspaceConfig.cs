@@ -440,7 +440,7 @@ namespace RALNOZA.QsprShared.Config
             set { saveAllDebugWindows = value; }
         }
 
-        [DefaultValue((int)1800000)]
+        [DefaultValue(1800000)]
         public int MaxDisplayDebugCharacters
         {
             get { return maxDisplayDebugCharacters; }
