@@ -1,5 +1,5 @@
 /*
- * Stand-in for the native suite test manager (SuiteTestManager.dll) that 005_EvdaTra
+ * Stand-in for the native suite test manager (SuiteTestManager.dll) that EvdaTra
  * (MITAVIKIntegration.cs) P/Invokes. It is not the real test server and drives no
  * instruments: it keeps the reference assemblies, applications, environment variables,
  * tests and parameters it is given, hands out test ids, and "runs" a test by reporting it
