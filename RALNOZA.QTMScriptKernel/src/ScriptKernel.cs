@@ -51,6 +51,10 @@ namespace RALNOZA.QTMScriptKernel
 
 			try
 			{
+				// From here the kernel runs this test: the end of the script before it is no longer
+				// reported (script_Exited).
+				pScript = new Process();
+
 				//Create the parameter table (Don't need a hashtable)
 				ParameterHandler.CreateParameters(objParameters, out parameters);
 
@@ -91,7 +95,6 @@ namespace RALNOZA.QTMScriptKernel
                 ScriptData scriptData = (ScriptData)stateInfo;
 
                 // Setup the process with the ProcessStartInfo class.
-                pScript = new Process();
                 standardError = "";
                 standardOutput = "";
                 pScript.StartInfo.FileName = scriptData.ScriptFullName;
@@ -212,6 +215,11 @@ namespace RALNOZA.QTMScriptKernel
 
 			try
 			{
+				// A script stopped on its time-out can end after the kernel has gone on to the next
+				// test: its end is not reported, and the next script does not wait for it.
+				if (sender != pScript)
+					return;
+
 				mutTest.WaitOne();
 
 				//wait for the output to finish
@@ -224,6 +232,12 @@ namespace RALNOZA.QTMScriptKernel
 				if (readStandardErrorThread != null)
 				{
 					readStandardErrorThread.Join(2000);
+				}
+
+				if (sender != pScript)
+				{
+					mutTest.ReleaseMutex();
+					return;
 				}
 
 				//parse any output parameter values

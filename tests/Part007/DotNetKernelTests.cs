@@ -128,8 +128,13 @@ namespace Tests.Part007
             Assert.Equal("Sample failure", inner.Message);
 
             // An argument that cannot be read is an exception too, not a run with a default value.
-            var unread = Run(LoadedKernel(), Measure, Inputs(new[] { "voltage", "four", "Input", "Double" }));
-            Assert.Equal((int)TestResult.EXCEPTION, unread.Item1);
+            // The result carries the parse error itself, for an argument and for an input property.
+            foreach (var input in new[] { new[] { "voltage", "four", "Input", "Double" }, new[] { "Gain", "abc", "Input", "Int" } })
+            {
+                var unread = Run(LoadedKernel(), Measure, Inputs(input));
+                Assert.Equal((int)TestResult.EXCEPTION, unread.Item1);
+                Assert.IsType<FormatException>(unread.Item2);
+            }
         }
 
         [Fact]

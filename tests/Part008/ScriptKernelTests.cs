@@ -72,6 +72,33 @@ namespace Tests.Part008
         }
 
         [Fact]
+        public void ScriptStoppedOnItsTimeOut_IsNotReportedAsTheNextTestsEnd()
+        {
+            string dir = NewDir();
+            string shell = Path.Combine(dir, "sh.exe");
+            File.Copy("/bin/sh", shell);
+            string nap = Path.Combine(dir, "nap.sh"), emit = Path.Combine(dir, "emit.sh");
+            File.WriteAllText(nap, "sleep $1\necho \".Sum.$1\"\n");
+            File.WriteAllText(emit, "echo \".Sum.$1\"\n");
+
+            var kernel = new ScriptKernel();
+            var ends = new List<string>();
+            kernel.OnScriptDone += (n, r, p) => { lock (ends) ends.Add(n + "=" + ((object[,])p)[3, 2]); };
+            object parameters = Params(), properties = new object[] { "Nap", "", "true", "true", "false", shell, dir, "Log", "false" };
+            kernel.RunTest(nap, ref parameters, ref properties);
+            Thread.Sleep(1000);
+            kernel.CloseKernel();
+            // The next script starts while the stopped one's process still ends.
+            parameters = new object[,] { { "A", "21", "", "", "1", "Input", "", "", "int" }, { "B", "", "", "", "1", "Input", "", "", "int" },
+                { "Sum", "", "", "", "1", "Output", "", "", "int" } };
+            properties = new object[] { "Emit", "", "true", "true", "false", shell, dir, "Log", "false" };
+            kernel.RunTest(emit, ref parameters, ref properties);
+            Thread.Sleep(3000);
+
+            Assert.Equal(new[] { "Emit=21" }, ends);
+        }
+
+        [Fact]
         public void RunTest_MissingScript_CannotStart()
         {
             object parameters = Params();

@@ -245,9 +245,8 @@ namespace RALNOZA.QTMDotNetKernel.Handlers
 			}
 			catch 
 			{
+				throw;
 			}
-
-			return null;
 
 		}
 		
@@ -301,8 +300,7 @@ namespace RALNOZA.QTMDotNetKernel.Handlers
 				}
 				return inputPropertiesArguments;
 			}
-			catch {}
-			return null;
+			catch { throw; }
 		}
 
 		public static void SetOutputProperties(Hashtable outputProperties, object objParameters)
