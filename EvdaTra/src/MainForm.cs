@@ -54,6 +54,10 @@ namespace EvdaTra
         /// Set by Run all: each DUT's run, when done, starts the next (RunNext).
         /// </summary>
         private bool runAll;
+        /// <summary>
+        /// Set when the window has closed: what the DUTs still write is dropped.
+        /// </summary>
+        private bool closed;
 
         /// <summary>
         /// DUT n (from 1) is duts[n - 1].
@@ -187,19 +191,37 @@ namespace EvdaTra
                 });
             });
             worker.Name = "DUT " + dut;
-            worker.IsBackground = true;
             worker.Start();
         }
 
         /// <summary>
-        /// Runs the action on the window's thread, in the order of the calls.
+        /// A DUT that runs stops after its current step (MITAVIKIntegration.m_Abort); the program
+        /// ends once its worker has.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            lock (panes)
+                closed = true;
+            foreach (MITAVIKIntegration dut in duts)
+                dut.m_Abort = true;
+            base.OnFormClosed(e);
+        }
+
+        /// <summary>
+        /// Runs the action on the window's thread, in the order of the calls; after the window has
+        /// closed, nothing.
         /// </summary>
         private void OnWindowThread(MethodInvoker action)
         {
-            if (InvokeRequired)
-                BeginInvoke(action);
-            else
-                action();
+            lock (panes)
+            {
+                if (closed)
+                    return;
+                if (InvokeRequired)
+                    BeginInvoke(action);
+                else
+                    action();
+            }
         }
 
         public void WriteLine(int dut, TargetWindow window, string text)

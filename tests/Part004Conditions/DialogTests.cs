@@ -84,6 +84,46 @@ namespace Tests.Part004Conditions
         }
 
         [Fact]
+        public void PickingTheCompareToVariableKeepsTheConditionsOwnVariable()
+        {
+            string power = "PWR_" + Guid.NewGuid().ToString("N"), other = "ERR_" + Guid.NewGuid().ToString("N");
+            QTMGlobalVariable.SetGlobalVariable(power, "1");
+            QTMGlobalVariable.SetGlobalVariable(other, "2");
+            var run = new TreeRun();
+            var root = new RootTest("Unit");
+            var test = run.Script("Test", "echo run");
+            root.Add(test);
+            root.Scheduler = run.Scheduler;
+
+            Ui.Drive<PreConditionDialog>(() => new EditorHost(test.Properties, "PreConditionEnabled").Edit("False"), dlg =>
+            {
+                Ui.Click(dlg, "btnNewCondition");
+                Ui.Find<ComboBox>(dlg, "cmbSelection").SelectedValue = "GlobalVariables";
+                var gvTree = Ui.Find<TreeView>(dlg, "ultraTreeGV");
+                gvTree.SelectedNode = gvTree.Nodes[power];
+                Ui.Find<RadioButton>(dlg, "radioGlobalToGlobal").Checked = true;
+                // The variable picker is answered once it shows.
+                var pick = new Timer { Interval = 100 };
+                pick.Tick += (s, e) =>
+                {
+                    foreach (var picker in Application.OpenForms.OfType<QTMGlobalVariablesDialog>().ToArray())
+                    {
+                        pick.Stop();
+                        picker.CurrentSelection = other;
+                        picker.DialogResult = DialogResult.OK;
+                    }
+                };
+                pick.Start();
+                Ui.Click(dlg, "btnGlobalToGlobal");
+                Assert.Equal(power, gvTree.SelectedNode.Text);
+                Ui.Click(dlg, "btnSaveCondition");
+                Ui.Click(dlg, "btnOK");
+            });
+
+            Assert.Equal(power + " = " + other, test.Properties.PreCondition.Conditions.Single().ConditionString);
+        }
+
+        [Fact]
         public void FormulaBuilderAcceptsOnlyWellFormedExpressionsOverItsConditions()
         {
             var builder = new FormulaBuilderUC();

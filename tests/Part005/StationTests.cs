@@ -112,5 +112,28 @@ namespace Tests.Part005
             Assert.True(runAll.Enabled);
             Assert.Equal("Stopped", form.Controls.Find("state1", true)[0].Text);
         }
+
+        [Fact]
+        public void ClosingTheWindowWhileADutRuns_StopsTheRunAfterItsStep_AndDropsWhatItStillWrites()
+        {
+            string cwd = Directory.GetCurrentDirectory();
+            MITAVIKIntegration dut = new MITAVIKIntegration();
+            MainForm form = new MainForm(new[] { dut });
+            Program.SetUp(dut, 1, Program.ReadSettings(Path.Combine(StationFolder, Program.DEFAULT_SETTINGS_FILE)), StationFolder, form);
+            form.Show();
+            ((Button)form.Controls.Find("execute1", true)[0]).PerformClick();
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!Pane(form, MainForm.TargetWindow.KERNEL).Contains("Running [") && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            form.Close();
+            // The run clears its abort when it stops on it; a write to the closed window would end it in an exception.
+            while (dut.m_Abort && DateTime.Now < end)
+                Thread.Sleep(100);
+            Directory.SetCurrentDirectory(cwd);
+            Assert.False(dut.m_Abort);
+        }
     }
 }

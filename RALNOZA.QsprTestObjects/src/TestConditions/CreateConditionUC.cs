@@ -1615,12 +1615,19 @@ namespace RALNOZA.QsprTestObjects.TestConditions
 			{
 
 				// Key and text are both the variable name: Condition looks nodes up by key and
-				// ultraTreeGV_AfterSelect reads the text. Clearing drops the tree's current
-				// selection.
+				// ultraTreeGV_AfterSelect reads the text. The selected variable stays selected;
+				// the selection is dropped before clearing, which would otherwise select (under
+				// Mono) each following node in turn and so change the condition's variable.
+				string selected = this.ultraTreeGV.SelectedNode == null ? null : this.ultraTreeGV.SelectedNode.Name;
+				this.ultraTreeGV.SelectedNode = null;
 				this.ultraTreeGV.Nodes.Clear();
 				foreach (string gvName in QTMGlobalVariable.SortedGVNames)
 				{
 					this.ultraTreeGV.Nodes.Add(gvName, gvName);
+				}
+				if (selected != null)
+				{
+					this.ultraTreeGV.SelectedNode = this.ultraTreeGV.Nodes[selected];
 				}
 			}
 			catch {}
