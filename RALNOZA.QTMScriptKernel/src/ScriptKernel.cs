@@ -216,11 +216,14 @@ namespace RALNOZA.QTMScriptKernel
 			try
 			{
 				// A script stopped on its time-out can end after the kernel has gone on to the next
-				// test: its end is not reported, and the next script does not wait for it.
+				// test: its end is not reported, and the next script does not wait for it, so the
+				// mutex is not held while the output is awaited (a child of the stopped script can
+				// keep it open). Taking the mutex first waits until this script's readers run.
 				if (sender != pScript)
 					return;
 
 				mutTest.WaitOne();
+				mutTest.ReleaseMutex();
 
 				//wait for the output to finish
 				if (readStandardOutputThread != null)
@@ -234,6 +237,7 @@ namespace RALNOZA.QTMScriptKernel
 					readStandardErrorThread.Join(2000);
 				}
 
+				mutTest.WaitOne();
 				if (sender != pScript)
 				{
 					mutTest.ReleaseMutex();

@@ -83,17 +83,20 @@ namespace Tests.Part008
 
             var kernel = new ScriptKernel();
             var ends = new List<string>();
-            kernel.OnScriptDone += (n, r, p) => { lock (ends) ends.Add(n + "=" + ((object[,])p)[3, 2]); };
+            var ended = new ManualResetEvent(false);
+            kernel.OnScriptDone += (n, r, p) => { lock (ends) ends.Add(n + "=" + ((object[,])p)[3, 2]); ended.Set(); };
             object parameters = Params(), properties = new object[] { "Nap", "", "true", "true", "false", shell, dir, "Log", "false" };
             kernel.RunTest(nap, ref parameters, ref properties);
             Thread.Sleep(1000);
             kernel.CloseKernel();
-            // The next script starts while the stopped one's process still ends.
+            // The next script starts while the stopped one's process still ends (its sleep holds the output).
+            Thread.Sleep(200);
             parameters = new object[,] { { "A", "21", "", "", "1", "Input", "", "", "int" }, { "B", "", "", "", "1", "Input", "", "", "int" },
                 { "Sum", "", "", "", "1", "Output", "", "", "int" } };
             properties = new object[] { "Emit", "", "true", "true", "false", shell, dir, "Log", "false" };
             kernel.RunTest(emit, ref parameters, ref properties);
-            Thread.Sleep(3000);
+            Assert.True(ended.WaitOne(1000));
+            Thread.Sleep(2000);
 
             Assert.Equal(new[] { "Emit=21" }, ends);
         }
