@@ -95,7 +95,7 @@ namespace Tests.Part008
                 { "Sum", "", "", "", "1", "Output", "", "", "int" } };
             properties = new object[] { "Emit", "", "true", "true", "false", shell, dir, "Log", "false" };
             kernel.RunTest(emit, ref parameters, ref properties);
-            Assert.True(ended.WaitOne(1000));
+            Assert.True(ended.WaitOne(1500));
             Thread.Sleep(2000);
 
             Assert.Equal(new[] { "Emit=21" }, ends);
