@@ -215,13 +215,9 @@ namespace RALNOZA.QTMScriptKernel
 
 			try
 			{
-				// A script stopped on its time-out can end after the kernel has gone on to the next
-				// test: its end is not reported, and the next script does not wait for it, so the
-				// mutex is not held while the output is awaited (a child of the stopped script can
-				// keep it open). Taking the mutex first waits until this script's readers run.
-				if (sender != pScript)
-					return;
-
+				// Taking the mutex waits until this script's readers run. It is not held while the
+				// output is awaited: a child of a script stopped on its time-out can keep that open,
+				// and the next script's start does not wait for it.
 				mutTest.WaitOne();
 				mutTest.ReleaseMutex();
 
@@ -237,6 +233,8 @@ namespace RALNOZA.QTMScriptKernel
 					readStandardErrorThread.Join(2000);
 				}
 
+				// A stopped script can end after the kernel has gone on to the next test (RunTest):
+				// its end is not reported.
 				mutTest.WaitOne();
 				if (sender != pScript)
 				{
