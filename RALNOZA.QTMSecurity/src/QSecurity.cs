@@ -566,7 +566,8 @@ namespace RALNOZA.QTMSecurity
 
         private static void GetGroupsForUsername(List<string> groupNames, string username)
         {
-            string authInfo = Convert.ToBase64String(Encoding.UTF8.GetBytes("SERVICE_ACCOUNT:SERVICE_PASSWORD"));
+            // The service account ("account:password") is this machine's setting, not the program's.
+            string authInfo = Convert.ToBase64String(Encoding.UTF8.GetBytes(Environment.GetEnvironmentVariable("PEOPLE_SERVICE_ACCOUNT") ?? ""));
             var getUsersGroupRequestUrl = $"https://people-service.example:9402/xml/Enterprise/Solutions/PeopleDS/Public/PDS/getEmployeeGroups?userid={Uri.EscapeDataString(username)}";
 
             var request = CreateRequest(getUsersGroupRequestUrl);

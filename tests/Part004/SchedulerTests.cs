@@ -88,6 +88,30 @@ namespace Tests.Part004
         }
 
         [Fact]
+        public void SyncTests_KeepsTheTreesValues_AndItsDescriptionsWhenAsked()
+        {
+            foreach (bool syncDescriptions in new[] { false, true })
+            {
+                var root = new RootTest("Unit");
+                var folder = new FolderTest("Group 1");
+                var measure = new DotNetTest(SampleDll, "SampleTests.SampleTest.Measure", Hosting.KernelParameters("SampleTests.SampleTest.Measure"));
+                folder.Add(measure);
+                root.Add(folder);
+                var host = new Host();
+                host.Run(root);
+                measure.Properties.Parameters.GetParameter("voltage").Value = "7";
+                measure.Properties.Parameters.GetParameter("voltage").Description = "edited";
+                host.Scheduler.QTMData.WConfig.SyncDescriptions = syncDescriptions;
+
+                host.Scheduler.SyncTests(root);
+
+                var voltage = measure.Properties.Parameters.GetParameter("voltage");
+                Assert.Equal("7", voltage.Value);
+                Assert.Equal(syncDescriptions ? "edited" : "", voltage.Description);
+            }
+        }
+
+        [Fact]
         public void RerunFailed_RunsOnlyTheFailedTest_AndADebugRunAfterItRunsEveryTest()
         {
             var root = new RootTest("Unit");

@@ -69,6 +69,13 @@ namespace Tests.Part004Conditions
             var over = new ConditionMgr("Over");
             over.AddCondition(new TestPostCondition { Name = "Over", TestConditionType = ConditionType.TestParameters, ParameterName = "N", ParameterSign = ConditionSign.GreaterThan, ParameterValue = "256", CompareToType = CompareType.Constant });
             Assert.True(over.IsConditionMet(counts, TestResult.PASS));
+
+            // A HEX value is read as hex, like the constant.
+            var hex = new ParameterCollection();
+            hex.Add(new ParameterCls("H", DataType.HEX, 1, "1F", IOType.Output, "", "", "", "", "", 0, true));
+            var same = new ConditionMgr("Same");
+            same.AddCondition(new TestPostCondition { Name = "Same", TestConditionType = ConditionType.TestParameters, ParameterName = "H", ParameterSign = ConditionSign.Equals, ParameterValue = "1f", CompareToType = CompareType.Constant });
+            Assert.True(same.IsConditionMet(hex, TestResult.PASS));
         }
 
         [Fact]

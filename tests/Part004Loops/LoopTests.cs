@@ -61,6 +61,8 @@ namespace Tests.Part004Loops
                         Runs.Add("M" + Measure.Properties.Parameters.GetParamValue("voltage"));
                     if (type == TestMsgType.TestDone && m.Message == "Check")
                         Runs.Add("C" + Check.Properties.Parameters.GetParamValue("value") + (m.Result == TestResult.Pass ? "" : "F"));
+                    if (type == TestMsgType.TestDone && m.Message == "Sum")
+                        Runs.Add("S" + Folder.TestList[2].Properties.Parameters.GetParamValue("values"));
                 }
             }
 
@@ -114,6 +116,24 @@ namespace Tests.Part004Loops
             var tree = new Tree();
             tree.Run(tree.Loop("Volt", LoopTypes.STARTSTOPSTEP, tree.Measure, "voltage", "3,1,1"));
             Assert.Equal(new[] { "M3", "C1", "M2", "C1", "M1", "C1" }, tree.Runs);
+
+            // Three tenths pass 0.3 by a rounding error; the stop value still runs.
+            tree = new Tree();
+            tree.Run(tree.Loop("Volt", LoopTypes.STARTSTOPSTEP, tree.Measure, "voltage", "0,0.3,0.1"));
+            Assert.Equal(new[] { "M0", "C1", "M0.1", "C1", "M0.2", "C1", "M0.3", "C1" }, tree.Runs);
+        }
+
+        [Fact]
+        public void List_OnOneElementOfAnArray_SetsThatElement_ThoughTheValueHoldsFewer()
+        {
+            var tree = new Tree();
+            tree.Folder.Add(new DotNetTest(SampleDll, "SampleTests.SampleTest.Sum", Hosting.KernelParameters("SampleTests.SampleTest.Sum")));
+            var sum = tree.Folder.TestList[2];
+            sum.Properties.Parameters.GetParameter("values").Value = "1,2";
+            var loop = tree.Loop("Third", LoopTypes.LIST, sum, "values", "5,6");
+            loop.ArrayIndex = 2;
+            tree.Run(loop);
+            Assert.Equal(new[] { "M5", "C1", "S1,2,5", "M5", "C1", "S1,2,6" }, tree.Runs);
         }
 
         [Fact]

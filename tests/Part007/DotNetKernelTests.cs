@@ -85,7 +85,7 @@ namespace Tests.Part007
             string[] parts = list.Split(DotNetKernel.TEST_SEP);
             Assert.Equal(2, parts.Length);
             var tests = parts[0].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal(new[] { "Check", "Measure", "Throw", "Verdict" }.Select(m => "SampleTests.SampleTest." + m), tests.OrderBy(t => t));
+            Assert.Equal(new[] { "Check", "Measure", "Pick", "Sum", "Throw", "Verdict" }.Select(m => "SampleTests.SampleTest." + m), tests.OrderBy(t => t));
             Assert.Contains("SampleTests.SampleTest.Setup", parts[1].Split(','));
             Assert.True(hide);
         }
@@ -178,6 +178,11 @@ namespace Tests.Part007
             Assert.Equal("E100", kernel.GetTestErrorCode(SampleDll, Measure));
             Assert.True(kernel.GetTestCaseProperties(SampleDll, Measure).canAddToTestPlan);
             Assert.Equal("", kernel.GetTestErrorCode(SampleDll, "SampleTests.SampleTest.Nothing"));
+
+            // An enum argument whose underlying type is byte offers its names and values.
+            object pick = null;
+            kernel.GetAllParamInfo(SampleDll, "SampleTests.SampleTest.Pick", ref pick);
+            Assert.Equal("Low=1;High=2", Columns(((object[])pick)[0])["range"][9]);
         }
 
         [Fact]
@@ -222,7 +227,7 @@ namespace Tests.Part007
 
             Assert.Null(failure);
             Assert.True(ok);
-            Assert.Equal(new[] { "Check", "Measure", "Setup", "Throw", "Verdict" }.Select(m => "SampleTests.SampleTest." + m),
+            Assert.Equal(new[] { "Check", "Measure", "Pick", "Setup", "Sum", "Throw", "Verdict" }.Select(m => "SampleTests.SampleTest." + m),
                 chosen.Keys.Cast<string>().OrderBy(k => k));
             Assert.Equal(false, Columns(chosen[Measure])["Gain"][12]);
         }

@@ -38,6 +38,24 @@ namespace SampleTests
             return value > 0;
         }
 
+        public enum Range : byte { Low = 1, High = 2 }
+
+        /// <summary>Passes for High.</summary>
+        public bool Pick(Range range)
+        {
+            return range == Range.High;
+        }
+
+        /// <summary>Returns the sum of its three values.</summary>
+        [QTMParameter(ArgumentName = "values", NumberOfElements = 3, DefaultValue = "1,2,3")]
+        public double Sum(double[] values)
+        {
+            double sum = 0;
+            foreach (double value in values)
+                sum += value;
+            return sum;
+        }
+
         /// <summary>Returns its text, which the kernel reads as the result.</summary>
         public string Verdict(string text)
         {

@@ -760,9 +760,9 @@ namespace RALNOZA.QTMDotNetKernel.Registry
                     int[] enumValuesInt = new int[enumValues.Length];
                     for (int i = 0; i < enumValues.Length; i++)
                     {
-                        // The unboxing cast needs each enum value to be exactly an int, so an enum
-                        // with another underlying type such as byte or long throws here.
-                        enumValuesInt[i] = (int)enumValues.GetValue(i);
+                        // Converted, not unboxed, so an enum with another underlying type such as
+                        // byte or long gives its values as well.
+                        enumValuesInt[i] = Convert.ToInt32(enumValues.GetValue(i));
                     }
 
                     // Constraints become "Name=Value" pairs joined by ';', in the order
@@ -1080,6 +1080,7 @@ namespace RALNOZA.QTMDotNetKernel.Registry
             newParam.IsUnsigned = this.IsUnsigned;
             newParam.Is64Bit = this.Is64Bit;
             newParam.IsNullable = this.IsNullable;
+            newParam.ReturnValue = this.ReturnValue;
             newParam.ParentName = this.ParentName;
             newParam.DisplayName = this.DisplayName;
             newParam.IsEditableInTestPlan = this.IsEditableInTestPlan;

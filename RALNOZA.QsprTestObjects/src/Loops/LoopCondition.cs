@@ -864,9 +864,11 @@ namespace RALNOZA.QsprTestObjects.Loops
                    dStep = -dStep;
                }
 
-               // The stop value is included only when the steps land on it; with doubles (0,1,0.1)
-               // can end at 0.9 because the running sum passes 1.
-               for (double x = dStart; (dStep > 0 ? x <= dStop : x >= dStop); x = x + dStep)
+               // The stop value is included when the steps land on it. Each value is the start
+               // plus a whole number of steps, so rounding errors do not add up, and one that
+               // passes the stop by a rounding error (3 * 0.1 is 0.30000000000000004) still counts
+               // as on it: within a millionth of a step.
+               for (double x = dStart, i = 1; (dStep > 0 ? x <= dStop + dStep / 1000000 : x >= dStop + dStep / 1000000); x = dStart + i++ * dStep)
                {
                    // Values are written with the invariant culture, the same culture used to read
                    // them.

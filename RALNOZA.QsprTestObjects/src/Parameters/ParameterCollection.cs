@@ -614,12 +614,12 @@ namespace RALNOZA.QsprTestObjects.Parameters
         /// <summary>
         /// Index -1 fills all NoOfElts elements with newValue, so with 3 elements "5" becomes
         /// "5,5,5". Index -2 replaces the whole string as given. Index 0 to NoOfElts-1 replaces one
-        /// element of oldValue. Any other index, or a Split shorter than NoOfElts, returns "", and
-        /// the caller stores that.
+        /// element of oldValue, whose missing elements are taken as blank, so "" with 3 elements
+        /// and index 1 gives ",5,". Any other index leaves oldValue as it is.
         /// </summary>
         private string GetUpdatedValues(string oldValue, int NoOfElts, string newValue,int index)
         {
-            string newString = "";
+            string newString = oldValue;
             try
             {
                 if (index == -1)
@@ -640,6 +640,8 @@ namespace RALNOZA.QsprTestObjects.Parameters
                 if (index > -1 && index < NoOfElts)
                 {
                     string[] arr = oldValue.Split(ARRAY_SEPARATOR);
+                    if (arr.Length < NoOfElts)
+                        Array.Resize(ref arr, NoOfElts);
 
                     arr[index] = newValue;
 
@@ -682,7 +684,7 @@ namespace RALNOZA.QsprTestObjects.Parameters
                         this.SetParamLLGlobalVariable(param.Name, param.GlobalVariableForLL);
                         this.SetParamULGlobalVariable(param.Name, param.GlobalVariableForUL);
                         this.SetParamUOM(param.Name, param.Unit);
-                        if (!syncDescription)
+                        if (syncDescription)
                             this.SetParamDescription(param.Name, param.Description);
                     }
 
@@ -1403,10 +1405,11 @@ namespace RALNOZA.QsprTestObjects.Parameters
 
 
         /// <summary>
-        /// Parses "k=name;k2=name2" into parallel lists. Pairs without '=' may use the first of
-        /// space, comma, dot or colon as the split. A key that is not numeric takes the previous
-        /// value plus one, starting from 0. For example, "A;B;5=C" gives values 0, 1, 5. Blank
-        /// input returns false with empty lists.
+        /// Parses "name=k;name2=k2", the form the .NET kernel writes for an enum ("Off=0;On=1"), into
+        /// parallel lists. Pairs without '=' may use the first of space, comma, dot or colon as the
+        /// split, number first. A key that is not numeric takes the previous value plus one,
+        /// starting from 0. For example, "A;B;C=5" gives values 0, 1, 5. Blank input returns false
+        /// with empty lists.
         /// </summary>
         public static bool CreateNameValueList(string constraints,out ArrayList names,out ArrayList values)
         {
@@ -1442,7 +1445,7 @@ namespace RALNOZA.QsprTestObjects.Parameters
                         if (index >= 0)
                         {
                             // With the other separators, the order becomes value first, then name.
-                            // With '=' it is number first, then name.
+                            // With '=' it is name first, then number.
                             keyIdx = 0;
                             valueIdx = 1;
                             temp[keyIdx] = constraintsArray[i].Substring(0, index);
@@ -1602,8 +1605,8 @@ namespace RALNOZA.QsprTestObjects.Parameters
 
         /// <summary>
         /// Column-per-parameter layout with 19 rows, read back by the object constructor. Row 11 is
-        /// always true. Rows 13, 14 and 18 here hold IsNullable, ParentName and RealName, while the
-        /// reader takes them as logging flag, condition and script.
+        /// always true. Rows 13, 14 and 18 hold IsNullable, ParentName and RealName, which the
+        /// reader gives to the same members.
         /// </summary>
         public object GetParameterObjectInputFormat()
         {

@@ -547,11 +547,13 @@ namespace RALNOZA.QsprTestObjects.TestConditions
                         {
                             int iParamRealValue;
                             int iParamValue = 0;
-                            // The actual value must parse as a decimal int even for HEX. Only the
-                            // constant and the limits are read as hex below. If the actual value
-                            // does not parse, the throw is caught and the result is false, with no
-                            // fallback to text.
-                            iParamRealValue = int.Parse(paramValue);
+                            // A HEX value is read as hex, like the constant and the limits below. If
+                            // the actual value does not parse, the throw is caught and the result is
+                            // false, with no fallback to text.
+                            if (dType == DataType.HEX)
+                                iParamRealValue = int.Parse(paramValue, System.Globalization.NumberStyles.HexNumber);
+                            else
+                                iParamRealValue = int.Parse(paramValue);
                             switch (CompareToType)
                             {
                                 case CompareType.Constant:
